@@ -1,0 +1,7 @@
+namespace Galvivel.Windows.AppBusiness.Communication.Inputs.Common
+{
+    public class AppRefreshInfoInput
+    {
+        public string type { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+using Galvivel.Windows.BaseModel;
+using System.Collections.Generic;
+
+namespace Galvivel.Windows.AppBusiness.Communication.Inputs.Common
+{
+    public class CustomSettingsInput
+    {
+        public Dictionary<string, object> customSettings { get; set; }
+    }
+}

@@ -1,0 +1,51 @@
+using Galvivel.Windows.AppBusiness.Communication.BridgeProtocols;
+using Galvivel.Windows.AppBusiness.Communication.Inputs.IM;
+using Galvivel.Windows.AppBusiness.Protocol;
+using Galvivel.Windows.BaseModel;
+using Galvivel.Windows.Common;
+using Galvivel.Windows.Service.Common;
+using Galvivel.Windows.TIMSdk;
+using Galvivel.Windows.TIMSdk.TIMEnum;
+using System;
+
+namespace Galvivel.Windows.AppBusiness.Communication.BridgeProtocolApis.IM
+{
+    [BridgeProtocolApi("pinConversation")]
+    public class PinConversationApi : IBridgeProtocol<Object>
+    {
+        public override ApiResult<Object> DoExecute(BridgeProtocol input, BridgeProtocolContext context)
+        {
+            try
+            {
+                var bp = context.JsonString.DeserializeJsonToObject<BridgeProtocol<PinConversationInput>>();
+
+                var timAsyncCommand = CommonService.CreateTimCommand(input.command, input.sn, context.CommandId);
+
+                TIMConvType type = TIMConvType.TIM_C2C;
+                var conversationId = bp.args.Data.conversationId;
+                if (!string.IsNullOrEmpty(conversationId))
+                {
+                    if (conversationId.StartsWith("c2c_"))
+                    {
+                        type = TIMConvType.TIM_C2C;
+                        conversationId = conversationId.Replace("c2c_", "");
+                    }
+                    else if (conversationId.StartsWith("group_"))
+                    {
+                        type = TIMConvType.TIM_GROUP;
+                        conversationId = conversationId.Replace("group_", "");
+                    }
+                }
+
+                TImSdkService.GetInstance.TIMConvPinConversation(conversationId, type, bp.args.Data.isPinned, timAsyncCommand);
+
+                return null;
+            }
+            catch (Exception ex) 
+            {
+                NLog.LogManager.GetCurrentClassLogger().Error(ex.Message);
+                return null;
+            }
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using Galvivel.Windows.AppBusiness.Communication.BridgeProtocols;
+using Galvivel.Windows.AppBusiness.Protocol;
+using Galvivel.Windows.BaseModel;
+using Galvivel.Windows.Common;
+using Galvivel.Windows.Models.Broadcast;
+using Galvivel.Windows.Models.Event;
+
+namespace Galvivel.Windows.AppBusiness.Communication.BridgeProtocolApis.Broadcast
+{
+    [BridgeProtocolApi("cmdVideoEncParam")]
+    public class CmdVideoEncParamApi : IBridgeProtocol<object>
+    {
+        public override ApiResult<object> DoExecute(BridgeProtocol input, BridgeProtocolContext context)
+        {
+            var setting = ConvertUtil.DeserializeJsonToObject<BridgeProtocol<VideoEncParamSetting>>(context.JsonString);
+            
+            EventHelper.VideoEncParam?.Invoke(setting.args.Data);
+            return new ApiResult<object>
+            {
+                ServiceResult = new WebApiResult<object>
+                {
+                    InnerData = new object()
+                }
+            };
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Galvivel.Windows.MedicalInsurance.MedicalInsurance;
+
+public enum DBType
+{
+    Sqlite,
+    MySql
+}

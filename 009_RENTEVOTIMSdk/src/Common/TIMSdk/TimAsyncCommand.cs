@@ -1,0 +1,14 @@
+namespace Galvivel.Windows.TIMSdk
+{
+    public class TimAsyncCommand
+    {
+        public TimAsyncCommand(long id)
+        {
+            this.FromJsId = id;
+        }
+        public int Id { get; set; }
+        public string Command { get; set; }
+        public string Sn { get; set; }
+        public long FromJsId { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Galvivel.Windows.TIMSdk.GalvivelModels
+{
+	public class LCTXIMTextElemModel
+	{
+		public string text { get; set; }
+	}
+}

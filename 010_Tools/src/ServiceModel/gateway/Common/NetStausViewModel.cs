@@ -1,0 +1,7 @@
+namespace Galvivel.Windows.Models.Common
+{
+	public class NetStausViewModel
+	{
+        public int status { get; set; }
+    }
+}

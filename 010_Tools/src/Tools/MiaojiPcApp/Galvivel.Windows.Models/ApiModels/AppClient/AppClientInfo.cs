@@ -1,0 +1,7 @@
+namespace Galvivel.Windows.Models.ApiModels.AppClient
+{
+    public class AppClientInfoInput : BaseInputModel
+    {
+        public string clientType { get; set; }
+    }
+}

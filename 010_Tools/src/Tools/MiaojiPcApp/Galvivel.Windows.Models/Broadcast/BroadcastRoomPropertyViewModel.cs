@@ -1,0 +1,11 @@
+namespace Galvivel.Windows.Models.Broadcast
+{
+    public class BroadcastRoomPropertyViewModel
+    {
+        public bool AllowEnter { get; set; }
+
+        public bool IsEncriptyRoom { get; set; }
+
+        public bool InBlacklist { get; set; }
+    }
+}

@@ -1,0 +1,20 @@
+using System.Collections.Generic;
+
+namespace Galvivel.Windows.Models.Broadcast
+{
+    public class CurrentSpeakerDeviceViewModel
+    {
+        public CurrentSpeakerDeviceViewModel()
+        {
+            list = new List<DeviceViewModel>();
+
+        }
+        public List<DeviceViewModel> list { get; set; }
+
+        public string currentDevicesId { get; set; }
+
+        public bool isOpenAudio { get; set; }
+
+        public int  volumeNumber { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using Galvivel.Windows.Contract.Enums;
+
+namespace Galvivel.Windows.Models.Broadcast
+{
+    public class MuteAudioSetting
+    {
+        public bool  mute { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Galvivel.Windows.Models.Broadcast
+{
+    public class MuteVideoSetting
+    {
+        public bool  mute { get; set; }
+    }
+}

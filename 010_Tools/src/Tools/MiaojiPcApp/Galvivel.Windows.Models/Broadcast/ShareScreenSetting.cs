@@ -1,0 +1,7 @@
+namespace Galvivel.Windows.Models.Broadcast
+{
+    public class ShareScreenSetting
+    {
+        public bool isOpen { get; set; }
+    }
+}

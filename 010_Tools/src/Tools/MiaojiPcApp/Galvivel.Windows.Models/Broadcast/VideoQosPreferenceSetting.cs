@@ -1,0 +1,9 @@
+namespace Galvivel.Windows.Models.Broadcast
+{
+    public class VideoQosPreferenceSetting
+    {
+
+        public int  preference { get; set; }
+
+    }
+}

@@ -1,0 +1,89 @@
+using System;
+using System.Windows.Forms;
+using Galvivel.Windows.BaseModel;
+
+namespace Galvivel.Windows.UICommon.UIFrames.Common
+{
+    public class MaskDialog
+    {
+        private Form maskBox;
+
+        public void ShowDialog(Form layOnForm, Form dialogForm, int width, int height)
+        {
+            dialogForm.ShowInTaskbar = false;
+            dialogForm.ControlBox = false;
+            dialogForm.FormBorderStyle = FormBorderStyle.None;
+            dialogForm.StartPosition = FormStartPosition.CenterParent;
+            maskBox = CreateMask(layOnForm);
+            maskBox.Click += (sender, e) =>
+            {
+                try
+                {
+                    dialogForm.Hide();
+                    maskBox.Close();
+                }
+                catch { }
+            };
+            //加载完成后再显示内容
+            maskBox.Load += (sender, e) =>
+            {
+                try
+                {
+                    dialogForm.Show(maskBox);
+                    //设置子窗口大小  得适配客户端的 缩放比例的 参数
+                    float scrollRatio = AppBaseConfig.Instance.DeviceInfo.ScalingFactor;
+                    scrollRatio = scrollRatio / (scrollRatio * 0.6f + 0.4f);
+                    dialogForm.Width = Convert.ToInt32(width * scrollRatio );
+                    dialogForm.Height = Convert.ToInt32(height * scrollRatio);
+                    System.Drawing.Point point  = layOnForm.Location;
+                    var left = (layOnForm.Width- dialogForm.Width)/2;
+                    var top = (layOnForm.Height - dialogForm.Height)/2;
+                    dialogForm.StartPosition = FormStartPosition.CenterScreen;
+                    dialogForm.Dock = DockStyle.Fill;
+                    dialogForm.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+                    dialogForm.Location = new System.Drawing.Point(point.X+ left, point.Y + top);
+                }
+                catch (Exception ex) { }
+            };
+            maskBox.FormClosing += (sender, e) =>
+            {
+                dialogForm.Hide();
+            };
+            dialogForm.Closed += (sender, e) =>
+            {
+                try
+                {
+                    dialogForm.Hide();
+                    maskBox.Close();
+                }
+                catch { }
+            };
+
+            maskBox.ShowDialog(layOnForm);
+        }
+
+        public void Close()
+        {
+          try
+            {
+                maskBox?.Close();
+
+            }
+                       catch { }
+        }
+        private Form CreateMask(Form layOnForm)
+        {
+            return new Form
+            {
+                BackColor = System.Drawing.Color.Black,
+                Height = layOnForm.Height,
+                Width = layOnForm.Width,
+                Opacity = 0.3,
+                ShowInTaskbar = false,
+                ControlBox = false,
+                FormBorderStyle = FormBorderStyle.None,
+                StartPosition = FormStartPosition.CenterParent
+            };
+        }
+    }
+}
