@@ -17,7 +17,7 @@ namespace Galvivel.Windows.Common
     /// <summary>
     /// 转换工具类
     /// </summary>
-    public class ConvertUtil
+    public static class ConvertUtil
     {
 
         /// <summary>
@@ -25,7 +25,7 @@ namespace Galvivel.Windows.Common
         /// </summary>
         /// <param name="o"></param>
         /// <returns></returns>
-        public static string SerializeObject(object o)
+        public static string SerializeObject(this object o)
         {
             return JsonConvert.SerializeObject(o, new JsonSerializerSettings { DateFormatString = "yyyy-MM-dd HH:mm:ss" });
         }
@@ -43,7 +43,7 @@ namespace Galvivel.Windows.Common
             return JsonConvert.SerializeObject(o, Formatting.None, jsetting);
         }
 
-        public static T DeserializeJsonToObject<T>(string json)
+        public static T DeserializeJsonToObject<T>(this string json)
             where T : class
         {
             JsonSerializer serializer = new JsonSerializer();

@@ -92,7 +92,7 @@ namespace Galvivel.Windows.Models
         /// 转换为unix时间戳(毫秒)
         /// </summary>
         /// <param name="time">时间</param>
-        public static T ConvertToUnixMillisecondTimestamp<T>(DateTime time)
+        public static T ConvertToUnixMillisecondTimestamp<T>(this DateTime time)
         {
             return (T)Convert.ChangeType((time.ToUniversalTime().Ticks - 621355968000000000) / 10000, typeof(T));
 

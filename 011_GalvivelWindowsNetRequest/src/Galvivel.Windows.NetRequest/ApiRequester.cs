@@ -57,7 +57,9 @@ namespace Galvivel.Windows.NetRequest
         /// <param name="headers">请求头</param>
         /// <param name="command">命令</param>
         /// <param name="timeout">超时时间,单位 毫秒</param>
-        public static WebApiResult<TResult> ApiRequest<TResult, T>(string url, T model, Dictionary<string, string> headers = null, string command = "", int timeout = 60000, int secretType = 2, Action<BeforeActonArgs> beforeAction = null, Action<AfterActonArgs> afterAction = null)
+        /// <param name="header">后置处理（记录请求监测点）</param>
+        /// <param name="retryTime">请求失败（非200）时的重试次数</param>
+        public static WebApiResult<TResult> ApiRequest<TResult, T>(string url, T model, Dictionary<string, string> headers = null, string command = "", int timeout = 60000, int secretType = 2, Action<BeforeActonArgs> beforeAction = null, Action<AfterActonArgs> header = null, int retryTime = 0)
              where TResult : class
         {
             var requestModel = MakeApiParamInput(url, model, secretType);
@@ -71,8 +73,12 @@ namespace Galvivel.Windows.NetRequest
             var startTime = DateTimeOffset.Now.ToUnixTimeMilliseconds();
 
             var result = HttpUtils.Post(url, requestModel, headers, timeout);
+            for (int i = 0; i < retryTime && result.HttpStatus != 200; i++)
+            {
+                result = HttpUtils.Post(url, requestModel, headers, timeout);
+            }
             var endTime = DateTimeOffset.Now.ToUnixTimeMilliseconds();
-            afterAction?.Invoke(new AfterActonArgs { protocolType = "http", url = url, startTime = startTime, endTime = endTime, result = (result.HttpStatus == 901 ? "TIMEOUT" : Convert.ToString(result.HttpStatus)) + result.Error });
+            header?.Invoke(new AfterActonArgs { protocolType = "http", url = url, startTime = startTime, endTime = endTime, result = (result.HttpStatus == 901 ? "TIMEOUT" : Convert.ToString(result.HttpStatus)) + result.Error });
 
             WebApiResult<TResult> serviceResult = null;
             if (result != null)

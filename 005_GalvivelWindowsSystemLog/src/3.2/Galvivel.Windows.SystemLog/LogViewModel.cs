@@ -91,6 +91,11 @@ namespace Galvivel.Windows.SystemLog
         /// <summary>
         /// Crash
         /// </summary>
-        Crash = 4
+        Crash = 4,
+        Debug = 5,
+        Fatal = 6,
+        WARN = Warn,
+        ERROR = Error,
+        INFO = Info
     }
 }

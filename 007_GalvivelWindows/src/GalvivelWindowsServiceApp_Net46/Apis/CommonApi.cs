@@ -928,7 +928,7 @@ namespace Galvivel.Windows.Service.Apis
             {
                 Dictionary<string, string> sidHeader = CreateSidHeader();
                 var responseUri = string.Empty;
-                var pageContent = HttpUtils.Get(AppUrls.ThirdParty.GetInternetIp, new Dictionary<string, object>(), ref responseUri);
+                var pageContent = HttpUtils.Get(AppUrls.ThirdParty.GetInternetIp, new Dictionary<string, object>(), out responseUri);
                 var reg = "^((25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)\\.){3}(25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)$";
                 if (!string.IsNullOrEmpty(pageContent) && Regex.IsMatch(pageContent, reg))
                 {

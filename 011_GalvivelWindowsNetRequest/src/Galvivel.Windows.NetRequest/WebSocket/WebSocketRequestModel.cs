@@ -7,6 +7,7 @@ namespace Galvivel.Windows.NetRequest
     {
         App = 1,
         Proxy = 2,
+        Web = 3,
     }
     public class WebSocketDownFormModel<T>
     {

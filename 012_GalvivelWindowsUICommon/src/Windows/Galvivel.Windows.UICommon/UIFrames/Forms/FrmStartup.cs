@@ -183,9 +183,9 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
                 {
                     SystemLog.LogHelper.UploadLog(new LogViewModel(
                         level: GalvivelLogLevel.Error,
-                        errorCode: LogViewModel.ErrorCode_LoginInitializationFail,
-                        message: string.Format("磁盘空间不足，程序路径：{0}，大小：{1}M", AppDomain.CurrentDomain.BaseDirectory, freeSpaceGB),
-                        funName: "FrmStartup.CheckDiskSpace"));
+                        errCode: LogViewModel.ErrorCode_LoginInitializationFail,
+                        errMsg: string.Format("磁盘空间不足，程序路径：{0}，大小：{1}M", AppDomain.CurrentDomain.BaseDirectory, freeSpaceGB),
+                        eventName: "FrmStartup.CheckDiskSpace"));
                 }
 
             }

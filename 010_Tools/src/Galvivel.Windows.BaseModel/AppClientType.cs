@@ -1,0 +1,53 @@
+namespace Galvivel.Windows.BaseModel
+{
+    /// <summary>
+    /// 客户端类型（值+1000000 为同一产品的变体）
+    /// </summary>
+    public enum AppClientType
+    {
+        AI = 1,
+        CZCmebrowser = 2,
+        CZCmebrowserStandAlone = 3,
+        CZbrowser = 4,
+        ChiWeiOffline = 5,
+        CloudChamberlain = 6,
+        CloudConsultingRoom = 7,
+        CloudWisdomHealthDoctorApp = 8,
+        CloudWisdomHealthHospital = 9,
+        CloudWisdomHealthTownClinic = 10,
+        Doctor = 11,
+        Doctor120 = 12,
+        DoctorV2 = 13,
+        Edc = 14,
+        ExchangeServer = 15,
+        FrameKit = 16,
+        GalvivelCustomerPlatform = 17,
+        GalvivelDoctorJsb = 18,
+        GalvivelSalesman = 19,
+        ICU = 20,
+        ICUScreen = 21,
+        IDentiscan = 22,
+        Idcs = 23,
+        KSbrowser = 24,
+        MedicalInsurance = 25,
+        MelmeliaCustomerPlatform = 26,
+        MelmeliaEDC = 27,
+        MelmeliaScreens = 28,
+        OxygenTherapy = 29,
+        Patient = 30,
+        PrintingService = 31,
+        PrivateMall = 32,
+        QiXia = 33,
+        ReverseTimeCapsule = 34,
+        Screens = 35,
+        WebMessageCenter = 36,
+        WisdomHealthClientEndo = 37,
+        WisdomHealthClientEndo_Dynamic = 38,
+        XiaoKe = 39,
+        YJYLZJYLQXFW = 40,
+        YaoFaCai = 41,
+        YunFu = 42,
+        SecondPharmacys = 43,
+        GalvivelXiaoKe = 44,
+    }
+}

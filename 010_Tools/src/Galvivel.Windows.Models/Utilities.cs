@@ -1,0 +1,1 @@
+namespace Galvivel.Windows.Models.Utilities { }
