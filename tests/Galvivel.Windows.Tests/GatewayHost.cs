@@ -1,0 +1,55 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using System.Text.RegularExpressions;
+using System.Threading;
+
+namespace Galvivel.Windows.Tests
+{
+    /// <summary>
+    /// 启动网关替身（stubs/gateway）作为被测客户端功能的服务端
+    /// </summary>
+    public sealed class GatewayHost : IDisposable
+    {
+        private readonly Process process;
+        public string Url { get; }
+        public string StateDir { get; }
+
+        public GatewayHost()
+        {
+            var root = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "Galvivel.Windows.sln"))) root = Path.GetDirectoryName(root);
+            var dll = Directory.GetFiles(Path.Combine(root, "stubs", "gateway", "bin"), "Galvivel.Gateway.Stub.dll", SearchOption.AllDirectories)
+                .OrderByDescending(File.GetLastWriteTime).First();
+            int port = TestHttpServer.FreePort();
+            StateDir = Path.Combine(Path.GetTempPath(), "gateway-" + Guid.NewGuid().ToString("n"));
+            Url = "http://127.0.0.1:" + port;
+            process = Process.Start(new ProcessStartInfo("dotnet", $"\"{dll}\" {port} \"{Path.Combine(root, "stubs", "gateway", "data")}\" \"{StateDir}\"")
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true
+            });
+            process.BeginOutputReadLine();
+            for (int i = 0; i < 100; i++)
+            {
+                try { using (new TcpClient("127.0.0.1", port)) return; }
+                catch (SocketException) { Thread.Sleep(100); }
+            }
+            throw new TimeoutException("gateway stand-in did not start");
+        }
+
+        /// <summary>网关替身打印到日志中的最新短信验证码</summary>
+        public string LastSmsCode(string phone)
+        {
+            var log = File.ReadAllText(Path.Combine(StateDir, "gateway.log"));
+            return Regex.Matches(log, "SMS " + phone + " (\\d{6})").Cast<Match>().Last().Groups[1].Value;
+        }
+
+        public void Dispose()
+        {
+            try { process.Kill(); } catch (InvalidOperationException) { }
+        }
+    }
+}
