@@ -119,7 +119,7 @@ namespace Galvivel.Gateway.Stub
             if (!confirm && !string.IsNullOrEmpty(bound) && bound != c.S("unionid"))
             {
                 RequireSms(phone, c.S("smsCode"), false);
-                throw new BizException("0011", "该手机号已绑定其他微信，是否继续绑定？");
+                throw new BizException("0011", "该手机号已绑定其他微信，是否继续绑定？", new { code = "0011", phone });
             }
             RequireSms(phone, c.S("smsCode"));
             if (confirm && (int?)c.D["confirmStatus"] != 1) throw new BizException("0012", "已取消绑定");

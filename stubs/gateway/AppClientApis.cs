@@ -43,8 +43,8 @@ namespace Galvivel.Gateway.Stub
             Route("/appClient/App/QueryAppMessageTypeSettingAndChannel", true, c => Store.Data<JObject>("messageSettings.json"));
             Route("/appClient/App/QueryThirdModulePurview", true, c => ForClient("thirdModules.json", c.S("appType")));
             Route("/appClient/App/QueryQrcodeLoginUrl", false, c => new[] { new { code = "galvivel", name = "扫码登录", loginUrl = BaseUrl + "/files/qrlogin/index.html" } });
-            Route("/appClient/App/QueryUserWebAppUpdateSettingFromAppV2", true, WebAppUpdateSetting);
-            Route("/appClient/App/QueryUserWebAppUpdateSettingV2", false, WebAppUpdateSetting);
+            Route("/appClient/App/QueryUserWebAppUpdateSettingFromAppV2", false, WebAppUpdateSetting);
+            Route("/appClient/App/QueryUserWebAppUpdateSettingV2", true, WebAppUpdateSetting);
             foreach (var report in new[] { "SaveClientInstallInfo", "SaveOrganizationClientInstallInfo", "SaveUserUpdateInfo", "SaveOrganizationResourceUpdateInfo" })
             {
                 Route("/appClient/App/" + report, report != "SaveOrganizationClientInstallInfo", Report);

@@ -14,7 +14,8 @@ namespace Galvivel.Gateway.Stub
     public class BizException : Exception
     {
         public string Code { get; }
-        public BizException(string code, string message) : base(message) { Code = code; }
+        public object Payload { get; }
+        public BizException(string code, string message, object data = null) : base(message) { Code = code; Payload = data; }
     }
 
     /// <summary>网关失败：opFlag=false</summary>
@@ -88,6 +89,17 @@ namespace Galvivel.Gateway.Stub
                     ServeFile(ctx, path.Substring("/files/".Length));
                     return;
                 }
+                if (path == "/ip")
+                {
+                    // 替代外网IP查询（ipinfo.io/ip）：返回请求方地址
+                    Write(ctx, 200, ctx.Request.RemoteEndPoint?.Address.ToString());
+                    return;
+                }
+                if (path == "/stream/v1/asr")
+                {
+                    Write(ctx, 200, Speech(ctx));
+                    return;
+                }
                 var body = await new StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEndAsync();
                 if (path.StartsWith("/log/"))
                 {
@@ -150,7 +162,7 @@ namespace Galvivel.Gateway.Stub
                 }
                 catch (BizException ex)
                 {
-                    serviceResult = new JObject { ["success"] = false, ["errorCode"] = ex.Code, ["message"] = ex.Message };
+                    serviceResult = new JObject { ["success"] = false, ["errorCode"] = ex.Code, ["message"] = ex.Message, ["innerData"] = ex.Payload == null ? null : JToken.FromObject(ex.Payload) };
                 }
                 Store.Log($"API {path} sid={sid} secretType={secretType} success={serviceResult["success"]}");
                 JToken result = serviceResult;
@@ -191,6 +203,25 @@ namespace Galvivel.Gateway.Stub
             {
                 throw secretType == 1 ? new GatewayException("SERGTW1301100003", "公钥解密失败") : new GatewayException("SERGTW1301100004", "对称密钥解密失败");
             }
+        }
+
+        /// <summary>
+        /// 替代阿里云一句话识别（NLS）：不做语音识别，只报告收到的音频
+        /// </summary>
+        private string Speech(HttpListenerContext ctx)
+        {
+            var audio = new MemoryStream();
+            ctx.Request.InputStream.CopyTo(audio);
+            int sampleRate = int.TryParse(ctx.Request.QueryString["sample_rate"], out var rate) ? rate : 16000;
+            var seconds = audio.Length / 2.0 / sampleRate;
+            Store.Log($"ASR token={ctx.Request.Headers["X-NLS-Token"]} appkey={ctx.Request.QueryString["appkey"]} {audio.Length} bytes");
+            return new JObject
+            {
+                ["task_id"] = Guid.NewGuid().ToString("n"),
+                ["status"] = 20000000,
+                ["message"] = "SUCCESS",
+                ["result"] = $"收到{ctx.Request.QueryString["format"]}音频{audio.Length}字节，约{seconds:0.0}秒"
+            }.ToString(Formatting.None);
         }
 
         #region websocket

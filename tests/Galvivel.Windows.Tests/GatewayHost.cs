@@ -17,13 +17,31 @@ namespace Galvivel.Windows.Tests
         public string Url { get; }
         public string StateDir { get; }
 
-        public GatewayHost()
+        private static GatewayHost shared;
+
+        /// <summary>
+        /// 整个测试进程共用的网关（AppUrls 在首次使用时记下 GatewayUrl），端口与 App.config 中的设置一致
+        /// </summary>
+        public static GatewayHost Shared
+        {
+            get
+            {
+                if (shared == null)
+                {
+                    shared = new GatewayHost(18181);
+                    AppDomain.CurrentDomain.DomainUnload += (s, e) => shared.Dispose();
+                }
+                return shared;
+            }
+        }
+
+        public GatewayHost(int port = 0)
         {
             var root = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(Path.Combine(root, "Galvivel.Windows.sln"))) root = Path.GetDirectoryName(root);
             var dll = Directory.GetFiles(Path.Combine(root, "stubs", "gateway", "bin"), "Galvivel.Gateway.Stub.dll", SearchOption.AllDirectories)
                 .OrderByDescending(File.GetLastWriteTime).First();
-            int port = TestHttpServer.FreePort();
+            port = port == 0 ? TestHttpServer.FreePort() : port;
             StateDir = Path.Combine(Path.GetTempPath(), "gateway-" + Guid.NewGuid().ToString("n"));
             Url = "http://127.0.0.1:" + port;
             process = Process.Start(new ProcessStartInfo("dotnet", $"\"{dll}\" {port} \"{Path.Combine(root, "stubs", "gateway", "data")}\" \"{StateDir}\"")

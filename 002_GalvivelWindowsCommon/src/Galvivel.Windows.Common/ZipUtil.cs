@@ -47,3 +47,5 @@ namespace Galvivel.Windows.Common
         }
     }
 }
+
+namespace Galvivel.Windows.Common.GzipUtil { }

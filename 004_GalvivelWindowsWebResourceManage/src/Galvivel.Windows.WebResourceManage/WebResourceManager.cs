@@ -133,7 +133,7 @@ namespace Galvivel.Windows.WebResourceManage
                     var item = model?.webApps?.Find(m => m.app_package_name == packageName);
                     if(item == null && AppBaseConfig.Instance.ProductManager.ContainsKey(AppBaseConfig.Instance.CurrentProductID))
                     {
-                        item = (AppBaseConfig.Instance.ProductManager[AppBaseConfig.Instance.CurrentProductID] as UserWebAppUpdateSettingModel)?.webApps?.Find(m => m.app_package_name == packageName);
+                        item = (AppBaseConfig.Instance.ProductManager[AppBaseConfig.Instance.CurrentProductID] as Models.PortalProduct)?.AppResourceInfo?.webApps?.Find(m => m.app_package_name == packageName);
 
                     }
                     if(item != null && !item.is_downloaded)

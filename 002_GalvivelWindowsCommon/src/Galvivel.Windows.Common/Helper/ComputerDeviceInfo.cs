@@ -71,7 +71,7 @@ namespace Galvivel.Common.Helper
             return system;
 
         }
-        public static string OSProductName { get; } = (string)Microsoft.Win32.Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Windows NT\CurrentVersion", "ProductName", 0);
+        public static string OSProductName { get; } = (string)Microsoft.Win32.Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Windows NT\CurrentVersion", "ProductName", "");
         #endregion
 
         #region === CPU ===

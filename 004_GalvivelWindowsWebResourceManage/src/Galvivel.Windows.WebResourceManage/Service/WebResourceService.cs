@@ -88,7 +88,8 @@ namespace Galvivel.Windows.WebResourceManage.Service
                     }
                     else//非强制下载
                     {
-                        if (versions.Count == 0)//本地版本为空直接下载最新版本
+                        var localVersion = versions.Find(e => e.software_id == item.software_id);
+                        if (localVersion == null)//本地版本为空直接下载最新版本
                         {
                             item.local_path = appHostUrl + "/" + item.app_package_name;
                             DownloadAppFile(item, localZipPath, path);
@@ -100,11 +101,11 @@ namespace Galvivel.Windows.WebResourceManage.Service
                         else
                         {
                             DownloadPlans.Add(item);
-                            versions[0].is_downloaded = true;
-                            versions[0].local_path = appHostUrl + "/" + versions[0].app_package_name;
+                            localVersion.is_downloaded = true;
+                            localVersion.local_path = appHostUrl + "/" + localVersion.app_package_name;
                             lock (lstLocalVersion)
                             {
-                                lstLocalVersion.Add(versions[0]);
+                                lstLocalVersion.Add(localVersion);
                             }
                         }
                     }
@@ -210,6 +211,11 @@ namespace Galvivel.Windows.WebResourceManage.Service
                                 endTime = endTime,
                                 result = (httpRes.HttpStatus == 901 ? "TIMEOUT" : Convert.ToString(httpRes.HttpStatus)) + httpRes.Error
                             });
+                        }
+                        if (success == false)
+                        {
+                            i++;
+                            continue;
                         }
                         ZipUtil.UnZip(localZipPath, localPath, true);
                         bool result = DbService.GetInstance().SaveVersion(m);

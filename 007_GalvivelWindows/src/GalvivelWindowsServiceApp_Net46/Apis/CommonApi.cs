@@ -586,7 +586,7 @@ namespace Galvivel.Windows.Service.Apis
                 userVersions = localVersions
             };
             Dictionary<string, string> sidHeader = CreateSidHeader();
-            var requestResult = ApiRequester.ApiRequest<UserWebAppUpdateSettingModel, UpdateSettingInput>(needToken ? AppUrls.Login.QueryUserWebAppUpdateSettingFromAppV2 : AppUrls.Login.GetUserWebAppUpdateSettingV2, updateSettingInput, sidHeader, "GetWebAppUpdateSettingModel", retryTime: 2, header: RecordApiRequestBehavior);
+            var requestResult = ApiRequester.ApiRequest<UserWebAppUpdateSettingModel, UpdateSettingInput>(needToken ? AppUrls.Login.GetUserWebAppUpdateSettingV2 : AppUrls.Login.QueryUserWebAppUpdateSettingFromAppV2, updateSettingInput, sidHeader, "GetWebAppUpdateSettingModel", retryTime: 2, header: RecordApiRequestBehavior);
             return requestResult;
         }
         #endregion
@@ -878,7 +878,7 @@ namespace Galvivel.Windows.Service.Apis
             {
                 terminalType = 0
             };
-            var requestResult = ApiRequester.ApiRequest<string, GetPublicKeyInput>(AppUrls.Login.GetPublicKey, model, sidHeader, "GetPublicKey");
+            var requestResult = ApiRequester.ApiRequest<string, GetPublicKeyInput>(AppUrls.Login.GetPublicKey, model, sidHeader, "GetPublicKey", secretType: 0);
             return requestResult;
         }
         #endregion
@@ -895,7 +895,7 @@ namespace Galvivel.Windows.Service.Apis
             {
                 terminalType = 0
             };
-            var requestResult = ApiRequester.ApiRequest<string, GetPublicKeyInput>(AppUrls.Login.ResetPublicKey, model, sidHeader, "ResetPublicKey");
+            var requestResult = ApiRequester.ApiRequest<string, GetPublicKeyInput>(AppUrls.Login.ResetPublicKey, model, sidHeader, "ResetPublicKey", secretType: 0);
             return requestResult;
         }
         #endregion
@@ -912,7 +912,7 @@ namespace Galvivel.Windows.Service.Apis
             {
                 symmetricKey = symmetricKey
             };
-            var requestResult = ApiRequester.ApiRequest<string, SaveSymmetricKeyInput>(AppUrls.Login.SaveSymmetricKey, model, sidHeader, "SaveSymmetricKey", retryTime: 1);
+            var requestResult = ApiRequester.ApiRequest<string, SaveSymmetricKeyInput>(AppUrls.Login.SaveSymmetricKey, model, sidHeader, "SaveSymmetricKey", secretType: 1, retryTime: 1);
             return requestResult;
         }
         #endregion

@@ -18,7 +18,7 @@ namespace Galvivel.Windows.Service.Network
         private static NetStatusService _uniqueInstance;
         private static readonly object Locker = new object();
         private ILogger logger = LogManager.GetCurrentClassLogger();
-        private readonly List<string> TestDomains = new List<string> { "www.baidu.com", "8.8.8.8" };
+        private readonly List<string> TestDomains = new List<string>((System.Configuration.ConfigurationManager.AppSettings["NetStatusTestDomains"] ?? "www.baidu.com,8.8.8.8").Split(','));
 
         private bool _isConnected = true;
         private long _lastUpdatedTicks;

@@ -48,7 +48,7 @@ namespace Galvivel.Windows.Service.Speech
         {
             try
             {
-                string url = "https://nls-gateway.cn-shanghai.aliyuncs.com/stream/v1/asr";
+                string url = System.Configuration.ConfigurationManager.AppSettings["SpeechAsrUrl"] ?? "https://nls-gateway.cn-shanghai.aliyuncs.com/stream/v1/asr";
                 url += "?appkey=" + appkey;
                 url += "&format=" + format;
                 url += "&sample_rate=" + sampleRate;

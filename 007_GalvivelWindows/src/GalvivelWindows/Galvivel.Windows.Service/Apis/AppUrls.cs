@@ -270,7 +270,7 @@ namespace Galvivel.Windows.Service.Apis
             /// <summary>
             /// 获取外网IP
             /// </summary>
-            public static string GetInternetIp => "https://ipinfo.io/ip";
+            public static string GetInternetIp => System.Configuration.ConfigurationManager.AppSettings["InternetIpUrl"] ?? "https://ipinfo.io/ip";
         }
     }
 }

@@ -33,17 +33,17 @@ namespace Galvivel.Windows.Service.Database
         {
             try
             {
-                _databaseFile = $"{CommonUtils.GetApplicationDirectory()}\\DbFiles" +
-                    (AppBaseConfig.Instance.Environment == SystemEnvironmentName.Development ? $@"\LonchDevelopment" : "") +
-                    $@"\{AppBaseConfig.Instance.ExeName.Replace(".exe", "")}_enc.db";
+                _databaseFile = Path.Combine(CommonUtils.GetApplicationDirectory(), "DbFiles",
+                    (AppBaseConfig.Instance.Environment == SystemEnvironmentName.Development ? "LonchDevelopment" : ""),
+                    $"{AppBaseConfig.Instance.ExeName.Replace(".exe", "")}_enc.db");
 
                 if (AppBaseConfig.Instance.ClientType == AppClientType.ExchangeServer)
                 {
-                    _databaseFile = $"{CommonUtils.GetApplicationDirectory()}\\DbFiles\\DataBridge.db";
+                    _databaseFile = Path.Combine(CommonUtils.GetApplicationDirectory(), "DbFiles", "DataBridge.db");
                 }
                 else if (AppBaseConfig.Instance.ClientType == AppClientType.CloudConsultingRoom)
                 {
-                    _databaseFile = $"{CommonUtils.GetApplicationDirectory()}\\DbFiles\\CloudConsultingRoom.db";
+                    _databaseFile = Path.Combine(CommonUtils.GetApplicationDirectory(), "DbFiles", "CloudConsultingRoom.db");
                 }
 
                 FileInfo fileInfo = new FileInfo(_databaseFile);
@@ -359,7 +359,7 @@ namespace Galvivel.Windows.Service.Database
                         sql = "select software_id,version_id current_version_id from appversion where app_code=@appCode";
                         lstParames.Add(new CustomDbParameter("@appCode", appCode));
                     }
-                    var res = connection.GetListBySql<ToolbarVersionViewModel>(sql);
+                    var res = connection.GetListBySql<ToolbarVersionViewModel>(sql, lstParames);
                     return res;
                 }
             }
@@ -1248,7 +1248,7 @@ namespace Galvivel.Windows.Service.Database
                         List<CustomDbParameter> lstParames = new List<CustomDbParameter>();
 
                         lstParames.Add(new CustomDbParameter("@userName", userName));
-                        lstParames.Add(new CustomDbParameter("@password", EncriptUtil.XorEncrypt(password)));
+                        lstParames.Add(new CustomDbParameter("@password", EncriptUtil.DesEncrypt(password, "DES_KEY_PLACEHOLDER")));
                         connection.ExecuteSql(sql, lstParames);
                     }
 
@@ -1279,7 +1279,7 @@ namespace Galvivel.Windows.Service.Database
                     string sql = "select userName value from userinfo where userName=@userName and password=@password ";
                     List<CustomDbParameter> lstParames = new List<CustomDbParameter>();
                     lstParames.Add(new CustomDbParameter("@userName", userName));
-                    lstParames.Add(new CustomDbParameter("@password", EncriptUtil.XorEncrypt(password)));
+                    lstParames.Add(new CustomDbParameter("@password", EncriptUtil.DesEncrypt(password, "DES_KEY_PLACEHOLDER")));
                     var tmp = connection.GetScalar(sql, lstParames);
 
                     result = tmp == null || string.IsNullOrEmpty(tmp.ToString()) ? false : true;
@@ -1397,7 +1397,7 @@ namespace Galvivel.Windows.Service.Database
                         {
                             var res = connection.DbContext.Ado.UseTran(() =>
                             {
-                                executeList.ForEach((executeSql) =>
+                                executeList.Where(x => x.type == "execute").ToList().ForEach((executeSql) =>
                                 {
                                     int count = 0;
                                     if (executeSql.paramList.Count > 0)

@@ -507,7 +507,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
             {
                 if (AppBaseConfig.Instance.ProductManager.ContainsKey(AppBaseConfig.Instance.CurrentProductID))
                 {
-                    packageInfo = (AppBaseConfig.Instance.ProductManager[AppBaseConfig.Instance.CurrentProductID] as UserWebAppUpdateSettingModel)?.webApps?.Find(m => m.app_package_name == packageName);
+                    packageInfo = (AppBaseConfig.Instance.ProductManager[AppBaseConfig.Instance.CurrentProductID] as PortalProduct)?.AppResourceInfo?.webApps?.Find(m => m.app_package_name == packageName);
                 }
             }
 
@@ -533,7 +533,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
             {
                 if (AppBaseConfig.Instance.ProductManager.ContainsKey(AppBaseConfig.Instance.CurrentProductID))
                 {
-                    packageInfo = (AppBaseConfig.Instance.ProductManager[AppBaseConfig.Instance.CurrentProductID] as UserWebAppUpdateSettingModel)?.webApps?.Find(m => m.app_package_name == packageName);
+                    packageInfo = (AppBaseConfig.Instance.ProductManager[AppBaseConfig.Instance.CurrentProductID] as PortalProduct)?.AppResourceInfo?.webApps?.Find(m => m.app_package_name == packageName);
                 }
             }
 
