@@ -2,9 +2,9 @@ namespace Galvivel.Windows.TIMSdk
 {
     public class TimAsyncCommand
     {
-        public TimAsyncCommand(long id)
+        public TimAsyncCommand(long module = 0)
         {
-            this.FromJsId = id;
+            this.FromJsId = module;
         }
         public int Id { get; set; }
         public string Command { get; set; }

@@ -776,12 +776,34 @@ namespace Galvivel.Windows.TIMSdk
         [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
         public delegate void TIMCommCallbackDelegate(UInt32 code, string desc, string json_params, IntPtr user_data);
 
-        public static TIMCommCallbackDelegate tIMCommCallbackDelegate { get; set; }
+        public static TIMCommCallbackDelegate tIMCommCallbackDelegate { get => _tIMCommCallbackDelegate; set => _tIMCommCallbackDelegate = Alive(value); }
+        private static TIMCommCallbackDelegate _tIMCommCallbackDelegate;
+
+        /// <summary>
+        /// 交给SDK的异步回调委托在回调前不能被回收：同一处理方法只用一个委托实例并一直持有
+        /// </summary>
+        private static T Alive<T>(T callback) where T : Delegate
+        {
+            lock (aliveCallbacks)
+            {
+                if (callback == null)
+                {
+                    return null;
+                }
+                if (!aliveCallbacks.TryGetValue(callback, out var kept))
+                {
+                    aliveCallbacks[callback] = kept = callback;
+                }
+                return (T)kept;
+            }
+        }
+        private static readonly System.Collections.Generic.Dictionary<Delegate, Delegate> aliveCallbacks = new System.Collections.Generic.Dictionary<Delegate, Delegate>();
 
         [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
         public delegate void TIMCommCallbackDelegatePtr(UInt32 code, string desc, IntPtr json_params, IntPtr user_data);
 
-        public static TIMCommCallbackDelegatePtr tIMCommCallbackDelegatePtr { get; set; }
+        public static TIMCommCallbackDelegatePtr tIMCommCallbackDelegatePtr { get => _tIMCommCallbackDelegatePtr; set => _tIMCommCallbackDelegatePtr = Alive(value); }
+        private static TIMCommCallbackDelegatePtr _tIMCommCallbackDelegatePtr;
 
 
         [UnmanagedFunctionPointer(CallingConvention.Cdecl)]

@@ -25,6 +25,8 @@ namespace Galvivel.Windows.TIMSdk.Util
         {
             string value = enumValue.ToString();
             System.Reflection.FieldInfo field = enumValue.GetType().GetField(value);
+            if (field == null)    //未定义的值（如SDK的错误码）直接返回数值
+                return value;
             object[] objs = field.GetCustomAttributes(typeof(DescriptionAttribute), false);    //获取描述属性
             if (objs.Length == 0)    //当描述属性没有时，直接返回名称
                 return value;

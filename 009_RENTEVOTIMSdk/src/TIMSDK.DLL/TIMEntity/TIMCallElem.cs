@@ -28,62 +28,62 @@ namespace Galvivel.Windows.TIMSdk.TIMEntity.Message.Elem
                 if (jObject.Property("elem_type") != null)
                 {
                     // 文本元素
-                    if (Convert.ToInt32(jObject["elem_type"]) == (int) TIMElemType.kTIMText)
+                    if (Convert.ToInt32(jObject["elem_type"]) == (int) TIMElemType.kTIMElem_Text)
                     {
                         return new TextElem();
                     }
                     // 图片元素
-                    else if (Convert.ToInt32(jObject["elem_type"]) == (int) TIMElemType.kTIMImage)
+                    else if (Convert.ToInt32(jObject["elem_type"]) == (int) TIMElemType.kTIMElem_Image)
                     {
                         return new ImageElem();
                     }
                     // 语音元素
-                    else if (Convert.ToInt32(jObject["elem_type"]) == (int) TIMElemType.kTIMSound)
+                    else if (Convert.ToInt32(jObject["elem_type"]) == (int) TIMElemType.kTIMElem_Sound)
                     {
                         return new SoundElem();
                     }
                     // 自定义元素
-                    else if (Convert.ToInt32(jObject["elem_type"]) == (int) TIMElemType.kTIMCustom)
+                    else if (Convert.ToInt32(jObject["elem_type"]) == (int) TIMElemType.kTIMElem_Custom)
                     {
                         return new CustomElem();
                     }
                     // 文件元素
-                    else if (Convert.ToInt32(jObject["elem_type"]) == (int) TIMElemType.kTIMFile)
+                    else if (Convert.ToInt32(jObject["elem_type"]) == (int) TIMElemType.kTIMElem_File)
                     {
                         return new FileElem();
                     }
                     // 群提示元素
-                    else if (Convert.ToInt32(jObject["elem_type"]) == (int) TIMElemType.kTIMGroupTips)
+                    else if (Convert.ToInt32(jObject["elem_type"]) == (int) TIMElemType.kTIMElem_GroupTips)
                     {
                         return new GroupTipsElem();
                     }
                     // 表情元素
-                    else if (Convert.ToInt32(jObject["elem_type"]) == (int) TIMElemType.kTIMFace)
+                    else if (Convert.ToInt32(jObject["elem_type"]) == (int) TIMElemType.kTIMElem_Face)
                     {
                         return new FaceElem();
                     }
                     // 地理位置元素
-                    else if (Convert.ToInt32(jObject["elem_type"]) == (int) TIMElemType.kTIMLocation)
+                    else if (Convert.ToInt32(jObject["elem_type"]) == (int) TIMElemType.kTIMElem_Location)
                     {
                         return new LocationElem();
                     }
                     // 群组系统通知元素
-                    else if (Convert.ToInt32(jObject["elem_type"]) == (int) TIMElemType.kTIMGroupReport)
+                    else if (Convert.ToInt32(jObject["elem_type"]) == (int) TIMElemType.kTIMElem_GroupReport)
                     {
                         return new GroupReportElem();
                     }
                     // 视频元素
-                    else if (Convert.ToInt32(jObject["elem_type"]) == (int) TIMElemType.kTIMVideo)
+                    else if (Convert.ToInt32(jObject["elem_type"]) == (int) TIMElemType.kTIMElem_Video)
                     {
                         return new VideoElem();
                     }
                     // 资料关系链变更
-                    else if (Convert.ToInt32(jObject["elem_type"]) == (int) TIMElemType.kTIMFriendChangeTips)
+                    else if (Convert.ToInt32(jObject["elem_type"]) == (int) TIMElemType.kTIMElem_FriendChange)
                     {
                         return new FriendChangeElem();
                     }
                     // 资料变更资料
-                    else if (Convert.ToInt32(jObject["elem_type"]) == (int) TIMElemType.kTIMProfileChangeTips)
+                    else if (Convert.ToInt32(jObject["elem_type"]) == (int) TIMElemType.kTIMElem_ProfileChange)
                     {
                         return new ProfileChangeElem();
                     }

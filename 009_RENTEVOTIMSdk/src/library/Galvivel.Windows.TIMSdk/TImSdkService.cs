@@ -308,7 +308,7 @@ namespace Galvivel.Windows.TIMSdk
         {
             IntPtr user_data = new IntPtr(cmd.Id);
             NativeTIm.tIMCommCallbackDelegate = TIMConvCleanConversationUnreadMessageCountCallbackDelegate;
-            return GetTIMResult<TIMResult>(NativeTIm.TIMMsgMarkAllMessageAsRead(NativeTIm.tIMCommCallbackDelegate, user_data));
+            return GetTIMResult<TIMResult>(NativeTIm.TIMConvCleanConversationUnreadMessageCount(convId, cleanTimestamp, cleanSequence, NativeTIm.tIMCommCallbackDelegate, user_data));
         }
 
         private void TIMConvCleanConversationUnreadMessageCountCallbackDelegate(uint code, string desc, string json_params, IntPtr user_data)
@@ -1076,7 +1076,7 @@ namespace Galvivel.Windows.TIMSdk
                 CommandId = cmd.Id,
                 GroupId = model.group_delete_member_param_group_id
             })); ;
-            return GetTIMResult<TIMResult>(NativeTIm.TIMGroupInviteMember(str, NativeTIm.tIMCommCallbackDelegate, user_data));
+            return GetTIMResult<TIMResult>(NativeTIm.TIMGroupDeleteMember(str, NativeTIm.tIMCommCallbackDelegate, user_data));
         }
 
         private void HandleTIMGroupDeleteMember(uint code, string desc, string json_params, IntPtr user_data)
@@ -1256,14 +1256,14 @@ namespace Galvivel.Windows.TIMSdk
         {
             try
             {
-                NativeTIm.TIMCommCallbackDelegatePtr commCallbackDelegatePtr = HandleTIMGroupModifyGroupInfo;
+                tIMCommCallbackDelegatePtr = HandleTIMGroupModifyGroupInfo;
                 IntPtr user_data = new IntPtr(cmd.Id);
                 var str = JsonConvert.SerializeObject(model);
                 byte[] strBytes = System.Text.Encoding.UTF8.GetBytes(str);
                 IntPtr unManagedPointer = Marshal.AllocHGlobal(strBytes.Length + 1);
                 Marshal.Copy(strBytes, 0, unManagedPointer, strBytes.Length);
                 Marshal.WriteByte(unManagedPointer, strBytes.Length, 0);
-                int result = NativeTIm.TIMGroupModifyGroupInfo(unManagedPointer, commCallbackDelegatePtr, user_data);
+                int result = NativeTIm.TIMGroupModifyGroupInfo(unManagedPointer, tIMCommCallbackDelegatePtr, user_data);
                 Marshal.FreeHGlobal(unManagedPointer);
                 return GetTIMResult<TIMResult>(result);
             }

@@ -609,7 +609,7 @@ namespace Galvivel.Windows.AppBusiness.General
                 var option = "YUNWENZHEN.IM_KICKOFF_SELF";
 
                 // c2c单聊发送，自己账号向自己账号发送消息
-                TImSdkService.GetInstance.TIMMsgSendCustomMsg(AppBaseConfig.Instance.SystemConfigs.TimUserSig.userId, TIMConvType.c2c, imContent, option, command, false);
+                TImSdkService.GetInstance.TIMMsgSendCustomMsg(AppBaseConfig.Instance.SystemConfigs.TimUserSig.userId, TIMConvType.kTIMConv_C2C, imContent, option, command, false);
             }
             catch (Exception ex)
             {

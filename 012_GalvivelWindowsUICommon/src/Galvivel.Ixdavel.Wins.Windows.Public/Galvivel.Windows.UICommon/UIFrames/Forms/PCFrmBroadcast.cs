@@ -771,7 +771,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
                 };
                 CommonService.AddTimCommand(cmd);
                 var data = Galvivel.Windows.Common.ConvertUtil.SerializeObject(param);
-                TImSdkService.GetInstance.TIMMsgSendCustomMsg(roomAnchor, TIMEnum.TIMConvType.TIM_C2C, data, "livelink", cmd, false);
+                TImSdkService.GetInstance.TIMMsgSendCustomMsg(roomAnchor, TIMEnum.TIMConvType.kTIMConv_C2C, data, "livelink", cmd, false);
             }
             catch(Exception exp)
             {
@@ -805,7 +805,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
                     };
                     CommonService.AddTimCommand(cmd);
                     var param = Galvivel.Windows.Common.ConvertUtil.SerializeObject(info);
-                    if (TImSdkService.GetInstance.TIMMsgSendCustomMsg(toUserId, TIMEnum.TIMConvType.TIM_C2C, param, "livelink", cmd, false).Code == 0)
+                    if (TImSdkService.GetInstance.TIMMsgSendCustomMsg(toUserId, TIMEnum.TIMConvType.kTIMConv_C2C, param, "livelink", cmd, false).Code == 0)
                     {
                         NoticeLiveLinkDataViewModel viewModel = _liveLinkUsers.Find(e => e.userId == toUserId);
                         if (viewModel != null)
@@ -886,7 +886,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
                 };
                 CommonService.AddTimCommand(cmd);
                 var param = Galvivel.Windows.Common.ConvertUtil.SerializeObject(setting);
-                TImSdkService.GetInstance.TIMMsgSendCustomMsg(setting.userId, TIMEnum.TIMConvType.TIM_C2C, param, "livelink", cmd, false);
+                TImSdkService.GetInstance.TIMMsgSendCustomMsg(setting.userId, TIMEnum.TIMConvType.kTIMConv_C2C, param, "livelink", cmd, false);
             }
             catch (Exception exp)
             {
@@ -1904,7 +1904,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
                     };
                     CommonService.AddTimCommand(cmd);
 					var param = Galvivel.Windows.Common.ConvertUtil.SerializeObject(model);
-					TImSdkService.GetInstance.TIMMsgSendCustomMsg(user, TIMEnum.TIMConvType.TIM_C2C, param, "livelink", cmd, false);
+					TImSdkService.GetInstance.TIMMsgSendCustomMsg(user, TIMEnum.TIMConvType.kTIMConv_C2C, param, "livelink", cmd, false);
                 }
                 catch(Exception exp)
                 {

@@ -186,7 +186,7 @@ namespace Galvivel.Windows.AppBusiness.Protocol
             {
                 if (!m.isSelf)
                 {
-                    var str = m.Message_Conv_Type == TIMConvType.TIM_GROUP ? "recivedGroupTextMessage" : "recivedC2CTextMessage";
+                    var str = m.Message_Conv_Type == TIMConvType.kTIMConv_Group ? "recivedGroupTextMessage" : "recivedC2CTextMessage";
 
                     var testData = CreateBridegeProtocolData<LCTXIMMessageModel>(str, m);
 
@@ -289,7 +289,7 @@ namespace Galvivel.Windows.AppBusiness.Protocol
         private void OnTimMsgGetMsgList(TimResultModel timResult, List<LCTXIMMessageModel> messInfo)
         {
             var command = new TimAsyncCommand(fromJsId) { Command = "getC2CHistoryMessageList" };
-            if (messInfo.Count > 0 && messInfo[0].Message_Conv_Type == TIMConvType.TIM_GROUP)
+            if (messInfo.Count > 0 && messInfo[0].Message_Conv_Type == TIMConvType.kTIMConv_Group)
             {
                 command.Command = "getGroupHistoryMessageList";
             }

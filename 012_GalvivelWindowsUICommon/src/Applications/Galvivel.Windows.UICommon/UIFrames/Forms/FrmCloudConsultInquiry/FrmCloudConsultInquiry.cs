@@ -395,7 +395,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
                     Sn = $"pc{Guid.NewGuid():n}",
                     Command = "inquirySendIMMessage",
                 };
-                TImSdkService.GetInstance.TIMMsgSendCustomMsg(this.PeerImUserId, TIMEnum.TIMConvType.TIM_C2C, customValue, desc, command, false);
+                TImSdkService.GetInstance.TIMMsgSendCustomMsg(this.PeerImUserId, TIMEnum.TIMConvType.kTIMConv_C2C, customValue, desc, command, false);
             }
             catch (Exception e)
             {

@@ -31,7 +31,7 @@ namespace Galvivel.Windows.AppBusiness.Communication.BridgeProtocolApis.IM
                     Msg_Getmsglist_Param_Is_Forward = false
                 };
 
-                TImSdkService.GetInstance.TIMMsgGetMsgList(bp.args.Data.groupID, TIMConvType.TIM_GROUP, getMsgListParam, timAsyncCommand);
+                TImSdkService.GetInstance.TIMMsgGetMsgList(bp.args.Data.groupID, TIMConvType.kTIMConv_Group, getMsgListParam, timAsyncCommand);
 
                 return null;
             }
@@ -57,7 +57,7 @@ namespace Galvivel.Windows.AppBusiness.Communication.BridgeProtocolApis.IM
                     Message_Sender = bp.sender,
                     Message_Seq = bp.seq,
                     Message_Conv_Id = bp.groupId,
-                    Message_Conv_Type = TIMConvType.TIM_GROUP,
+                    Message_Conv_Type = TIMConvType.kTIMConv_Group,
                     Message_Unique_Id = bp.uniqueId
                 };
 

@@ -20,7 +20,7 @@ namespace Galvivel.Windows.AppBusiness.Communication.BridgeProtocolApis.IM
                 BridgeProtocol<ImReportAsReadInput> bp = context.JsonString.DeserializeJsonToObject<BridgeProtocol<ImReportAsReadInput>>();
                 var timAsyncCommand = CommonService.CreateTimCommand(input.command, input.sn, context.CommandId);
 
-                TImSdkService.GetInstance.TIMMsgReportReaded(bp.args.Data.userID, TIMConvType.TIM_C2C, "", timAsyncCommand);
+                TImSdkService.GetInstance.TIMMsgReportReaded(bp.args.Data.userID, TIMConvType.kTIMConv_C2C, "", timAsyncCommand);
 
                 return null;
             }

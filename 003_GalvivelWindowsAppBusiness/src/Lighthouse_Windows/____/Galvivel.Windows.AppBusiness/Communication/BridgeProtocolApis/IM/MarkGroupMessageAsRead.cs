@@ -20,7 +20,7 @@ namespace Galvivel.Windows.AppBusiness.Communication.BridgeProtocolApis.IM
                 BridgeProtocol<GroupBaseInput> bp = context.JsonString.DeserializeJsonToObject<BridgeProtocol<GroupBaseInput>>();
                 var timAsyncCommand = CommonService.CreateTimCommand(input.command, input.sn, context.CommandId);
 
-                TImSdkService.GetInstance.TIMMsgReportReaded(bp.args.Data.groupId, TIMConvType.TIM_GROUP, "", timAsyncCommand);
+                TImSdkService.GetInstance.TIMMsgReportReaded(bp.args.Data.groupId, TIMConvType.kTIMConv_Group, "", timAsyncCommand);
 
                 return null;
             }

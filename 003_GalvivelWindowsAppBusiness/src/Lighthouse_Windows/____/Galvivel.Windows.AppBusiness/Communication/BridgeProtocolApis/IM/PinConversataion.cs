@@ -21,18 +21,18 @@ namespace Galvivel.Windows.AppBusiness.Communication.BridgeProtocolApis.IM
 
                 var timAsyncCommand = CommonService.CreateTimCommand(input.command, input.sn, context.CommandId);
 
-                TIMConvType type = TIMConvType.TIM_C2C;
+                TIMConvType type = TIMConvType.kTIMConv_C2C;
                 var conversationId = bp.args.Data.conversationId;
                 if (!string.IsNullOrEmpty(conversationId))
                 {
                     if (conversationId.StartsWith("c2c_"))
                     {
-                        type = TIMConvType.TIM_C2C;
+                        type = TIMConvType.kTIMConv_C2C;
                         conversationId = conversationId.Replace("c2c_", "");
                     }
                     else if (conversationId.StartsWith("group_"))
                     {
-                        type = TIMConvType.TIM_GROUP;
+                        type = TIMConvType.kTIMConv_Group;
                         conversationId = conversationId.Replace("group_", "");
                     }
                 }

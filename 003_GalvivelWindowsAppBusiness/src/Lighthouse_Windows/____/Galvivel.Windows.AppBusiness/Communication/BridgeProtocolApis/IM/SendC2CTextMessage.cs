@@ -27,7 +27,7 @@ namespace Galvivel.Windows.AppBusiness.Communication.BridgeProtocolApis.IM
 
                 var jsonInput = bp.args.Data.SerializeObject();
 
-                TImSdkService.GetInstance.TIMMsgSendTextMsg(bp.args.Data.userID, TIMConvType.TIM_C2C, bp.args.Data.text, timAsyncCommand);
+                TImSdkService.GetInstance.TIMMsgSendTextMsg(bp.args.Data.userID, TIMConvType.kTIMConv_C2C, bp.args.Data.text, timAsyncCommand);
                 return null;
             }
             catch (Exception ex) 

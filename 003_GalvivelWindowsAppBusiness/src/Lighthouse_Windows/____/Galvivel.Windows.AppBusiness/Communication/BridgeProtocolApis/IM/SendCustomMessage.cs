@@ -21,7 +21,7 @@ namespace Galvivel.Windows.AppBusiness.Communication.BridgeProtocolApis.IM
                 BridgeProtocol<SendCustomMessageInput> bp = context.JsonString.DeserializeJsonToObject<BridgeProtocol<SendCustomMessageInput>>();
 
                 var timAsyncCommand = CommonService.CreateTimCommand(input.command, input.sn, context.CommandId);
-                TImSdkService.GetInstance.TIMMsgSendCustomMsg(bp.args.Data.userID, TIMConvType.TIM_C2C, bp.args.Data.text, bp.args.Data.desc, timAsyncCommand, false);
+                TImSdkService.GetInstance.TIMMsgSendCustomMsg(bp.args.Data.userID, TIMConvType.kTIMConv_C2C, bp.args.Data.text, bp.args.Data.desc, timAsyncCommand, false);
 
                 return new ApiResult<object>
                 {

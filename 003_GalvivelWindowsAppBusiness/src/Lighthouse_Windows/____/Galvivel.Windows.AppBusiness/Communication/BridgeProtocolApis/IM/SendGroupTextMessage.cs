@@ -20,7 +20,7 @@ namespace Galvivel.Windows.AppBusiness.Communication.BridgeProtocolApis.IM
                 BridgeProtocol<SendGroupMessageInput> bp = context.JsonString.DeserializeJsonToObject<BridgeProtocol<SendGroupMessageInput>>();
 
                 var timAsyncCommand = CommonService.CreateTimCommand(input.command, input.sn, context.CommandId);
-                TImSdkService.GetInstance.TIMMsgSendTextMsg(bp.args.Data.groupID, TIMConvType.TIM_GROUP, bp.args.Data.text, timAsyncCommand);
+                TImSdkService.GetInstance.TIMMsgSendTextMsg(bp.args.Data.groupID, TIMConvType.kTIMConv_Group, bp.args.Data.text, timAsyncCommand);
 
                 return null;
             }
