@@ -94,8 +94,8 @@ namespace Galvivel.Windows.Upgrade
                 mainAppName = appName;
                 LogUtil.WriteLog("------------------启动升级程序-------------------");
                 LogUtil.WriteLog("clientID:" + clientId + ";appClientId:" + appClientId + ";appName:" + appName);
-                Process[] plist = Process.GetProcessesByName(mainAppName);
-                foreach (var process in plist) process.Kill();
+                Process[] plist = Process.GetProcessesByName(Path.GetFileNameWithoutExtension(mainAppName));
+                foreach (var process in plist) { process.Kill(); process.WaitForExit(5000); }
 
                 string error = string.Empty;
                 ClientUpdateInput inputModel = new ClientUpdateInput();
@@ -170,9 +170,9 @@ namespace Galvivel.Windows.Upgrade
 
         private bool DoDownloadFile(string baseUrl, UpdateFileInfo file)
         {
-            string fileUrl = baseUrl + file.fileName;
+            string fileUrl = baseUrl + "/" + CommonUtils.ToRelativePath(file.fileName);
             fileUrl = fileUrl.Replace("\\", "/");
-            string localPath = RootPath + "\\Download" + file.fileName;
+            string localPath = Path.Combine(RootPath, "Download", CommonUtils.ToRelativePath(file.fileName));
             bool result = true;
             try
             {
@@ -240,14 +240,14 @@ namespace Galvivel.Windows.Upgrade
             {
                 string sourcePath = Path.Combine(RootPath, "Download");
                 string destinationPath = RootPath;
-                if (!lstDownloadFile[i].fileName.StartsWith("\\Update\\", StringComparison.OrdinalIgnoreCase))
+                if (!CommonUtils.ToRelativePath(lstDownloadFile[i].fileName).StartsWith("Update" + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
                 {
                     try
                     {
                         if (!string.IsNullOrEmpty(lstDownloadFile[i].fileName))
                         {
-                            sourcePath = sourcePath + lstDownloadFile[i].fileName;
-                            destinationPath = destinationPath + lstDownloadFile[i].fileName;
+                            sourcePath = Path.Combine(sourcePath, CommonUtils.ToRelativePath(lstDownloadFile[i].fileName));
+                            destinationPath = Path.Combine(destinationPath, CommonUtils.ToRelativePath(lstDownloadFile[i].fileName));
                         }
                         FileInfo fileInfo = new FileInfo(destinationPath);
                         if (!Directory.Exists(fileInfo.DirectoryName)) Directory.CreateDirectory(fileInfo.DirectoryName);
@@ -272,7 +272,7 @@ namespace Galvivel.Windows.Upgrade
             {
                 downloadedSize = downloadedSize + aDownloadLength;
                 Trace.WriteLine(downloadedSize);
-                var index = Convert.ToInt32((downloadedSize * 12) / Total) + 1;
+                var index = Total > 0 ? Convert.ToInt32(Math.Min(downloadedSize, Total) * 12 / Total) + 1 : 13;
                 if (index != currentIndex)
                 {
                     currentIndex = index;
@@ -296,7 +296,7 @@ namespace Galvivel.Windows.Upgrade
                 error = "升级目录不存在";
                 return false;
             }
-            Process[] plist = Process.GetProcessesByName(mainAppName);
+            Process[] plist = Process.GetProcessesByName(Path.GetFileNameWithoutExtension(mainAppName));
             if (plist.Length > 0)
             {
                 error = "客户端已启动，无法更新！";
@@ -326,7 +326,7 @@ namespace Galvivel.Windows.Upgrade
             {
                 foreach (UpdateFileInfo info in updateInfoList)
                 {
-                    var filePath = RootPath + info.fileName;
+                    var filePath = Path.Combine(RootPath, CommonUtils.ToRelativePath(info.fileName));
                     if (!System.IO.File.Exists(filePath))
                     {
                         needToUpdateList.Add(info);
@@ -355,7 +355,7 @@ namespace Galvivel.Windows.Upgrade
         {
             try
             {
-                Process[] plist = Process.GetProcessesByName(mainAppName);
+                Process[] plist = Process.GetProcessesByName(Path.GetFileNameWithoutExtension(mainAppName));
                 foreach (var process in plist)
                     process.Kill();
 
@@ -428,7 +428,7 @@ namespace Galvivel.Windows.Upgrade
 
         private void FrmUpgrade_Load(object sender, EventArgs e)
         {
-            if (_args.Count == 4)
+            if (_args?.Count == 4)
             {
                 var clientId = _args[0];
                 var appClientId = _args[1];
@@ -474,7 +474,7 @@ namespace Galvivel.Windows.Upgrade
             this.ClientSize = new System.Drawing.Size(750, 602);
             this.Controls.Add(this.galvivelPanel1);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
-            this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
+            this.Icon = Icon.ExtractAssociatedIcon(Application.ExecutablePath);
             this.Name = "FrmUpgrade";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "Form1";
