@@ -101,6 +101,11 @@ namespace Galvivel.Gateway.Stub
                     return;
                 }
                 var body = await new StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEndAsync();
+                if (path.StartsWith("/insurance"))
+                {
+                    HandleInsurance(ctx, path, body);
+                    return;
+                }
                 if (path.StartsWith("/log/"))
                 {
                     Store.Log($"LOG {path} {body}");

@@ -9,7 +9,7 @@ namespace Galvivel.Windows.MedicalInsurance.MedicalInsurance
         public string respond_time { get; set; }
         public string signtype { get; set; }
         public string cainfo { get; set; }
-        public object output { get; set; }
+        public dynamic output { get; set; }
 
     }
 }

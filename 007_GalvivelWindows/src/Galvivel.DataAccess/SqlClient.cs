@@ -62,6 +62,8 @@ namespace Galvivel.DataAccess
                 case DatabaseType.Sqlite:
                     // 系统的 libsqlite3 不支持加密，去掉连接串中的 Password
                     return new SQLiteConnection(Regex.Replace(config.ConnectionString, @"(^|;)\s*Password\s*=[^;]*", "", RegexOptions.IgnoreCase));
+                case DatabaseType.MySql:
+                    return new MySql.Data.MySqlClient.MySqlConnection(config.ConnectionString);
                 default:
                     throw new NotSupportedException(config.DbType.ToString());
             }

@@ -28,5 +28,15 @@ namespace Galvivel.Windows.Common.Helper
         {
             return ConvertUtil.SerializeObject(obj);
         }
+
+        public static bool ToBoolean(string value, bool defaultValue)
+        {
+            return bool.TryParse(value, out var result) ? result : value == "1" || (value != "0" && defaultValue);
+        }
+
+        public static int ToInt32(this string value, int defaultValue)
+        {
+            return int.TryParse(value, out var result) ? result : defaultValue;
+        }
     }
 }

@@ -6,11 +6,11 @@ namespace Galvivel.Windows.Common.Utils
 {
     public class ConfigHelper
     {
-        public static readonly string ConfigFolder = GetAppLocation() + "\\ConfigFiles\\";
+        public static readonly string ConfigFolder = Path.Combine(GetAppLocation(), "ConfigFiles") + Path.DirectorySeparatorChar;
 
-        public static readonly string DatabaseDataFolder = GetAppLocation() + "\\DbFiles\\";
+        public static readonly string DatabaseDataFolder = Path.Combine(GetAppLocation(), "DbFiles") + Path.DirectorySeparatorChar;
 
-        public static readonly string DataBackupFolder = GetAppLocation() + "\\DataBackup\\";
+        public static readonly string DataBackupFolder = Path.Combine(GetAppLocation(), "DataBackup") + Path.DirectorySeparatorChar;
 
         private static string GetAppLocation()
         {

@@ -100,7 +100,7 @@ namespace Galvivel.Windows.MedicalInsurance.MedicalInsurance
 
             return default(T);
         }
-        public static T ConvertStringToEnum<T>(string enumString)
+        public static T ConvertStringToEnum<T>(this string enumString)
         {
             return (T)Enum.Parse(typeof(T), enumString);
         }

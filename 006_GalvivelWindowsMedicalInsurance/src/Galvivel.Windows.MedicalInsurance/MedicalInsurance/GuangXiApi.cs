@@ -23,7 +23,7 @@ using System.Windows.Forms;
 
 namespace Galvivel.Windows.MedicalInsurance.MedicalInsurance
 {
-    public  class GuangXiApi: YinhaiApi
+    public  class GuangXiApi: YinhaiApi, IInsuranceApi
     {
         protected ILogger logger = LogManager.GetCurrentClassLogger();
 
@@ -279,7 +279,7 @@ namespace Galvivel.Windows.MedicalInsurance.MedicalInsurance
                 }
                 else
                 {
-                    if (InsuranceContext.Instance.InsuranceSetting.Environment == EnvType.Sit)
+                    if (InsuranceContext.Instance.InsuranceSetting.Environment == InsuranceEnvironmentName.Test)
                     {
                         InsuranceContext.Instance.InsuranceSetting.SignNo = "9001000001";
                         InsuranceContext.Instance.InsuranceSetting.SignExpiresTime = DateTime.Now.AddHours(12);
@@ -330,7 +330,8 @@ namespace Galvivel.Windows.MedicalInsurance.MedicalInsurance
                 string strMsg = string.Empty;
 
                 // 通过 COM 组件名称获取类型
-                Type comType = Type.GetTypeFromProgID("YinHai.XJ.Actual.Interface.New");
+                // 没有COM的环境（Mono）由设置把 ProgID 指向替代的类型
+                Type comType = System.Configuration.ConfigurationManager.AppSettings["YinHai.XJ.Actual.Interface.New"] is string typeName ? Type.GetType(typeName, true) : Type.GetTypeFromProgID("YinHai.XJ.Actual.Interface.New");
 
                 // 创建 COM 组件的实例
                 Object comObject = Activator.CreateInstance(comType);

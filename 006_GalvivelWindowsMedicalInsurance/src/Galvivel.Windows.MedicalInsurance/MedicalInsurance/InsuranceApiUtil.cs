@@ -8,7 +8,7 @@ namespace Galvivel.Windows.MedicalInsurance.MedicalInsurance
     {
         public Config config { get; set; }
         public CommonInfo common { get; set; }
-        public object input { get; set; }
+        public dynamic input { get; set; }
 
     }
 
@@ -24,7 +24,7 @@ namespace Galvivel.Windows.MedicalInsurance.MedicalInsurance
     public class InsuranceAssistApiInput
     {
         public string command { get; set; }
-        public object param { get; set; }
+        public dynamic param { get; set; }
     }
     public class InsuranceSettingsModel
     {

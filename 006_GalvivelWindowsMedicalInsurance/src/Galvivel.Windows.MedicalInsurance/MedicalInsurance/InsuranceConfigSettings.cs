@@ -50,8 +50,8 @@ namespace Galvivel.Windows.MedicalInsurance.MedicalInsurance
                     : EnumExt.ConvertStringToEnum<InsuranceArea>(config.area);
                 useProxy = config.useProxy;
                 dataSourceType = config.institutionType == "1"
-                    ? DataSourceType.InstitutionAccount
-                    : DataSourceType.Clinic;
+                    ? DataSourceType.Clinic
+                    : DataSourceType.Pharmacy;
                 proxyUrl = config.proxyIp;
                 insuranceApiUrl = config.insuranceApiUrl;
                 electronicVoucherUrl = config.electronicVoucherUrl;

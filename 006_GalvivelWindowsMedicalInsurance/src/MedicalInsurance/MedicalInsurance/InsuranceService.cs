@@ -81,10 +81,15 @@ namespace Galvivel.Windows.MedicalInsurance.MedicalInsurance
             {
                 case "JiLin":
                     {
-                        insApi = new GuangXiApi();
+                        insApi = new PlcLoc.JiLinApi();
                         break;
                     }
                 case "GuangXi":
+                    {
+                        insApi = new GuangXiApi();
+                        break;
+                    }
+                case "ShanXi":
                     {
                         insApi = new InsuranceApi.YinHaiInsurance.YinhaiApi();
                         break;
@@ -104,7 +109,7 @@ namespace Galvivel.Windows.MedicalInsurance.MedicalInsurance
                 //连接医保
                 if (input.config.operate_type == "1")
                 {
-                    if (InsuranceContext.Instance.InsuranceSetting.Environment == Enums.InsuranceEnvironment.Test)
+                    if (InsuranceContext.Instance.InsuranceSetting.Environment == InsuranceEnvironmentName.Test)
                     {
                         result = new WebApiResult<InsuranceApiOutput>
                         {
@@ -140,7 +145,7 @@ namespace Galvivel.Windows.MedicalInsurance.MedicalInsurance
                 }
                 else if (input.config.operate_type == "3")
                 {
-                    if (InsuranceContext.Instance.InsuranceSetting.Environment == Enums.InsuranceEnvironment.Test)
+                    if (InsuranceContext.Instance.InsuranceSetting.Environment == InsuranceEnvironmentName.Test)
                     {
                         InsuranceApiOutput output = Common.ConvertUtil.DeserializeJsonToObject<InsuranceApiOutput>(InsuranceCommonService.ReadInsuranceLog(input.config.area, input.common.infno));
                         result = new WebApiResult<InsuranceApiOutput>
@@ -163,7 +168,7 @@ namespace Galvivel.Windows.MedicalInsurance.MedicalInsurance
                 }
                 else if (input.config.operate_type == "6")
                 {
-                    if (InsuranceContext.Instance.InsuranceSetting.Environment == Enums.InsuranceEnvironment.Test && input.config.api_type != "5")
+                    if (InsuranceContext.Instance.InsuranceSetting.Environment == InsuranceEnvironmentName.Test && input.config.api_type != "5")
                     {
                         string res = InsuranceCommonService.ReadInsuranceLog(input.config.area, input.common.infno);
                         //电子处方
@@ -315,7 +320,7 @@ namespace Galvivel.Windows.MedicalInsurance.MedicalInsurance
                                     Directory.CreateDirectory(fiDownloadPath.DirectoryName);
                                 }
                                 //** 写入文件**
-                                if (InsuranceContext.Instance.InsuranceSetting.Environment == Enums.InsuranceEnvironment.Test)
+                                if (InsuranceContext.Instance.InsuranceSetting.Environment == InsuranceEnvironmentName.Test)
                                 {
                                     InsuranceApiOutput output = Common.ConvertUtil.DeserializeJsonToObject<InsuranceApiOutput>(InsuranceCommonService.ReadInsuranceLog(input.config.area, input.common.infno));
                                     result = new WebApiResult<InsuranceApiOutput>

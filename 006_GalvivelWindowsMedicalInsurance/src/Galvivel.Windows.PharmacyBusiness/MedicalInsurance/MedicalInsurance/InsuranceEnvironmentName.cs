@@ -4,4 +4,6 @@ public enum InsuranceEnvironmentName
 {
     Development,
     Production,
+    Test,
+    LocalDevelopment,
 }

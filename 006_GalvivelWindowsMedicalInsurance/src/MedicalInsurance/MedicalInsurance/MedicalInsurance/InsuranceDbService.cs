@@ -704,7 +704,7 @@ namespace Galvivel.Windows.MedicalInsurance.MedicalInsurance
                     {
                         executeList.ForEach(executeSql =>
                         {
-                            int executeResult = 0;
+                            int executeResult = executeSql.paramList.Count == 0 ? sqlClient.DbContext.Ado.ExecuteCommand(executeSql.sql) : 0;
                             executeSql.paramList.ForEach(para =>
                             {
                                 executeResult +=

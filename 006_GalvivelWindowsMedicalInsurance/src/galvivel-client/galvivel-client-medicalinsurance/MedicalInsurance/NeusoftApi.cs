@@ -118,6 +118,13 @@ namespace Galvivel.Windows.MedicalInsurance.MedicalInsurance
             "3206A"
         };
 
+        /// <summary>
+        /// 东软接口不加载COM组件，无需释放
+        /// </summary>
+        public void DLLDispose()
+        {
+        }
+
         private string GetToken()
         {
             string result = string.Empty;
@@ -266,7 +273,7 @@ namespace Galvivel.Windows.MedicalInsurance.MedicalInsurance
                 {
                     { "Authorization", "Bearer " + accessToken }
                 };
-                string httpUrl = InsuranceContext.Instance.InsuranceSetting.InsuranceApiUrl + "/mbs/fsi/api/fileupload";
+                string httpUrl = InsuranceContext.Instance.InsuranceSetting.InsuranceApiUrl + "/mbs/fsi/api/filedownload";
 
                 var requstSrc = ConvertUtil.SerializeObjectNullToEmpty(input);
                 logger.Info("【" + requst.infno + "】调用医保接口" + httpUrl + "开始: " + requstSrc);
@@ -567,7 +574,7 @@ namespace Galvivel.Windows.MedicalInsurance.MedicalInsurance
                     }
                 }
 
-                if (InsuranceContext.Instance.InsuranceSetting.Environment == InsuranceEnvironment.LocalDevelopment)
+                if (InsuranceContext.Instance.InsuranceSetting.Environment == InsuranceEnvironmentName.LocalDevelopment)
                 {
                     InsuranceContext.Instance.InsuranceSetting.SignNo = "9001000001";
                     InsuranceContext.Instance.InsuranceSetting.SignExpiresTime = DateTime.Now.AddHours(12);

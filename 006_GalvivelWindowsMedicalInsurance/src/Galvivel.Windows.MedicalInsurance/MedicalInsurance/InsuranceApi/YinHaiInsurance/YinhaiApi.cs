@@ -2,7 +2,6 @@ using interop.yh_sxyb_20231008;
 using Galvivel.Windows.BaseModel;
 using Galvivel.Windows.Common;
 using Galvivel.Windows.Common.Helper;
-using Galvivel.Windows.MedicalInsurance.MedicalInsurance.Enum;
 using Galvivel.Windows.Models;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -47,6 +46,24 @@ namespace Galvivel.Windows.MedicalInsurance.MedicalInsurance.InsuranceApi.YinHai
             if (output != null)
                 return output.infcode;
             return -1;
+        }
+
+        /// <summary>
+        /// 上传文件（统一接口：文件内容随入参提交）
+        /// </summary>
+        public virtual InsuranceOutput<object> UploadBusinessHandle(InsuranceApiInput input)
+        {
+            var jsonInput = InitInputParameter<object>(input);
+            return InsuranceHttpUtil.PostInsurenceData<object, InsuranceInput<object>>(InsuranceContext.Instance.InsuranceSetting.InsuranceApiUrl, jsonInput, null, 60);
+        }
+
+        /// <summary>
+        /// 下载文件（统一接口：应答为文件流）
+        /// </summary>
+        public virtual InsuranceOutput<string> DownloadBusinessHandle(InsuranceApiInput input, string fileName)
+        {
+            var jsonInput = InitInputParameter<object>(input);
+            return InsuranceHttpUtil.DownloadInsuranceFile<InsuranceInput<object>>(InsuranceContext.Instance.InsuranceSetting.InsuranceApiUrl, fileName, jsonInput, null, 60);
         }
 
         public virtual ElectronicPrescriptionOutput<object> EPBusinessHandle(InsuranceApiInput input)
@@ -273,7 +290,8 @@ namespace Galvivel.Windows.MedicalInsurance.MedicalInsurance.InsuranceApi.YinHai
             {
                 string comProgID = "YinHai.XJ.Actual.Interface.New";
                 string strMsg = string.Empty;
-                Type objType = Type.GetTypeFromProgID(comProgID);
+                // 没有COM的环境（Mono）由设置把 ProgID 指向替代的类型
+                Type objType = System.Configuration.ConfigurationManager.AppSettings[comProgID] is string typeName ? Type.GetType(typeName, true) : Type.GetTypeFromProgID(comProgID);
                 var comObj = Activator.CreateInstance(objType);
 
                 // 定义可修改的参数
@@ -336,7 +354,7 @@ namespace Galvivel.Windows.MedicalInsurance.MedicalInsurance.InsuranceApi.YinHai
                     return result;
                 }
 
-                if (InsuranceContext.Instance.InsuranceSetting.Environment == InsuranceEnvironment.Test)
+                if (InsuranceContext.Instance.InsuranceSetting.Environment == InsuranceEnvironmentName.Test)
                 {
                     InsuranceContext.Instance.InsuranceSetting.SignNo = "9001000001";
                     InsuranceContext.Instance.InsuranceSetting.SignExpiresTime = DateTime.Now.AddHours(12);

@@ -37,7 +37,7 @@ namespace Galvivel.MedicalInsurance.YinHaiInsurance
     private static extern int gm_sign_key(byte[] userid, byte[] prv_key, byte[] pub_key, byte[] msg, int msg_len, byte[] singrs);
 
     [DllImport("hsafsitool.dll", EntryPoint = "gm_verify_key@20", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
-    private static extern int gm_verify_key(byte[] userid, byte[] prv_key, byte[] pub_key, byte[] msg, int msg_len, byte[] singrs);
+    private static extern int gm_verify_key(byte[] userid, byte[] pub_key, byte[] msg, int msg_len, byte[] singrs);
 
     private static string publicKey = ""; // 医社保公钥
     private static string privateKey = ""; // 医疗机构私钥
