@@ -56,6 +56,7 @@ namespace Galvivel.Gateway.Stub
             RegisterAppClient();
             RegisterAccounts();
             RegisterServices();
+            RegisterBroker();
         }
 
         private void Route(string path, bool needToken, Func<Call, object> handler) => routes[path] = (needToken, handler);
@@ -63,6 +64,7 @@ namespace Galvivel.Gateway.Stub
         public void Start()
         {
             BuildPackages();
+            StartBroker();
             listener.Start();
             Task.Run(async () =>
             {
@@ -82,6 +84,15 @@ namespace Galvivel.Gateway.Stub
                 if (ctx.Request.IsWebSocketRequest)
                 {
                     await HandleWebSocket(ctx);
+                    return;
+                }
+                if (ctx.Request.HttpMethod == "PUT" && path.StartsWith("/files/oss/") && !path.Contains(".."))
+                {
+                    // OSS 替身（stubs/Aliyun.OSS）用签名地址上传对象；签名不校验
+                    var file = Path.Combine(filesDir, Uri.UnescapeDataString(path.Substring("/files/".Length)));
+                    Directory.CreateDirectory(Path.GetDirectoryName(file));
+                    using (var output = File.Create(file)) await ctx.Request.InputStream.CopyToAsync(output);
+                    Write(ctx, 200, "");
                     return;
                 }
                 if (ctx.Request.HttpMethod == "GET" && path.StartsWith("/files/"))
@@ -333,7 +344,7 @@ namespace Galvivel.Gateway.Stub
                 Write(ctx, 200, JsonConvert.SerializeObject(UpgradeFiles()));
                 return;
             }
-            var path = relative.StartsWith("h5/") ? Path.Combine(filesDir, relative) : relative.StartsWith("upgrade/") ? Store.DataPath(relative.Split('/')) : Store.DataPath(new[] { "www" }.Concat(relative.Split('/')).ToArray());
+            var path = relative.StartsWith("h5/") || relative.StartsWith("oss/") ? Path.Combine(filesDir, relative) : relative.StartsWith("upgrade/") ? Store.DataPath(relative.Split('/')) : Store.DataPath(new[] { "www" }.Concat(relative.Split('/')).ToArray());
             if (!File.Exists(path))
             {
                 Write(ctx, 404, "");

@@ -42,7 +42,8 @@ namespace Galvivel.Gateway.Stub
                 createTime = DateTime.Now,
                 userSigExpire = DateTimeOffset.Now.AddDays(7).ToUnixTimeSeconds()
             });
-            Route("/osssign/sign/getStsToken", true, c => new
+            // 云数据库节点未登录用户也取临时凭证
+            Route("/osssign/sign/getStsToken", false, c => new
             {
                 credentials = new { accessKeyId = "STS." + RandomText(8), accessKeySecret = RandomText(16), securityToken = RandomText(32) }
             });

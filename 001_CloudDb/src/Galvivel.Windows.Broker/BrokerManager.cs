@@ -7,7 +7,7 @@ using Galvivel.Windows.BaseModel;
 using Galvivel.Windows.Broker.Services;
 using Galvivel.Windows.Broker.TcpService;
 using Galvivel.Windows.Logger;
-using Galvivel.Windows.Broker.Models.DbScheme;
+using Galvivel.Windows.Models.DbScheme;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
@@ -75,7 +75,7 @@ namespace Galvivel.Windows.Broker
 				StaffCaOrganizeId = staffCaOrganizeId;
 				OrganizeDeviceId = organizeDeviceId;
 				_brokerService = new BrokerService(dbFilePath);
-				_networkQualityService = new NetworkQualityService("https://www.baidu.com", 5000);
+				_networkQualityService = new NetworkQualityService(System.Configuration.ConfigurationManager.AppSettings["NetworkQualityProbeUrl"] ?? "https://www.baidu.com", 5000);
 				_retryPolicyService = new RetryPolicyService();
 				_dataSyncService = new OptimizedDataSyncService(_brokerService.GetSqlClient(), _networkQualityService, _retryPolicyService, _brokerService);
 				_smartSyncScheduler = new SmartSyncScheduler(_dataSyncService, _networkQualityService);

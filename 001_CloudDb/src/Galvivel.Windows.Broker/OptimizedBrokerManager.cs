@@ -1,4 +1,3 @@
-using Galvivel.Windows.Broker.Extensions;
 using Galvivel.Windows.Broker.Models;
 using Galvivel.Windows.Broker.Models.DTO;
 using Galvivel.Windows.Broker.Services;
@@ -74,7 +73,7 @@ namespace Galvivel.Windows.Broker
         private OptimizedBrokerManager()
         {
             // 初始化核心服务
-            _networkQualityService = new NetworkQualityService("https://www.baidu.com", 5000);
+            _networkQualityService = new NetworkQualityService(System.Configuration.ConfigurationManager.AppSettings["NetworkQualityProbeUrl"] ?? "https://www.baidu.com", 5000);
             _retryPolicyService = new RetryPolicyService();
         }
 
@@ -195,7 +194,7 @@ namespace Galvivel.Windows.Broker
         {
             try
             {
-                await _syncScheduler?.StopAsync();
+                await (_syncScheduler?.StopAsync() ?? Task.CompletedTask);
                 TcpClientService.Instance.Stop();
                 GalvivelLogger.WriteLineAsync("优化后的Broker服务已停止");
             }
@@ -212,7 +211,7 @@ namespace Galvivel.Windows.Broker
         {
             try
             {
-                await _syncScheduler?.PauseAsync();
+                await (_syncScheduler?.PauseAsync() ?? Task.CompletedTask);
                 GalvivelLogger.WriteLineAsync("数据同步已暂停");
             }
             catch (Exception ex)
@@ -228,7 +227,7 @@ namespace Galvivel.Windows.Broker
         {
             try
             {
-                await _syncScheduler?.ResumeAsync();
+                await (_syncScheduler?.ResumeAsync() ?? Task.CompletedTask);
                 GalvivelLogger.WriteLineAsync("数据同步已恢复");
             }
             catch (Exception ex)
@@ -244,7 +243,7 @@ namespace Galvivel.Windows.Broker
         {
             try
             {
-                return await _dataSyncService?.GetSyncStatusAsync();
+                return await (_dataSyncService?.GetSyncStatusAsync() ?? Task.FromResult(new SyncStatus()));
             }
             catch (Exception ex)
             {
@@ -276,10 +275,10 @@ namespace Galvivel.Windows.Broker
         {
             try
             {
-                var result = await _dataSyncService?.DownloadNodeDataChangeAsync(false);
+                var result = await (_dataSyncService?.DownloadNodeDataChangeAsync(false) ?? Task.FromResult(new BrokerResult { Success = false, Message = "Broker未初始化" }));
                 if (result.Success)
                 {
-                    await _dataSyncService?.ReportDataChangeInfoAsync();
+                    await _dataSyncService.ReportDataChangeInfoAsync();
                 }
                 return result;
             }
@@ -298,7 +297,7 @@ namespace Galvivel.Windows.Broker
             try
             {
                 int score = await _networkQualityService?.GetNetworkQualityScoreAsync();
-                return score < 5 ? score : 5;
+                return score;
             }
             catch (Exception ex)
             {
@@ -355,6 +354,7 @@ namespace Galvivel.Windows.Broker
                         // 心跳响应
                         break;
                     case "NODE_DB_BACKUP_COMMAND":
+                        await Task.Run(() => _brokerService.BackupDb(true));
                         break;
                 }
             }

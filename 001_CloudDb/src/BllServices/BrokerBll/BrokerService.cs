@@ -4,7 +4,7 @@ using Galvivel.DataAccess.Entities;
 using Galvivel.DataAccess.Enum;
 using Galvivel.Windows.BaseModel;
 using Galvivel.Windows.Broker.Models;
-using Galvivel.Windows.Broker.Models.DbScheme;
+using Galvivel.Windows.Models.DbScheme;
 using Galvivel.Windows.Broker.Models.DTO;
 using Galvivel.Windows.Broker.Models.Entity;
 using Galvivel.Windows.Broker.Util;
@@ -27,6 +27,8 @@ using System.Text;
 using System.Threading;
 using System.Threading.Channels;
 using System.Threading.Tasks;
+using BatchSqlCommandModel = Galvivel.Windows.Models.Database.BatchSqlCommandModel;
+using SqlUtils = Galvivel.Windows.Broker.Util.SqlUtils;
 
 namespace Galvivel.Windows.Broker
 {
@@ -156,6 +158,7 @@ namespace Galvivel.Windows.Broker
                         sqlClient.Insert(new Models.Entity.backup_database_record
                         {
                             id = Guid.NewGuid().ToString("n"),
+                            create_time = DateTime.Now,
                             zip_file_path = zipFile
                         });
                     }
@@ -177,7 +180,7 @@ namespace Galvivel.Windows.Broker
                                 r.oss_file_path = uploadOssResult.InnerData;
                                 var reportResult = ReportNodeDbBackup(new ReportNodeDBBackUpInput
                                 {
-                                    nodeId = BrokerManager.GetInstance().CurrentNodeId,
+                                    nodeId = OptimizedBrokerManager.GetInstance().CurrentNodeId,
                                     nodeDbVersionId = GetCurrentDbVerison(),
                                     fileUrl = r.oss_file_path,
                                     backupTime = ConvertToUnixMillisecondTimestamp<long>(r.create_time.Value)
@@ -212,11 +215,12 @@ namespace Galvivel.Windows.Broker
             try
             {
                 FileInfo finfo = new FileInfo(dbFilePath);
-                string newfile = Path.Combine(finfo.Directory.FullName, BrokerManager.GetInstance().StaffCaOrganizeId, $"pc_{Guid.NewGuid():n}_{DateTime.Now:yyyyMMddHHmmss}.db");
+                string newfile = Path.Combine(finfo.Directory.FullName, OptimizedBrokerManager.GetInstance().StaffCaOrganizeId, $"pc_{Guid.NewGuid():n}_{DateTime.Now:yyyyMMddHHmmss}.db");
+                Directory.CreateDirectory(Path.GetDirectoryName(newfile));
                 finfo.CopyTo(newfile);
                 FileInfo newfinfo = new FileInfo(newfile);
-                string zipfile = Path.Combine(finfo.Directory.FullName, BrokerManager.GetInstance().StaffCaOrganizeId, $"pc_{Guid.NewGuid():n}_{DateTime.Now:yyyyMMddHHmmss}.zip");
-                string backupFile = Path.Combine(finfo.Directory.FullName, BrokerManager.GetInstance().StaffCaOrganizeId, $"pc_{BrokerManager.GetInstance().CurrentNodeId}_{DateTime.Now:yyyyMMddHHmmss}.zip");
+                string zipfile = Path.Combine(finfo.Directory.FullName, OptimizedBrokerManager.GetInstance().StaffCaOrganizeId, $"pc_{Guid.NewGuid():n}_{DateTime.Now:yyyyMMddHHmmss}.zip");
+                string backupFile = Path.Combine(finfo.Directory.FullName, OptimizedBrokerManager.GetInstance().StaffCaOrganizeId, $"pc_{OptimizedBrokerManager.GetInstance().CurrentNodeId}_{DateTime.Now:yyyyMMddHHmmss}.zip");
                 ZipUtil.ZipFile(newfinfo.FullName, zipfile);
 
                 msg = EncriptUtil.AESEncryptBigFile(zipfile, "BACKUP_AES_KEY16", backupFile);
@@ -278,7 +282,7 @@ namespace Galvivel.Windows.Broker
 
         private string GetCurrentDbVerison()
         {
-            string id = BrokerManager.GetInstance().NodeDatabaseVersion;
+            string id = OptimizedBrokerManager.GetInstance().NodeDatabaseVersion;
             if (string.IsNullOrEmpty(id))
             {
                 //从数据库重新查询版本
@@ -328,7 +332,7 @@ namespace Galvivel.Windows.Broker
                 //1.获取下载的参数
                 NodeDbDataChangeDownloadInput model = new NodeDbDataChangeDownloadInput
                 {
-                    nodeId = BrokerManager.GetInstance().CurrentNodeId,
+                    nodeId = OptimizedBrokerManager.GetInstance().CurrentNodeId,
                     nodeDbVersionIds = GetAllDbVerison(),
                     lastDataVersion = QueryLocalMaxDataVersion()
                 };
@@ -374,6 +378,7 @@ namespace Galvivel.Windows.Broker
                                         type = 1
                                     };
                                     EventHelper.DataChangeNotice?.Invoke(dataChangeNoticeModel, needPlayVoiceFile);
+                                    Galvivel.Windows.Models.Event.EventHelper.DataChangeNotice?.Invoke(new Galvivel.Windows.Models.CloudConsultingRoom.AppNoticeWeb.DataChangeNoticeModel { type = dataChangeNoticeModel.type }, needPlayVoiceFile);
                                 }
                             }
                             break;
@@ -503,7 +508,7 @@ namespace Galvivel.Windows.Broker
             }
             catch (Exception e)
             {
-                return new BrokerResult<string> { Success = false, InnerData = e.Message };
+                return new BrokerResult<string> { Success = false, Message = e.Message };
             }
         }
 
@@ -554,7 +559,7 @@ namespace Galvivel.Windows.Broker
                     fileName = Path.Combine(fileName, "charge.wav");
                 }
             }
-            return fileName;
+            return Path.GetExtension(fileName) == ".wav" ? fileName : string.Empty;
         }
 
         public string CheckExistPrescription(string id, string tableName)
@@ -581,7 +586,7 @@ namespace Galvivel.Windows.Broker
             {
                 try
                 {
-                    List<string> columns = dt.Columns.Cast<DataColumn>().Where(c => dicTableColumns[tableName].Contains(e => e.name == c.ColumnName)).Select(c => c.ColumnName).ToList();
+                    List<string> columns = dt.Columns.Cast<DataColumn>().Where(c => dicTableColumns[tableName].Exists(e => e.name == c.ColumnName)).Select(c => c.ColumnName).ToList();
                     List<string> keys = GetTableColumnEntities(tableName).Where(x => x.pk == 1).Select(x => x.name).ToList();
                     //批量插入SQL
                     string sqlInsert = SqlUtils.CreateInsertSql2(tableName, columns);
@@ -780,7 +785,7 @@ namespace Galvivel.Windows.Broker
         {
             NodeDbDataChangeDownloadParam model = new NodeDbDataChangeDownloadParam
             {
-                nodeId = BrokerManager.GetInstance().CurrentNodeId,
+                nodeId = OptimizedBrokerManager.GetInstance().CurrentNodeId,
                 nodeDbVersionIds = GetAllDbVerison(),
                 lastDataVersion = QueryLastDataVersion()
             };
@@ -838,7 +843,7 @@ namespace Galvivel.Windows.Broker
                 }
             }
             parameters.Add(new CustomDbParameter("now", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")));
-            parameters.Add(new CustomDbParameter("node", BrokerManager.GetInstance().CurrentNodeId));
+            parameters.Add(new CustomDbParameter("node", OptimizedBrokerManager.GetInstance().CurrentNodeId));
             string sql = "insert into vd_broker_node_db_data_report_failure(id,execution_time,table_name,node_db_version,node,create_time,change_data_info,is_del,remark,update_time,report_flag,data_version,change_type,retry_times,error_msg,report_type) values(@id,@now,@tableName,@nodeDbVersion,@node,@now,@changeDataInfoUrl,0,@remark,@now,0,@dataVersion,@changeType,0,@errorMsg,0)";
             bool result = sqlClient.ExecuteSql(sql, parameters);
             return new BrokerResult
@@ -989,7 +994,7 @@ namespace Galvivel.Windows.Broker
                             int pos2 = data.update_time.LastIndexOf(".") + 1;
                             string s2 = data.update_time.Substring(pos2, data.update_time.Length - pos2);
 
-                            isUpdate = s1.ToInt32() > s2.ToInt32();
+                            isUpdate = (int.TryParse(s1, out var n1) ? n1 : 0) > (int.TryParse(s2, out var n2) ? n2 : 0);
                             return new Tuple<bool, bool>(isInsert, isUpdate);
                         }
                     }
@@ -1127,7 +1132,7 @@ namespace Galvivel.Windows.Broker
                 string sqlNode = "replace into vd_broker_node(id,device_unique_id) values(@id,@device_unique_id)";
                 List<CustomDbParameter> paramsNode = new List<CustomDbParameter>();
                 paramsNode.Add(new CustomDbParameter("id", id));
-                paramsNode.Add(new CustomDbParameter("device_unique_id", BrokerManager.GetInstance().OrganizeDeviceId));
+                paramsNode.Add(new CustomDbParameter("device_unique_id", OptimizedBrokerManager.GetInstance().OrganizeDeviceId));
                 return sqlClient.ExecuteSql(sqlNode, paramsNode);
             }
             catch (Exception e)
@@ -1180,7 +1185,7 @@ namespace Galvivel.Windows.Broker
             }
             else
             {
-                model = QueryNodeDbId(BrokerManager.GetInstance().StaffCaOrganizeId);
+                model = QueryNodeDbId(OptimizedBrokerManager.GetInstance().StaffCaOrganizeId);
             }
             try
             {
@@ -1255,7 +1260,7 @@ namespace Galvivel.Windows.Broker
         {
             var offLineDateInput = new OffLineDateInput
             {
-                nodeId = BrokerManager.GetInstance().CurrentNodeId
+                nodeId = OptimizedBrokerManager.GetInstance().CurrentNodeId
             };
             var headers = CreateSidHeader();
             var result = ApiRequester.ApiRequest<OffLineDateOutput, OffLineDateInput>(BrokerApiUrl.QueryOffLineTimeByNodeIdUrl, offLineDateInput, headers, "QueryOffLineTime", 60000);
@@ -1450,6 +1455,7 @@ namespace Galvivel.Windows.Broker
                         else
                         {
                             msg = r.Message ?? "保存数据库版本信息失败，请重新打开App";
+                            break;
                         }
                     }
                     else
@@ -1478,7 +1484,7 @@ namespace Galvivel.Windows.Broker
             if (models.Count > 0)
             {
                 string id = models[models.Count - 1].id;
-                string sql = "update vd_broker_node_db_version set is_current_version=0 and id<>@id";
+                string sql = "update vd_broker_node_db_version set is_current_version=0 where id<>@id";
                 List<CustomDbParameter> parameters = new List<CustomDbParameter>
                 {
                     new CustomDbParameter("@id", id)
@@ -1963,10 +1969,12 @@ namespace Galvivel.Windows.Broker
             ReportDataChangeInfoParamInput model = new ReportDataChangeInfoParamInput
             {
                 changeInfos = reportDataList,
-                nodeId = BrokerManager.GetInstance().CurrentNodeId
+                nodeId = OptimizedBrokerManager.GetInstance().CurrentNodeId
             };
             var headers = CreateSidHeader();
             var result = ApiRequester.ApiRequest<List<ReportDataChangeInfoParamOutput>, ReportDataChangeInfoParamInput>(BrokerApiUrl.ReportDataChangeInfoUrl, model, headers, "ReportDataChangeInfoUrl", 60000);
+            //标记上报结果：成功为1；失败为3并累计重试次数，超过3次不再上报
+            sqlClient.ExecuteSql($"update vd_broker_node_db_data_change_info set {(result.Success ? "report_flag=1" : "report_flag=3,retry_times=IFNULL(retry_times,0)+1")} where id in({CreateInParameter(reportDataList.Select(e => e.id))})");
             return new BrokerResult { Success = result.Success, Message = result.Message, ErrorCode = result.ErrorCode };
         }
 
@@ -2021,6 +2029,10 @@ namespace Galvivel.Windows.Broker
                     list = models
                 };
                 var result = ApiRequester.ApiRequest<object, FailureEntityListModel>(BrokerApiUrl.ReportNodeConsumeFailureUrl, list, headers, "ReportNodeConsumeFailure", 60000);
+                if (result.Success)
+                {
+                    sqlClient.ExecuteSql($"update vd_broker_node_db_data_report_failure set report_flag=1 where id in({CreateInParameter(models.Select(e => e.id))})");
+                }
                 return new BrokerResult<bool> { Success = result.Success, Message = result.Message, ErrorCode = result.ErrorCode };
             }
             return new BrokerResult<bool>();
@@ -2089,7 +2101,7 @@ namespace Galvivel.Windows.Broker
                 //1.获取下载的参数，包含所有库的数据库版本
                 NodeDbDataChangeDownloadInput model = new NodeDbDataChangeDownloadInput
                 {
-                    nodeId = BrokerManager.GetInstance().CurrentNodeId,
+                    nodeId = OptimizedBrokerManager.GetInstance().CurrentNodeId,
                     nodeDbVersionIds = GetAllDbVerison(),
                     lastDataVersion = lastDataVersion,
                     requestNum = 50
@@ -2369,7 +2381,7 @@ namespace Galvivel.Windows.Broker
             var result = QueryNodeBaseInfo(model);
             if (result != null && result.Success)
             {
-                result.InnerData.deviceUniqueId = BrokerManager.GetInstance().OrganizeDeviceId;
+                result.InnerData.deviceUniqueId = OptimizedBrokerManager.GetInstance().OrganizeDeviceId;
                 //保存节点信息
                 UpdateNodeId(result.InnerData);
                 return new BrokerResult<NodeBaseInfoOutput>

@@ -1,5 +1,5 @@
 using Galvivel.Windows.Broker.Models;
-using Galvivel.Windows.Broker.Models.DbScheme;
+using Galvivel.Windows.Models.DbScheme;
 using Galvivel.Windows.Broker.Models.DTO;
 using Galvivel.DataAccess;
 using System.Collections.Generic;

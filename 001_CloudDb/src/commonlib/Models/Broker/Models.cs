@@ -1,5 +1,5 @@
 using Galvivel.DataAccess.Entities;
-using Galvivel.Windows.Broker.Util;
+using Galvivel.Windows.Models;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -517,17 +517,17 @@ namespace Galvivel.Windows.Broker.Models
         /// <summary>
         /// 文件URL
         /// </summary>
-        public string fileUrl;
+        public string fileUrl { get; set; }
 
         /// <summary>
         /// 节点数据库版本
         /// </summary>
-        public string nodeDbVersionId;
+        public string nodeDbVersionId { get; set; }
 
         /// <summary>
         /// 备份时间
         /// </summary>
-        public long backupTime;
+        public long backupTime { get; set; }
     }
 
     /// <summary>
