@@ -1,3 +1,4 @@
+using Galvivel.DataAccess;
 using Galvivel.Windows.Broker.Models;
 using Galvivel.Windows.Broker.Models.DTO;
 using Galvivel.Windows.Broker.Services;
@@ -163,6 +164,11 @@ namespace Galvivel.Windows.Broker
                 return new BrokerResult<object> { Success = false, Message = "初始化失败: " + ex.Message };
             }
         }
+
+        /// <summary>
+        /// 节点库（H5 的 executeSQL 数据源 broker）
+        /// </summary>
+        public SqlClient GetSqlClient() => _brokerService?.GetSqlClient();
 
         /// <summary>
         /// 启动Broker服务

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Drawing;
 
 namespace Galvivel.Windows.BaseModel
 {
@@ -72,7 +71,7 @@ namespace Galvivel.Windows.BaseModel
         public string operation { get; set; }
         public string sender { get; set; }
         public string fromType { get; set; }
-        public List<Point> points { get; set; }
+        public List<string> points { get; set; } = new List<string>();
     }
 
     /// <summary>
@@ -81,8 +80,8 @@ namespace Galvivel.Windows.BaseModel
     public class KeyValueCacheModel
     {
         public string key { get; set; }
-        public string value { get; set; }
-        public string remain { get; set; }
+        public object value { get; set; }
+        public bool remain { get; set; }
     }
 
     /// <summary>

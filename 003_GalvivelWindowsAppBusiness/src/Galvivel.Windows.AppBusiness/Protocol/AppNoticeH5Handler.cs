@@ -25,7 +25,7 @@ namespace Galvivel.Windows.AppBusiness.Protocol
         private readonly ILogger _logger = LogManager.GetCurrentClassLogger();
 
         // 音频是否播放完成
-        private bool _playFinished = true;
+        private static bool _playFinished = true; // 多个页面同时收到通知时只播放一次
 
         public AppNoticeH5Handler(ChromiumWebBrowser browser, long jsId, bool registerEvent = true)
         {
@@ -55,7 +55,7 @@ namespace Galvivel.Windows.AppBusiness.Protocol
                 EventHelper.ReceiveWebBaseDataChanged += OnReceiveWebBaseDataChanged;
             }
 
-            if (registerEvent && EventHelper.DataChangeNotice == null)
+            if (registerEvent)
             {
                 EventHelper.DataChangeNotice -= OnDataChangeNotice;
                 EventHelper.DataChangeNotice += OnDataChangeNotice;

@@ -1,3 +1,4 @@
+using Galvivel.Windows.Models;
 using System;
 using System.CodeDom;
 using System.Collections.Generic;

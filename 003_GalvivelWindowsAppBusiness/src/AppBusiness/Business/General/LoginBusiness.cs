@@ -37,7 +37,7 @@ namespace Galvivel.Windows.AppBusiness.General
 {
     public static class LoginBusiness
     {
-        static Logger _logger = LogManager.GetCurrentClassLogger();
+        static NLog.Logger _logger = LogManager.GetCurrentClassLogger();
 
         public static void InintScreenInfoOnLaunch(IntPtr hwnd)
         {
@@ -1232,7 +1232,7 @@ namespace Galvivel.Windows.AppBusiness.General
         /// <param name="fromDB">从数据库取的信息</param>
         /// <param name="reset">重置密钥</param>
         /// <returns></returns>
-        public static (bool, string) EncriptKeyGen(bool fromDB, bool reset)
+        public static (bool success, string errorMsg) EncriptKeyGen(bool fromDB = true, bool reset = false)
         {
             if (AppBaseConfig.Instance.CommunicationEncryption)
             {

@@ -216,7 +216,7 @@ namespace Galvivel.Windows.AppBusiness.Protocol
                     "sendCustomMessage", "recivedCustomMessage"
                 }
             };
-            if (commandDic.ContainsKey(command))
+            if (command != null && commandDic.ContainsKey(command))
             {
                 return commandDic[command];
             }

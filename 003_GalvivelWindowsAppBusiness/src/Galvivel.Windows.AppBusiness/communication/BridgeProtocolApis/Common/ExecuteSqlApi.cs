@@ -16,6 +16,7 @@ using Galvivel.Windows.DataAccess.Instances;
 using Galvivel.Windows.TaskScheduler;
 using System.Diagnostics;
 using Galvivel.DataAccess.Entities;
+using Galvivel.Windows.Broker;
 
 namespace Galvivel.Windows.AppBusiness.Communication.BridgeProtocolApis.Common
 {
@@ -46,6 +47,10 @@ namespace Galvivel.Windows.AppBusiness.Communication.BridgeProtocolApis.Common
                         var executeList = sqlExecuteModelResult.InnerData;
                         if (inputObject.args.Data.dataSourceType == DataSourceTypeEnum.broker.ToString())
                         {
+                            var brokerResult = SyncManager.ExecuteSqlModel(OptimizedBrokerManager.GetInstance().GetSqlClient(), executeList);
+                            result.Success = brokerResult.Success;
+                            result.InnerData = brokerResult.InnerData;
+                            result.Message = brokerResult.Success ? null : $"sql执行失败：{brokerResult.Message.Replace("\n", "")}！";
                         }
                         else if (inputObject.args.Data.dataSourceType == DataSourceTypeEnum.local.ToString())
                         {
@@ -61,7 +66,7 @@ namespace Galvivel.Windows.AppBusiness.Communication.BridgeProtocolApis.Common
                             else
                             {
                                 result.Success = false;
-                                result.Message = $"sql执行失败：{localResult.Message.Replace("/n","")}！";
+                                result.Message = $"sql执行失败：{localResult.Message.Replace("\n","")}！";
                             }
                         }
                         else if (inputObject.args.Data.dataSourceType == DataSourceTypeEnum.remote.ToString())
@@ -74,7 +79,7 @@ namespace Galvivel.Windows.AppBusiness.Communication.BridgeProtocolApis.Common
                             else
                             {
                                 result.Success = false;
-                                result.Message = $"sql执行失败：{remoteResult.Message.Replace("/n", "")}！";
+                                result.Message = $"sql执行失败：{remoteResult.Message.Replace("\n", "")}！";
                             }
                         }
                         else if (inputObject.args.Data.dataSourceType == DataSourceTypeEnum.insurance.ToString())//医保连接本地的库

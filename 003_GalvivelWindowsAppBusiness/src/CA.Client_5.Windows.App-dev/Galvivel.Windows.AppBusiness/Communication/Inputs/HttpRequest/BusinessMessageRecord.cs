@@ -1,3 +1,4 @@
+using Galvivel.Windows.Models;
 using Galvivel.Windows.BaseModel;
 using Newtonsoft.Json;
 using System;

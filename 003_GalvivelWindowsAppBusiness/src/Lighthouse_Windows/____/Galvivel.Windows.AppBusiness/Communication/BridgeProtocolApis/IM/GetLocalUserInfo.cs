@@ -1,3 +1,4 @@
+using Galvivel.Windows.AppBusiness.Communication.BridgeProtocols;
 using Galvivel.Windows.AppBusiness.Communication.Inputs.IM;
 using Galvivel.Windows.AppBusiness.Protocol;
 using Galvivel.Windows.BaseModel;

@@ -33,7 +33,7 @@ namespace Galvivel.Windows.AppBusiness.Communication.BridgeProtocolApis.Common
             }
             catch (Exception ex)
             {
-                _logger.Error(ex.Message + ex.StackTrace);
+                logger.Error(ex.Message + ex.StackTrace);
                 return new ApiResult<object>();
             }
         }

@@ -51,7 +51,7 @@ namespace Galvivel.Windows.AppBusiness.Communication.BridgeProtocolApis.Common
             }
             catch (Exception ex)
             {
-                _logger.Error(ex.Message + ex.StackTrace);
+                logger.Error(ex.Message + ex.StackTrace);
 
                 var appConfig = ProductInfo.GetAppCodeConfig(AppBaseConfig.Instance.ClientType);
                 _result = new WebApiResult<object>
