@@ -44,6 +44,8 @@ namespace Galvivel.Windows.TIMSdk.TimRepository
         void OnTIMMsgSetC2CReceiveMessageOptCallback(TimResultModel result, int commandId);
         void OnTIMMsgSetGroupReceiveMessageOptCallback(TimResultModel result, int commandId);
         void OnTIMConvCleanConversationUnreadMessageCountCallback(TimResultModel result, int commandId);
+        void GetJoinedGroupList(string json_params, int commandId);
+        void OnTIMMsgReportReadedCallback(TimResultModel result);
     }
 }
 

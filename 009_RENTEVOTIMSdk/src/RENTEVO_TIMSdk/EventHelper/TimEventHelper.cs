@@ -140,5 +140,13 @@ namespace Galvivel.Windows.TIMSdk.EventHelper
 		/// 踢出群成员 0成功 1失败
 		/// </summary>
 		public static Action<LCTXIMGroupDeleteUserModel, int> TimGroupDeleteUserToGroup { get; set; }
+		/// <summary>
+		/// 获取已加入群列表后的回调
+		/// </summary>
+		public static Action<List<LCTXIMGroupInfoModel>, int> TimGetJoinedGroupList { get; set; }
+		/// <summary>
+		/// 消息已读上报结果回调
+		/// </summary>
+		public static Action<TimResultModel> TIMMsgReportReaded { get; set; }
 	}
 }

@@ -313,6 +313,39 @@ namespace Galvivel.Windows.TIMSdk.TimRepository.Impl
         }
 
         /// <summary>
+        /// 解析数据转已加入群列表对象
+        /// </summary>
+        /// <param name="jsonString"></param>
+        /// <returns></returns>
+        private List<LCTXIMGroupInfoModel> ConvertJoinedGroupList(string jsonString)
+        {
+            List<LCTXIMGroupInfoModel> groupList = new List<LCTXIMGroupInfoModel>();
+            try
+            {
+                foreach (JToken info in (JArray)JsonConvert.DeserializeObject(jsonString))
+                {
+                    groupList.Add(new LCTXIMGroupInfoModel
+                    {
+                        groupId = info["group_base_info_group_id"].ToString(),
+                        groupName = info["group_base_info_group_name"].ToString(),
+                        groupType = GetGroupType(info["group_base_info_group_type"].ToString()),
+                        faceUrl = info["group_base_info_face_url"].ToString(),
+                        allMuted = Convert.ToBoolean(info["group_base_info_is_shutup_all"].ToString()),
+                        recvOpt = Convert.ToInt32(info["group_base_info_msg_flag"].ToString()),
+                        role = GetGroupRole(info["group_base_info_self_info"]["group_self_info_role"].ToString()),
+                        jointime = Convert.ToInt64(info["group_base_info_self_info"]["group_self_info_join_time"].ToString() + "000")
+                    });
+                }
+                return groupList;
+            }
+            catch (Exception ex)
+            {
+                System.Diagnostics.Trace.WriteLine(ex.Message);
+                return new List<LCTXIMGroupInfoModel>();
+            }
+        }
+
+        /// <summary>
         /// 解析群提示消息转群提示对象
         /// </summary>
         /// <param name="jsonString"></param>
@@ -739,6 +772,26 @@ namespace Galvivel.Windows.TIMSdk.TimRepository.Impl
         public void OnTIMConvCleanConversationUnreadMessageCountCallback(TimResultModel result, int commandId)
         {
             TimEventHelper.TIMConvCleanConversationUnreadMessageCount?.Invoke(result);
+        }
+
+        /// <summary>
+        /// 获取已加入群列表回调
+        /// </summary>
+        /// <param name="json_params"></param>
+        /// <param name="commandId"></param>
+        public void GetJoinedGroupList(string json_params, int commandId)
+        {
+            List<LCTXIMGroupInfoModel> groupList = ConvertJoinedGroupList(json_params);
+            TimEventHelper.TimGetJoinedGroupList?.Invoke(groupList, commandId);
+        }
+
+        /// <summary>
+        /// 消息已读上报回调
+        /// </summary>
+        /// <param name="result"></param>
+        public void OnTIMMsgReportReadedCallback(TimResultModel result)
+        {
+            TimEventHelper.TIMMsgReportReaded?.Invoke(result);
         }
 
         #endregion ITimEventCallback

@@ -195,7 +195,7 @@ namespace Galvivel.Windows.TIMSdk
                     try
                     {
                         List<ConvInfo> convInfo = JsonConvert.DeserializeObject<List<ConvInfo>>(jsonMsg);
-                        if (convInfo != null && convInfo.Count > 0)
+                        if (convInfo != null)
                         {
                             tIMEventCallback?.OnLocalConvList(convInfo, commandId);
                         }
@@ -415,6 +415,15 @@ namespace Galvivel.Windows.TIMSdk
         {
             string jsonMsg = MarshalNativeToManaged(jsonParams);
             Console.WriteLine("OnSendTIMMsgReportReadedCallBack:code:" + code.ToString() + ";desc:" + desc + ";json_params=" + jsonMsg);
+            TimResultModel model = CreateTimResult(code, desc, user_data);
+            if (code == (uint)TIMResult.ERR_SUCC)
+            {
+                tIMEventCallback?.OnTIMMsgReportReadedCallback(model);
+            }
+            else
+            {
+                tIMEventCallback?.OnTimCallFailed(model);
+            }
         }
 
         /// <summary>
@@ -1019,9 +1028,14 @@ namespace Galvivel.Windows.TIMSdk
 
         private void HandleGroupGetJoinedGroupList(uint code, string desc, string json_params, IntPtr user_data)
         {
+            int commandId = (int)user_data;
             if (code == (uint)TIMResult.ERR_SUCC)
             {
-                Console.WriteLine($"HandleGroupGetJoinedGroupList");
+                tIMEventCallback?.GetJoinedGroupList(json_params, commandId);
+            }
+            else
+            {
+                tIMEventCallback?.OnTimCallFailed(code, desc, commandId);
             }
         }
 

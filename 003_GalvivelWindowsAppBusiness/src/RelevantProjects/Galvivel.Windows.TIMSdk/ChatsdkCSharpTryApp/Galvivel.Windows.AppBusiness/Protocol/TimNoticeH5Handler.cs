@@ -84,6 +84,8 @@ namespace Galvivel.Windows.AppBusiness.Protocol
             TimEventHelper.TIMConvCleanConversationUnreadMessageCount += OnTIMConvCleanConversationUnreadMessageCount;
             TimEventHelper.TimGroupInviteUserToGroup += OnTimGroupInviteUserToGroup;
             TimEventHelper.TimGroupDeleteUserToGroup += OnTimGroupDeleteUserToGroup;
+            TimEventHelper.TimGetJoinedGroupList += OnTimGetJoinedGroupList;
+            TimEventHelper.TIMMsgReportReaded += OnTIMMsgReportReaded;
         }
 
         /// <summary>
@@ -136,6 +138,8 @@ namespace Galvivel.Windows.AppBusiness.Protocol
             TimEventHelper.TIMConvCleanConversationUnreadMessageCount -= OnTIMConvCleanConversationUnreadMessageCount;
             TimEventHelper.TimGroupInviteUserToGroup -= OnTimGroupInviteUserToGroup;
             TimEventHelper.TimGroupDeleteUserToGroup -= OnTimGroupDeleteUserToGroup;
+            TimEventHelper.TimGetJoinedGroupList -= OnTimGetJoinedGroupList;
+            TimEventHelper.TIMMsgReportReaded -= OnTIMMsgReportReaded;
         }
 
         private BridgeProtocol<T> CreateBridegeProtocolData<T>(TimAsyncCommand command, T data) where T : new()
@@ -379,6 +383,25 @@ namespace Galvivel.Windows.AppBusiness.Protocol
 
             _browser.AppCallWebV2(model);
         }
+        private void OnTimGetJoinedGroupList(List<LCTXIMGroupInfoModel> models, int commandId)
+        {
+            var command = new TimAsyncCommand(fromJsId) { Command = "getJoinedGroupList" };
+
+            if (CommonService.TimCommands.ContainsKey(commandId))
+            {
+                CommonService.TimCommands.TryGetValue(commandId, out command);
+                if (command.FromJsId != fromJsId)
+                {
+                    return;
+                }
+                CommonService.RemoveTimCommand(commandId);
+            }
+            var list = CreateListObject(models);
+            var result = CreateApiResult(list);
+            var model = CreateBridegeProtocolData<ApiResult<Dictionary<string, List<LCTXIMGroupInfoModel>>>>(command, result);
+
+            _browser.AppCallWebV2(model);
+        }
         private void OnTimQuitGroupCallback(int commandId)
         {
             var result = new ApiResult<List<ConvInfo>> { Flag = true };
@@ -564,6 +587,23 @@ namespace Galvivel.Windows.AppBusiness.Protocol
         private void OnTIMConvCleanConversationUnreadMessageCount(TimResultModel obj)
         {
             var command = new TimAsyncCommand(fromJsId) { Command = "cleanConversationUnreadMessageCount" };
+
+            if (CommonService.TimCommands.ContainsKey(obj.commandId))
+            {
+                CommonService.TimCommands.TryGetValue(obj.commandId, out command);
+                if (command.FromJsId != fromJsId)
+                {
+                    return;
+                }
+                CommonService.RemoveTimCommand(obj.commandId);
+            }
+            var result = CreateApiResult(new object());
+            var response = CreateBridegeProtocolData(command, result);
+            _browser.AppCallWebV2(response);
+        }
+        private void OnTIMMsgReportReaded(TimResultModel obj)
+        {
+            var command = new TimAsyncCommand(fromJsId) { Command = "markC2CMessageAsRead" };
 
             if (CommonService.TimCommands.ContainsKey(obj.commandId))
             {
