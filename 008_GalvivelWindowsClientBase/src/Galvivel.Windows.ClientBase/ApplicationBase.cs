@@ -50,7 +50,7 @@ namespace Galvivel.Windows.AppCommon
             Application.SetUnhandledExceptionMode(UnhandledExceptionMode.CatchException);
             Application.ThreadException += ApplicationException.Application_ThreadException;
             AppDomain.CurrentDomain.UnhandledException += ApplicationException.CurrentDomain_UnhandledException;
-            TaskScheduler.UnobservedTaskException += ApplicationException.TaskScheduler_UnobservedTaskException;
+            System.Threading.Tasks.TaskScheduler.UnobservedTaskException += ApplicationException.TaskScheduler_UnobservedTaskException;
             try
             {
                 preAction?.Invoke();

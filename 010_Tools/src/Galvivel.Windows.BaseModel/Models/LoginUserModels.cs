@@ -9,6 +9,7 @@ namespace Galvivel.Windows.BaseModel.Models
     public class LoginUserOrganizeModel
     {
         public string caOrganizeId { get; set; }
+        public string organizeId { get; set; }
         public string caOrganizeName { get; set; }
         public string shopName { get; set; }
         public bool IsCurrentLoginOrganize { get; set; }

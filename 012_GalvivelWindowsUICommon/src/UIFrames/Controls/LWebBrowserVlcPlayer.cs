@@ -206,7 +206,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Controls
                 };
                     this.Invoke(new Action(() =>
                     {
-                        btnPlay.BackgroundImage = Resources.pause;
+                        btnPlay.BackgroundImage = Properties.Resources.pause;
                         ImgQrCode.Visible = false;
                         string title = GetVedioTitle(video.videoName);
                         this.TxtVedioTitle.Text = title;
@@ -532,13 +532,13 @@ namespace Galvivel.Windows.UICommon.UIFrames.Controls
                 if (videoView1.MediaPlayer.IsPlaying)
                 {
                     videoView1.MediaPlayer.Pause();
-                    btnPlay.BackgroundImage = Resources.play;
+                    btnPlay.BackgroundImage = Properties.Resources.play;
                 }
                 else
                 {
                     if (videoView1.MediaPlayer.State == VLCState.Paused)
                     {
-                        btnPlay.BackgroundImage = Resources.pause;
+                        btnPlay.BackgroundImage = Properties.Resources.pause;
                         videoView1.MediaPlayer.Play();
                     }
                     else
@@ -652,7 +652,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Controls
             if (this.videoView1 != null && this.videoView1.MediaPlayer?.State == VLCState.Playing)
             {
                 this.videoView1.MediaPlayer.Pause();
-                this.btnPlay.BackgroundImage = Resources.play;
+                this.btnPlay.BackgroundImage = Properties.Resources.play;
             }
         }
 
@@ -879,7 +879,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Controls
             // 
             this.btnCart.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
             | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnCart.BackgroundImage = Resources.shopping_cart;
+            this.btnCart.BackgroundImage = Properties.Resources.shopping_cart;
             this.btnCart.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
             this.btnCart.Depth = 0;
             this.btnCart.Location = new System.Drawing.Point(738, 40);
@@ -892,7 +892,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Controls
             // 
             // btnNext
             // 
-            this.btnNext.BackgroundImage = Resources.fast_forward;
+            this.btnNext.BackgroundImage = Properties.Resources.fast_forward;
             this.btnNext.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
             this.btnNext.ErrorImage = null;
             this.btnNext.Location = new System.Drawing.Point(121, 22);
@@ -904,7 +904,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Controls
             // 
             // btnPre
             // 
-            this.btnPre.BackgroundImage = Resources.fast_backward;
+            this.btnPre.BackgroundImage = Properties.Resources.fast_backward;
             this.btnPre.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
             this.btnPre.Location = new System.Drawing.Point(15, 22);
             this.btnPre.Name = "btnPre";
@@ -915,7 +915,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Controls
             // 
             // btnPlay
             // 
-            this.btnPlay.BackgroundImage = Resources.play;
+            this.btnPlay.BackgroundImage = Properties.Resources.play;
             this.btnPlay.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
             this.btnPlay.Location = new System.Drawing.Point(66, 16);
             this.btnPlay.Name = "btnPlay";

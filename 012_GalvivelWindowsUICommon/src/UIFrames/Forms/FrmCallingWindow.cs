@@ -47,7 +47,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
 
         private void FrmNewPage_Load(object sender, EventArgs e)
         {
-            browser = new Galvivel.Windows.CefBrowser.ChromiumWebBrowser(Url, debug: AppBaseConfig.Instance.IsDevelopMode);
+            browser = new Galvivel.Windows.CefBrowser.ChromiumWebBrowser(Url, isDevelopMode: AppBaseConfig.Instance.IsDevelopMode);
             browser.SetDefaultErrorPage();
             //处理js
             GalvivelJsApi galvivelJs = new(browser, this);

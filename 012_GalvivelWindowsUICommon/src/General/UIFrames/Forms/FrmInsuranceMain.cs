@@ -65,7 +65,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
             var prescriptionUrl = ConfigurationManager.AppSettings["ElectronicPrescriptionUrl"];
             var isProxy = !string.IsNullOrEmpty(ConfigurationManager.AppSettings["IsProxy"])? Convert.ToBoolean(ConfigurationManager.AppSettings["IsProxy"]) : false;
             var proxyUrl = ConfigurationManager.AppSettings["ProxyUrl"];
-            var dataSourceStr = string.IsNullOrEmpty(ConfigurationManager.AppSettings["DataSourceType"]) ? nameof(DataSourceType.Real) : ConfigurationManager.AppSettings["DataSourceType"];
+            var dataSourceStr = string.IsNullOrEmpty(ConfigurationManager.AppSettings["DataSourceType"]) ? nameof(DataSourceType.Pharmacy) : ConfigurationManager.AppSettings["DataSourceType"];
             var dataSourceType = EnumExt.ConvertStringToEnum<DataSourceType>(dataSourceStr);
             var settings = ConfigHelper.ReadConfig<InsuranceSettingsModel>("UserConfig", "insuranceSettings.json");
             if (settings != null)

@@ -1,3 +1,4 @@
+using Galvivel.Windows.Models;
 using Galvivel.Windows.AppBusiness.General;
 using Galvivel.Windows.BaseModel;
 using Galvivel.Windows.BaseModel.General;
@@ -379,7 +380,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
             this.btnLogin.BorderColor = Color.FromArgb(58, 173, 192);
             this.btnLogin.Depth = 0;
             this.btnLogin.Font = new Font("HarmonyOS Sans SC", 24F, FontStyle.Bold, GraphicsUnit.Pixel);
-            this.btnLogin.FontType = FontManage.fontType.H5;
+            this.btnLogin.FontType = Galvivel.Windows.UIControl.Common.FontManage.fontType.H5;
             this.btnLogin.ForeColor = Color.White;
             this.btnLogin.ForeColorDisabled = Color.FromArgb(173, 178, 181);
             this.btnLogin.ForeColorHover = Color.White;
@@ -461,7 +462,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
             // 
             this.pictureBox1.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
             this.pictureBox1.BackColor = Color.Transparent;
-            this.pictureBox1.Image = Resources.CloudRoomICO;
+            this.pictureBox1.Image = Properties.Resources.CloudRoomICO;
             this.pictureBox1.Location = new Point(480, 103);
             this.pictureBox1.Name = "pictureBox1";
             this.pictureBox1.Size = new Size(123, 88);
@@ -484,7 +485,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
             // 
             this.pictureBox2.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
             this.pictureBox2.BackColor = Color.Transparent;
-            this.pictureBox2.Image = Resources.CloudRoomLoginBottom;
+            this.pictureBox2.Image = Properties.Resources.CloudRoomLoginBottom;
             this.pictureBox2.Location = new Point(354, 629);
             this.pictureBox2.Name = "pictureBox2";
             this.pictureBox2.Size = new Size(377, 54);
@@ -573,7 +574,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
             // 
             this.AutoScaleDimensions = new SizeF(8F, 15F);
             this.AutoScaleMode = AutoScaleMode.Font;
-            this.BackgroundImage = Resources.login_bg;
+            this.BackgroundImage = Properties.Resources.login_bg;
             this.BackgroundImageLayout = ImageLayout.Stretch;
             this.ClientSize = new Size(1087, 785);
             this.Controls.Add(this.lblEyeToggle);

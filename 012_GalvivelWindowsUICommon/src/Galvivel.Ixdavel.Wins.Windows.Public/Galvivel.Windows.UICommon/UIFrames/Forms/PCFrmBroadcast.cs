@@ -771,9 +771,31 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
                 };
                 CommonService.AddTimCommand(cmd);
                 var data = Galvivel.Windows.Common.ConvertUtil.SerializeObject(param);
-                TImSdkService.GetInstance.TIMMsgSendCustomMsg(roomAnchor, TIMEnum.TIMConvType.kTIMConv_C2C, data, "livelink", cmd, false);
+                TImSdkService.GetInstance.TIMMsgSendCustomMsg(roomAnchor, TIMSdk.TIMEnum.TIMConvType.kTIMConv_C2C, data, "livelink", cmd, false);
             }
             catch(Exception exp)
+            {
+                _logger.Error(exp.Message + exp.StackTrace);
+            }
+        }
+
+        // 主播邀请观众连麦：给观众发连麦邀请消息
+        private void InviteLiveLink(IniveLiveLinkSetting setting, string sn)
+        {
+            try
+            {
+                IniveLiveLinkViewModel param = new IniveLiveLinkViewModel() { reason = setting?.reason, toUserId = setting?.toUserId, toUserName = setting?.toUserName, roomId = _roomConfig.id };
+                TimAsyncCommand cmd = new TimAsyncCommand(module: js.FromJsId)
+                {
+                    Id = CommonService.CreateNewTimCommandId(),
+                    Sn = sn,
+                    Command = param.command,
+                };
+                CommonService.AddTimCommand(cmd);
+                var data = Galvivel.Windows.Common.ConvertUtil.SerializeObject(param);
+                TImSdkService.GetInstance.TIMMsgSendCustomMsg(param.toUserId, TIMSdk.TIMEnum.TIMConvType.kTIMConv_C2C, data, "livelink", cmd, false);
+            }
+            catch (Exception exp)
             {
                 _logger.Error(exp.Message + exp.StackTrace);
             }
@@ -805,7 +827,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
                     };
                     CommonService.AddTimCommand(cmd);
                     var param = Galvivel.Windows.Common.ConvertUtil.SerializeObject(info);
-                    if (TImSdkService.GetInstance.TIMMsgSendCustomMsg(toUserId, TIMEnum.TIMConvType.kTIMConv_C2C, param, "livelink", cmd, false).Code == 0)
+                    if (TImSdkService.GetInstance.TIMMsgSendCustomMsg(toUserId, TIMSdk.TIMEnum.TIMConvType.kTIMConv_C2C, param, "livelink", cmd, false).Code == 0)
                     {
                         NoticeLiveLinkDataViewModel viewModel = _liveLinkUsers.Find(e => e.userId == toUserId);
                         if (viewModel != null)
@@ -886,7 +908,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
                 };
                 CommonService.AddTimCommand(cmd);
                 var param = Galvivel.Windows.Common.ConvertUtil.SerializeObject(setting);
-                TImSdkService.GetInstance.TIMMsgSendCustomMsg(setting.userId, TIMEnum.TIMConvType.kTIMConv_C2C, param, "livelink", cmd, false);
+                TImSdkService.GetInstance.TIMMsgSendCustomMsg(setting.userId, TIMSdk.TIMEnum.TIMConvType.kTIMConv_C2C, param, "livelink", cmd, false);
             }
             catch (Exception exp)
             {
@@ -1904,7 +1926,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
                     };
                     CommonService.AddTimCommand(cmd);
 					var param = Galvivel.Windows.Common.ConvertUtil.SerializeObject(model);
-					TImSdkService.GetInstance.TIMMsgSendCustomMsg(user, TIMEnum.TIMConvType.kTIMConv_C2C, param, "livelink", cmd, false);
+					TImSdkService.GetInstance.TIMMsgSendCustomMsg(user, TIMSdk.TIMEnum.TIMConvType.kTIMConv_C2C, param, "livelink", cmd, false);
                 }
                 catch(Exception exp)
                 {

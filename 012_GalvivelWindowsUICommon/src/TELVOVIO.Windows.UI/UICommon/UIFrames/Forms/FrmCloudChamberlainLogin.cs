@@ -206,7 +206,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
 
         private void txtValidateCode_KeyDown(object sender, KeyEventArgs e)
         {
-            if (e.KeyCode == Keys.Enter && _loginType == UserLoginType.Validationcode)
+            if (e.KeyCode == Keys.Enter && _loginType == UserLoginType.ValidateCode)
             {
                 DoLogin();
             }
@@ -214,7 +214,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
 
         private void lblLoginType_Click(object sender, EventArgs e)
         {
-            _loginType = _loginType == UserLoginType.Password ? UserLoginType.Validationcode : UserLoginType.Password;
+            _loginType = _loginType == UserLoginType.Password ? UserLoginType.ValidateCode : UserLoginType.Password;
             UpdateControlStatus();
         }
         #endregion
@@ -233,7 +233,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
                 return;
             }
             //短信验证码则需验证码
-            if (_loginType == UserLoginType.Validationcode && string.IsNullOrEmpty(txtValidateCode.Text.Trim()))
+            if (_loginType == UserLoginType.ValidateCode && string.IsNullOrEmpty(txtValidateCode.Text.Trim()))
             {
                 lblErrorMessage.Text = "请输入验证码";
                 return;

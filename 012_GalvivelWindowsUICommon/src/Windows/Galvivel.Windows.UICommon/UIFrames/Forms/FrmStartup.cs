@@ -122,7 +122,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
                 var offlineConfig = ConvertUtil.DeserializeJsonToObject<AppBaseConfig>(data);
                 if (offlineConfig != null)
                 {
-                    AppBaseConfig.Instance.SetOfflineInstance(offlineConfig);
+                    AppBaseConfig.SetOfflineInstance(offlineConfig);
                     //离线模式下 App更新的配置需要序列化后使用，否则会有一个类型转换错误。
                     var appResourceInfo = JsonConvert.DeserializeObject<UserWebAppUpdateSettingModel>(JsonConvert.SerializeObject(AppBaseConfig.Instance.AppResourceInfo));
                     AppBaseConfig.Instance.AppResourceInfo = appResourceInfo;

@@ -47,7 +47,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
 
         private void CreateBrowser(string url)
         {
-            browser = new ChromiumWebBrowser(url, isDevlopModel: AppBaseConfig.Instance.IsDevelopMode);
+            browser = new ChromiumWebBrowser(url, isDevelopMode: AppBaseConfig.Instance.IsDevelopMode);
             browser.LoadError += (sender, args) =>
             {
                 if (args.ErrorCode == CefErrorCode.ConnectionAborted || args.ErrorCode == CefErrorCode.ConnectionFailed || args.ErrorCode == CefErrorCode.NameNotResolved || args.ErrorCode == CefErrorCode.InternetDisconnected || args.ErrorCode == CefErrorCode.TimedOut)

@@ -25,7 +25,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
     using System.Text.RegularExpressions;
     using System.Windows.Forms;
 
-    public class FrmLoginReverseTimeCapsule : Form, GalvivelWindows.IWindowUseBrower
+    public class FrmLoginReverseTimeCapsule : Form, BaseModel.GalvivelWindows.IWindowUseBrower
     {
         private Rectangle _closeButtonRect;
 

@@ -1,3 +1,4 @@
+using Galvivel.Windows.Models;
 using System.Drawing;
 using System.Windows.Forms;
 using Galvivel.Windows.BaseModel;
@@ -26,7 +27,7 @@ using Timer = System.Timers.Timer;
 
 namespace Galvivel.Windows.UICommon.UIFrames.Forms
 {
-    public partial class FrmCloudConsultInquiry : LForm, GalvivelWindows.IWindowUseBrower
+    public partial class FrmCloudConsultInquiry : LForm, BaseModel.GalvivelWindows.IWindowUseBrower
     {
         private ChromiumWebBrowser prescriptionBrowser;
         private GalvivelJsApi prescriptionBrowserJs;
@@ -86,7 +87,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
 
         private bool IsInCall { get; set; } = false;
 
-        public FrmCloudConsultInquiry(AppClientType clientType, string appName, GalvivelWindows.OpenInquiryConfig inquiryConfig)
+        public FrmCloudConsultInquiry(AppClientType clientType, string appName, BaseModel.GalvivelWindows.OpenInquiryConfig inquiryConfig)
         {
             InitializeComponent();
 
@@ -395,7 +396,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
                     Sn = $"pc{Guid.NewGuid():n}",
                     Command = "inquirySendIMMessage",
                 };
-                TImSdkService.GetInstance.TIMMsgSendCustomMsg(this.PeerImUserId, TIMEnum.TIMConvType.kTIMConv_C2C, customValue, desc, command, false);
+                TImSdkService.GetInstance.TIMMsgSendCustomMsg(this.PeerImUserId, TIMSdk.TIMEnum.TIMConvType.kTIMConv_C2C, customValue, desc, command, false);
             }
             catch (Exception e)
             {
