@@ -1089,7 +1089,7 @@ namespace Galvivel.Windows.AppBusiness.General
             {
                 string bucketPath = DateTime.Now.ToString("yyyyMMdd");
                 FileInfo fileInfo = new FileInfo(file);
-                string endpoint = "https://oss-cn-beijing.aliyuncs.com";
+                string endpoint = System.Configuration.ConfigurationManager.AppSettings["OssEndpoint"] ?? "https://oss-cn-beijing.aliyuncs.com";
                 string bucketName = "behavior-report";
                 string env = AppBaseConfig.Instance.Environment == SystemEnvironmentName.Production ? "product" : "test";
                 string objectName = "";
@@ -1273,7 +1273,7 @@ namespace Galvivel.Windows.AppBusiness.General
                     {
                         return (false, string.IsNullOrEmpty(symmetricResult?.Message) ? "上报私钥失败，请重新启动！" : symmetricResult.Message);
                     }
-                    DbService.GetInstance().SaveSecretKey(appId, string.Empty, symmetricKey);
+                    DbService.GetInstance().SaveSecretKey(appId, pbKeyResult.InnerData, symmetricKey);
                 }
             }
             return (true, string.Empty);
