@@ -570,10 +570,18 @@ namespace Galvivel.Common.Helper
         public static Size GetResolution()
         {
             Size resolution = new Size();
-            var hdc = GetDC(IntPtr.Zero);
-            resolution.Width = GetDeviceCaps(hdc, 118);
-            resolution.Height = GetDeviceCaps(hdc, 117);
-            ReleaseDC(IntPtr.Zero, hdc); //release the DC
+            try
+            {
+                var hdc = GetDC(IntPtr.Zero);
+                resolution.Width = GetDeviceCaps(hdc, 118);
+                resolution.Height = GetDeviceCaps(hdc, 117);
+                ReleaseDC(IntPtr.Zero, hdc); //release the DC
+            }
+            catch (Exception)
+            {
+                // 没有 user32/gdi32（Mono）时取主屏大小
+                resolution = System.Windows.Forms.Screen.PrimaryScreen.Bounds.Size;
+            }
             return resolution;
         }
 

@@ -1,0 +1,18 @@
+#!/usr/bin/env bash
+# 启动：构建、在 127.0.0.1:18080 启动网关替身（状态与日志在 .state/gateway，短信验证码见其 gateway.log），
+# 再用 mono 启动客户端（没有显示器时在 xvfb-run 下）。参数传给客户端。
+set -euo pipefail
+cd "$(dirname "$0")"
+stubs/imsdk/build.sh
+stubs/insurance/native/build.sh
+dotnet build Galvivel.Windows.sln -c Release -v q -nologo
+state="$PWD/.state/gateway"
+mkdir -p "$state"
+gateway=$(ls stubs/gateway/bin/Release/*/Galvivel.Gateway.Stub.dll | head -1)
+dotnet "$gateway" 18080 "$PWD/stubs/gateway/data" "$state" >"$state/console.log" 2>&1 &
+gateway_pid=$!
+trap 'kill $gateway_pid 2>/dev/null' EXIT
+for i in $(seq 50); do (echo >/dev/tcp/127.0.0.1/18080) 2>/dev/null && break; sleep 0.2; done
+echo "gateway stand-in: http://127.0.0.1:18080 (accounts 13800000001 / 13800000002, password Galvivel@123; SMS codes in $state/gateway.log)"
+cd bin/Release/net48
+if [ -n "${DISPLAY:-}" ]; then mono Galvivel.Windows.Client.exe "$@"; else xvfb-run -a mono Galvivel.Windows.Client.exe "$@"; fi
