@@ -6,6 +6,8 @@ cd "$(dirname "$0")"
 stubs/imsdk/build.sh
 stubs/insurance/native/build.sh
 dotnet build Galvivel.Windows.sln -c Release -v q -nologo
+# 升级程序放在客户端的 Update 目录（客户端发现新版本时启动它）
+mkdir -p bin/Release/net48/Update && cp -r 014_Upgrade/src/Upgrade/bin/Release/net48/. bin/Release/net48/Update/
 state="$PWD/.state/gateway"
 mkdir -p "$state"
 gateway=$(ls stubs/gateway/bin/Release/*/Galvivel.Gateway.Stub.dll | head -1)

@@ -39,7 +39,8 @@ namespace Galvivel.Gateway.Stub
             });
             Route("/appClient/App/QueryServerUnixTimestamp", false, c => DateTimeOffset.Now.ToUnixTimeMilliseconds());
             Route("/appClient/App/QueryToolbarMenus", true, c => ForClient("toolbars.json", c.S("clientId")));
-            Route("/appClient/Portal/QueryPortalToolbarMenus", true, c => ForClient("toolbars.json", c.S("clientId")));
+            // 门户（不登录的客户端）的工具栏
+            Route("/appClient/Portal/QueryPortalToolbarMenus", false, c => ForClient("toolbars.json", c.S("clientId")));
             Route("/appClient/App/QueryAppMessageTypeSettingAndChannel", true, c => Store.Data<JObject>("messageSettings.json"));
             Route("/appClient/App/QueryThirdModulePurview", true, c => ForClient("thirdModules.json", c.S("appType")));
             Route("/appClient/App/QueryQrcodeLoginUrl", false, c => new[] { new { code = "galvivel", name = "扫码登录", loginUrl = BaseUrl + "/files/qrlogin/index.html" } });
@@ -47,7 +48,7 @@ namespace Galvivel.Gateway.Stub
             Route("/appClient/App/QueryUserWebAppUpdateSettingV2", true, WebAppUpdateSetting);
             foreach (var report in new[] { "SaveClientInstallInfo", "SaveOrganizationClientInstallInfo", "SaveUserUpdateInfo", "SaveOrganizationResourceUpdateInfo" })
             {
-                Route("/appClient/App/" + report, report != "SaveOrganizationClientInstallInfo", Report);
+                Route("/appClient/App/" + report, !report.StartsWith("SaveOrganization"), Report);
             }
 
             Route("/appClient/Broadcast/QueryBroadcastUserSig", true, c => UserSig((string)c.Account["id"]));

@@ -379,7 +379,7 @@ namespace Galvivel.Windows.AppCommon
                     appClientID = AppBaseConfig.Instance.AppClientId,
                     companyName = AppBaseConfig.Instance.ComputerName,
                     appID = AppBaseConfig.Instance.AppId,
-                    sn = AppBaseConfig.Instance.DeviceInfo.DeviceId,
+                    sn = AppBaseConfig.Instance.DeviceInfo.SN,
                     deviceId = AppBaseConfig.Instance.DeviceInfo.DeviceId,
                 }
             };
@@ -496,7 +496,7 @@ namespace Galvivel.Windows.AppCommon
                 var frm = new FrmUpdateConfirm(resUpdate.InnerData?.current_version, resUpdate.InnerData?.remark, AppBaseConfig.Instance.ClientType);
                 frm.ShowDialog();
 
-                string updateFilePath = Path.Combine(CommonUtils.GetApplicationDirectory(), @"Update\Galvivel.Windows.Upgrade.exe");
+                string updateFilePath = Path.Combine(CommonUtils.GetApplicationDirectory(), "Update", "Galvivel.Windows.Upgrade.exe");
                 if (File.Exists(updateFilePath))
                 {
                     try
