@@ -29,7 +29,7 @@ namespace Galvivel.Windows.Tests
         /// <summary>
         /// 按程序启动时的做法（FrmStartup）初始化并启动节点，整个测试进程一次
         /// </summary>
-        private static OptimizedBrokerManager Manager()
+        internal static OptimizedBrokerManager Manager()
         {
             TestConfig.Services();
             if (manager == null)

@@ -75,7 +75,8 @@ namespace Galvivel.Windows.Tests
             Assert.Equal("Web_5_sid-2", timeout.id);
             Assert.False(timeout.result.Flag);
             Assert.Equal("WIN" + ProductInfo.GetAppCodeConfig(AppClientType.CloudConsultingRoom).Abbr + "0013000001", timeout.result.Code);
-            Assert.False(pending.ContainsKey("sid-2"));
+            // 回调之后才移出待应答列表
+            Assert.True(SpinWait.SpinUntil(() => !pending.ContainsKey("sid-2"), 2000));
         }
 
         [Fact]

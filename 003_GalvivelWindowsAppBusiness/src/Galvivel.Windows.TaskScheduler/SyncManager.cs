@@ -85,7 +85,7 @@ namespace Galvivel.Windows.TaskScheduler
             {
                 using (var local = LocalClient())
                 {
-                    remoteConn = local.GetListBySql<ConnItem>("select * from conn_item where is_remote = 1").FirstOrDefault();
+                    remoteConn = local.GetListBySql<ConnItem>("select id, client_id, is_remote, db_connstr, cast(db_provider as text) as db_provider from conn_item where is_remote = 1").FirstOrDefault();
                     syncItems = local.GetListBySql<SyncItem>("select * from sync_item");
                 }
             }

@@ -191,7 +191,7 @@ namespace Galvivel.Windows.AppBusiness.Protocol
                                 Data = resultData,
                             },
                         };
-                        if (resultData != null && resultData.ToString().Contains("token已经过期"))
+                        if (resultData != null && resultData.SerializeObject().Contains("token已经过期"))
                         {
                             tokenExpiredObj = resultData;
                         }

@@ -25,7 +25,7 @@ namespace Galvivel.Windows.AppBusiness.Communication.BridgeProtocolApis.Common
             UserWebAppUpdateSettingModel appInfo =
                 AppBaseConfig.Instance.AppResourceInfo as UserWebAppUpdateSettingModel;
             
-            if(appInfo!=null&&AppBaseConfig.Instance.ProductManager!=null)
+            if(appInfo!=null&&AppBaseConfig.Instance.ProductManager!=null&&AppBaseConfig.Instance.ProductManager.ContainsKey(AppBaseConfig.Instance.CurrentProductID??""))
             {
                 appInfo = (AppBaseConfig.Instance.ProductManager[AppBaseConfig.Instance.CurrentProductID] as
                     PortalProduct)?.AppResourceInfo;

@@ -26,7 +26,7 @@ namespace Galvivel.Windows.AppBusiness.Communication.BridgeProtocolApis.Common
             {
                 AppBaseConfig.Instance.PlayAudioVoice = apiInput.args.Data.open == 1;
             }
-            return new ApiResult<object> { ServiceResult = { InnerData=new {result=true,errorMsg=""} } };
+            return new ApiResult<object> { ServiceResult = new WebApiResult<object> { InnerData=new {result=true,errorMsg=""} } };
         }
 
     }
