@@ -1,6 +1,7 @@
 // STAND-IN for CefSharp (the Chromium renderer, which cannot run here): CefSharp.WinForms.ChromiumWebBrowser as a plain
 // WinForms control showing the address, the page as text (tags stripped), a log pane and a one-line page-call box.
 //   - The constructor's address is loaded once the control's handle exists (as in CefSharp); Load(url) loads now.
+//     Like CefSharp's, the control fills its parent (Dock = Fill) unless the caller docks it otherwise.
 //     A load runs on a background thread: the scheme handler factories registered with Cef.Initialize's settings are
 //     asked first (ResourceHandler.cs), otherwise http(s) is fetched with a plain request and file: read. A failure
 //     raises LoadError (on that thread, as CEF does) with a CefErrorCode; a load replaced by a newer one raises Aborted.
@@ -77,6 +78,7 @@ namespace CefSharp.WinForms
         {
             this.address = address ?? "";
             RequestContext = requestContext;
+            Dock = DockStyle.Fill;
             repository = new JavascriptObjectRepository(Log);
 
             var panes = new SplitContainer { Dock = DockStyle.Fill, Orientation = Orientation.Horizontal };

@@ -1,8 +1,10 @@
 // STAND-IN for Tencent TRTC/LiteAV (ManageLiteAV.dll): device manager, device lists, audio-effect manager, network proxy
-// and the screen-capture source list. There are no cameras, microphones or screens to capture here: every list holds
-// one stand-in device ("Stand-in Camera", id "camera-0", ...) and one screen ("Screen1"); selections, volumes and mute
-// flags are kept in memory. Callers: 012 PCFrmBroadcast.cs (getDevicesList, getCurrentDevice, current-device volume and
-// mute, setCurrentDevice, audio effects, ITXNetworkProxy) and FrmScreenShare.cs (getScreenCaptureSources).
+// and the screen-capture source list. There are no cameras, microphones or screens to capture here: the camera and
+// microphone lists hold two stand-in devices each ("Stand-in Camera", id "camera-0", and "Stand-in Camera 2", id
+// "camera-1", ...), so that a device can be switched, the speaker list one, and there is one screen ("Screen1");
+// selections, volumes and mute flags are kept in memory. Callers: 012 PCFrmBroadcast.cs (getDevicesList,
+// getCurrentDevice, current-device volume and mute, setCurrentDevice, audio effects, ITXNetworkProxy) and
+// FrmScreenShare.cs (getScreenCaptureSources).
 using System;
 using System.Collections.Generic;
 
@@ -13,8 +15,8 @@ namespace ManageLiteAV
         // per type: { name, pid } of each device
         static readonly Dictionary<TXMediaDeviceType, string[][]> Devices = new Dictionary<TXMediaDeviceType, string[][]>
         {
-            { TXMediaDeviceType.TXMediaDeviceTypeCamera, new[] { new[] { "Stand-in Camera", "camera-0" } } },
-            { TXMediaDeviceType.TXMediaDeviceTypeMic, new[] { new[] { "Stand-in Microphone", "mic-0" } } },
+            { TXMediaDeviceType.TXMediaDeviceTypeCamera, new[] { new[] { "Stand-in Camera", "camera-0" }, new[] { "Stand-in Camera 2", "camera-1" } } },
+            { TXMediaDeviceType.TXMediaDeviceTypeMic, new[] { new[] { "Stand-in Microphone", "mic-0" }, new[] { "Stand-in Microphone 2", "mic-1" } } },
             { TXMediaDeviceType.TXMediaDeviceTypeSpeaker, new[] { new[] { "Stand-in Speaker", "speaker-0" } } },
         };
 

@@ -74,6 +74,20 @@ namespace Galvivel.Windows.BaseModel.GalvivelWindows
 
         public List<Form> WindowList { get; } = new List<Form>();
 
-        public Form CurrentWindow { get; set; }
+        private Form currentWindow;
+
+        /// <summary>
+        /// 最近打开的子窗口：打开时记入 WindowList，关闭后移出（SubWindowManager 按类型在列表中找已打开的窗口）
+        /// </summary>
+        public Form CurrentWindow
+        {
+            get => currentWindow;
+            set
+            {
+                currentWindow = value;
+                WindowList.Add(value);
+                value.FormClosed += (s, e) => WindowList.Remove(value);
+            }
+        }
     }
 }

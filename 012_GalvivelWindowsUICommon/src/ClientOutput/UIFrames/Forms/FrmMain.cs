@@ -649,7 +649,9 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
                 }
 
                 CommonApi.LoseUserLogin();
-                Application.Restart();
+                // 重启不走退出登录（确认后结束本进程，新进程就起不来）
+                this.FormClosing -= FrmMain_FormClosing;
+                AppEvent.AppRestart?.Invoke();
             }
             this.pictureBox1.Enabled = true;
 

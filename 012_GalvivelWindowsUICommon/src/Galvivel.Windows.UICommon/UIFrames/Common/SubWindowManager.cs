@@ -29,8 +29,9 @@ namespace Galvivel.Windows.UICommon.UIFrames.Common
                     form.Invoke(new Action(() =>
                     {
                         //云咨询骨传导音频问询单
-                        if (args.windowKind == "cloudConsultInquiry" && LoginBusiness.TimRelogin())
+                        if (args.windowKind == "cloudConsultInquiry")
                         {
+                            if (!LoginBusiness.TimRelogin()) return;
                             FrmCloudConsultInquiry subForm = (FrmCloudConsultInquiry)WindowsManager.Instance.WindowList.Find(x => x.GetType() == typeof(FrmCloudConsultInquiry));
                             if (subForm == null)
                             {
@@ -47,6 +48,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Common
                                 subForm.Focus();
                                 subForm.Activate();
                             }
+                            return;
                         }
 
                         if (args.windowKind == "lrtcMainWindow")
@@ -67,6 +69,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Common
                                 subForm.Focus();
                                 subForm.Activate();
                             }
+                            return;
                         }
 
 
@@ -132,7 +135,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Common
                             return;
                         }
 
-                        if (args.config.type == "live" || args.config.type == "anchor")
+                        if (args.config?.type == "live" || args.config?.type == "anchor")
                         {
                             if (!LoginBusiness.TimRelogin()) return;
 

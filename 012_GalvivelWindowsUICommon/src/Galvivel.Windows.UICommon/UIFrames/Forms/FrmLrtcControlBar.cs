@@ -316,7 +316,7 @@ private DoubleBufferedButton CreateIconButton(string text, Image icon)
 
     private void UpdateRegion()
     {
-        var region = Region.FromHrgn(CreateRoundRectRgn(0, 0, this.Width, this.Height, 8, 8));
+        var region = Region.FromHrgn(Galvivel.Windows.Common.WinApi.CreateRoundRectRgn(0, 0, this.Width, this.Height, 8, 8));
         this.Region = region;
     }
 

@@ -115,6 +115,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
             EventHelper.LrtcCallStatus = new Action<string, string>(OnLrtcCallStatus);
             EventHelper.LrtcWindowStatus = new Action<object>(OnLrtcWindowStatus);
             EventHelper.ReceiveImInquiryMessage = new Action<string, string>(OnReceiveImInquiryMessage);
+            EventHelper.ReceiveImAssociateDoctorMessage = new Action<string, string>(OnReceiveImInquiryMessage);
             
             this.ChangeWindowSize();
             Ring();
@@ -215,6 +216,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
                     EventHelper.LrtcCallStatus -= OnLrtcCallStatus;
                     EventHelper.LrtcWindowStatus -= OnLrtcWindowStatus;
                     EventHelper.ReceiveImInquiryMessage -= OnReceiveImInquiryMessage;
+                    EventHelper.ReceiveImAssociateDoctorMessage -= OnReceiveImInquiryMessage;
                     videoBrowserJs.Release();
                     videoBrowser = null;
                     videoBrowserJs = null;
@@ -234,28 +236,36 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
 
         private void Ring(bool play = true)
         {
-            if (Mp3File == null)
+            try
             {
-                Stream stream = new MemoryStream(ResourceHelper.GetAudio("ring") as byte[]);
-                Mp3File = new Mp3FileReader(stream);
-            }
+                if (Mp3File == null)
+                {
+                    Stream stream = new MemoryStream(ResourceHelper.GetAudio("ring") as byte[]);
+                    Mp3File = new Mp3FileReader(stream);
+                }
 
-            if (RingSound == null)
-            {
-                RingSound = new WaveOutEvent();
-                RingSound.PlaybackStopped += RingSound_PlaybackStopped;
-            }
+                if (RingSound == null)
+                {
+                    RingSound = new WaveOutEvent();
+                    RingSound.PlaybackStopped += RingSound_PlaybackStopped;
+                }
 
-            if (play)
-            {
-                Mp3File.Position = 0;
-                RingSound.Init(Mp3File);
-                RingSound.Play();
+                if (play)
+                {
+                    Mp3File.Position = 0;
+                    RingSound.Init(Mp3File);
+                    RingSound.Play();
+                }
+                else
+                {
+                    RingSound.PlaybackStopped -= RingSound_PlaybackStopped;
+                    RingSound.Stop();
+                }
             }
-            else
+            catch (Exception e)
             {
-                RingSound.PlaybackStopped -= RingSound_PlaybackStopped;
-                RingSound.Stop();
+                // 没有铃声资源、声卡或 MP3 解码（winmm/ACM）时不响铃，来电照常
+                Trace.WriteLine(e.Message);
             }
         }
 
@@ -365,7 +375,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
                             this.Hangup();
                             break;
                         case LRTC_RECEVER_OVER_PRES:
-                            EventHelper.YunWenZhenPrescriptionRefresh();
+                            EventHelper.YunWenZhenPrescriptionRefresh?.Invoke();
                             this.Hangup();
                             break;
                         case LRTC_RECEVER_ACCEPT:

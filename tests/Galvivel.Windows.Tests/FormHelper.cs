@@ -1,0 +1,73 @@
+using System;
+using System.Collections.Concurrent;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+
+namespace Galvivel.Windows.Tests
+{
+    /// <summary>
+    /// 窗体测试的界面线程：窗体在这条线程上创建并跑消息循环（如同程序的 Application.Run），
+    /// 测试线程如同浏览器线程调用页面命令；弹出的消息框（MessageBox/MessageBoxEx）记下文字并按下 Answer 指定的按钮
+    /// </summary>
+    public sealed class UiThread : IDisposable
+    {
+        private readonly Control host;
+        private System.Windows.Forms.Timer timer;
+        public readonly BlockingCollection<string> Dialogs = new BlockingCollection<string>();
+        public string Answer { get; set; } = "OK";
+
+        public UiThread()
+        {
+            Control created = null;
+            var ready = new ManualResetEventSlim();
+            var thread = new Thread(() =>
+            {
+                created = new Control();
+                created.CreateControl();
+                timer = new System.Windows.Forms.Timer { Interval = 100 };
+                timer.Tick += (s, e) =>
+                {
+                    foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm" && f.Visible).ToList())
+                    {
+                        Dialogs.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
+                        box.Controls.OfType<Button>().First(b => b.Text == Answer).PerformClick();
+                    }
+                };
+                timer.Start();
+                ready.Set();
+                Application.Run();
+            }) { IsBackground = true };
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            ready.Wait();
+            host = created;
+        }
+
+        public T Run<T>(Func<T> func) => (T)host.Invoke(func);
+
+        public void Run(Action action) => host.Invoke(action);
+
+        /// <summary>等到界面线程上的条件成立</summary>
+        public void WaitUntil(Func<bool> condition, int timeoutMs = 10000)
+        {
+            var end = DateTime.Now.AddMilliseconds(timeoutMs);
+            while (!Run(condition))
+            {
+                if (DateTime.Now > end) throw new TimeoutException("condition not met on the UI thread");
+                Thread.Sleep(50);
+            }
+        }
+
+        public void Dispose()
+        {
+            // 停下应答消息框的定时器（Mono 下线程的消息循环不一定随 ExitThread 结束）
+            Run(() =>
+            {
+                timer.Dispose();
+                Application.ExitThread();
+            });
+        }
+    }
+}

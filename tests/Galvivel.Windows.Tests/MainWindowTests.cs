@@ -1,0 +1,440 @@
+using Galvivel.Windows.AppBusiness.General;
+using Galvivel.Windows.AppBusiness.Protocol;
+using Galvivel.Windows.BaseModel;
+using Galvivel.Windows.BaseModel.GalvivelWindows;
+using Galvivel.Windows.CefBrowser;
+using Galvivel.Windows.Common;
+using Galvivel.Windows.NetRequest;
+using Galvivel.Windows.Service.Apis;
+using Galvivel.Windows.TIMSdk;
+using Galvivel.Windows.TIMSdk.TIMEnum;
+using Galvivel.Windows.UICommon.UIFrames.Controls;
+using Galvivel.Windows.UICommon.UIFrames.Forms;
+using Galvivel.Windows.UIControl;
+using Galvivel.Windows.UIControl.Controls;
+using ManageLiteAV;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using Xunit;
+
+namespace Galvivel.Windows.Tests
+{
+    /// <summary>
+    /// 主窗体 FrmMain 与它打开的子窗口：登录后的主窗体在界面线程上运行，页面命令从测试线程（如同浏览器线程）经桥接进来
+    /// </summary>
+    public class MainWindowTests : IDisposable
+    {
+        private readonly AppBaseConfig config = TestConfig.Services();
+        private readonly GatewayHost gateway = GatewayHost.Shared;
+        private readonly UiThread ui = new UiThread();
+        private FrmMain main;
+
+        public MainWindowTests()
+        {
+            config.noTokenClient = new List<string>();
+            if (NativeTIm.TIMGetLoginStatus() != 1) Assert.Equal(0, TImSdkService.GetInstance.InitTImSdk(1400000001).Code);
+            // 医生端（程序的默认启动）：登录后配置取资源包、用户、工具栏与机构
+            config.ClientType = AppClientType.Doctor;
+            Login();
+            var configured = LoginBusiness.DoConfigAfterLogin();
+            Assert.True(configured.Item1, configured.Item2);
+        }
+
+        public void Dispose()
+        {
+            ui.Run(() =>
+            {
+                // 收起测试中打开的窗体，不走主窗体的退出登录（确认后结束进程）
+                if (main != null) main.FormClosing -= (FormClosingEventHandler)Delegate.CreateDelegate(typeof(FormClosingEventHandler), main, "FrmMain_FormClosing");
+                foreach (var form in Application.OpenForms.Cast<Form>().ToList()) form.Dispose();
+            });
+            ui.Dispose();
+            config.LoginInfo = null;
+            TImSdkService.GetInstance.UnInitTImSdk();
+        }
+
+        private void Login()
+        {
+            var login = CommonApi.SmsDoLogin(config.ClientType, "13800000001", "Galvivel@123", "", 1);
+            config.LoginInfo = new LoginInfoModel { id = login.InnerData.id, token = login.InnerData.token };
+            config.SystemConfigs.TimUserSig = null;
+        }
+
+        /// <summary>程序的做法：登录、启动界面之后打开主窗体</summary>
+        private FrmMain OpenMain()
+        {
+            main = ui.Run(() =>
+            {
+                var form = new FrmMain();
+                form.Show();
+                return form;
+            });
+            return main;
+        }
+
+        private static T Field<T>(object owner, string name) =>
+            (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+
+        private List<T> Open<T>() where T : Form => ui.Run(() => Application.OpenForms.OfType<T>().ToList());
+
+        private static ChromiumWebBrowser BrowserOf(Control owner) =>
+            owner.Controls.OfType<ChromiumWebBrowser>().FirstOrDefault() ?? owner.Controls.Cast<Control>().Select(BrowserOf).FirstOrDefault(b => b != null);
+
+        /// <summary>客户端发给某个页面的消息（appCallWebV2 的参数）</summary>
+        private static List<JObject> Messages(ChromiumWebBrowser browser) => browser.ExecutedScripts
+            .Where(s => s.StartsWith("appCallWebV2("))
+            .Select(s => JObject.Parse(JsonConvert.DeserializeObject<string>(s.Substring(13, s.Length - 14)))).ToList();
+
+        /// <summary>某个窗体里的页面调用一个命令（在调用线程上，如同浏览器线程），返回应答</summary>
+        private static JObject PageCall(ChromiumWebBrowser browser, string command, object data)
+        {
+            var sn = Guid.NewGuid().ToString("n");
+            browser.RunPageCall("GalvivelJsApi.webCallAppV2(" + JsonConvert.SerializeObject(JsonConvert.SerializeObject(new { version = "2.0", command, sn, args = new { config = new { }, data } })) + ")");
+            return Messages(browser).Single(m => (string)m["sn"] == sn);
+        }
+
+        private static JToken Inner(JObject reply) => reply["args"]["data"]["serviceResult"]["InnerData"];
+
+        [Fact]
+        public void MainWindow_OneTabPerToolbarMenu_SwitchesTabsTellingPages_AndExitAsksFirst()
+        {
+            OpenMain();
+            Assert.Same(main, config.MainForm);
+            var menu = Field<LMenu>(main, "menuList");
+            var tabs = Field<LTabControl>(main, "pageList");
+            Assert.Equal(new[] { "工作台", "消息" }, ui.Run(() => Enumerable.Range(0, menu.Items.Count).Select(i => menu.Items[i].Text).ToArray()));
+            var pages = ui.Run(() => tabs.TabPages.Cast<TabPage>().Select(BrowserOf).ToArray());
+            Assert.Collection(pages, p => Assert.EndsWith("/workbench/1.0.0/index.html", p.Address), p => Assert.EndsWith("/chat/1.0.0/index.html", p.Address));
+            Assert.EndsWith("/chat/1.0.0/index.html#/main/call", config.CallingH5Url);
+
+            // 点菜单第二项：切到第二个页签，第二个页面收到 active、第一个收到 inactive
+            ui.Run(() => typeof(Control).GetMethod("OnMouseClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(menu, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 10, menu.ItemHeight + menu.ItemHeight / 2, 0) }));
+            Assert.Equal(1, ui.Run(() => tabs.SelectedIndex));
+            string Status(ChromiumWebBrowser page) => (string)Messages(page).Last(m => (string)m["command"] == "appNoticeWindowStatusChange")["args"]["data"]["status"];
+            Assert.Equal(("inactive", "active"), (Status(pages[0]), Status(pages[1])));
+
+            // 关闭先确认退出登录：取消则主窗体留着
+            ui.Answer = "Cancel";
+            ui.Run(() => main.Close());
+            Assert.Equal("确定退出登录？", ui.Dialogs.Take());
+            Assert.True(ui.Run(() => main.Visible));
+        }
+
+        [Fact]
+        public void OrganisationSwitch_ConfirmedChangesOrganisationLogsOutAndRestartsWithoutExitPrompt()
+        {
+            var restarts = 0;
+            AppEvent.AppRestart = () => restarts++;
+            var userInfoFile = Path.Combine(CommonUtils.GetApplicationDirectory(), "userInfo.json");
+            // 有多个机构的云诊室医生可切换机构
+            config.ClientType = AppClientType.CloudConsultingRoom;
+            OpenMain();
+            var orgs = ui.Run(() => Field<ContextMenuStrip>(main, "contextMenu").Items.Cast<ToolStripMenuItem>().ToList());
+            Assert.Equal(new[] { ("城东社区卫生服务中心", true), ("城西大药房", false) }, orgs.Select(o => (o.Text, o.Checked)));
+            void Choose(ToolStripItem item) => ui.Run(() => typeof(ToolStrip).GetMethod("OnItemClicked", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(Field<ContextMenuStrip>(main, "contextMenu"), new object[] { new ToolStripItemClickedEventArgs(item) }));
+            try
+            {
+                // 当前机构：什么都不做
+                Choose(orgs[0]);
+                Assert.Empty(ui.Dialogs);
+
+                Choose(orgs[1]);
+                Assert.Equal("是否确定要切换机构？", ui.Dialogs.Take());
+                Assert.Equal(1, restarts);
+                Assert.Equal("城西大药房", (string)JObject.Parse(File.ReadAllText(userInfoFile))["Clinic"]);
+                // 重新登录后是新机构
+                Login();
+                Assert.Equal("org002", CommonApi.QueryYgjCurrentLoginHumanInfoByToken().InnerData.staffCaOrganizeId);
+
+                // 重启不经过退出登录：关闭主窗体不再询问、不结束进程
+                ui.Run(() => main.Close());
+                Assert.True(ui.Run(() => main.IsDisposed));
+                Assert.Empty(ui.Dialogs);
+            }
+            finally
+            {
+                AppEvent.AppRestart = null;
+                Login();
+                CommonApi.ChangeYgjStaffOrganize(new Models.CloudConsultingRoom.Organize.ChangeDoctorOrganizeInput { caOrganizeId = "org001", organizeId = "o001", token = config.LoginInfo.token });
+            }
+        }
+
+        [Fact]
+        public void PageOpensSubWindows_PageWindowOnce_LrtcWindowShareWindowPickAndControlBar_ChatFile_FullScreenImage()
+        {
+            OpenMain();
+            using (var page = new BridgePage())
+            {
+                // 没有 config 的普通页面：打开一个新窗口；再打开同类窗口时用已开的那个
+                var url = "http://galvivel.app/workbench/1.0.0/index.html#/rx";
+                Assert.True((bool)Inner(page.Call("cmdAppOpenUrl", new { url, title = "处方单" })));
+                var newPage = Assert.Single(Open<FrmNewPage>());
+                Assert.Equal(("处方单", url), ui.Run(() => (newPage.Text, BrowserOf(newPage).Address)));
+                page.Call("cmdAppOpenUrl", new { url = url + "2", title = "处方单2" });
+                Assert.Same(newPage, Assert.Single(Open<FrmNewPage>()));
+                Assert.Contains(newPage, WindowsManager.Instance.WindowList);
+                ui.Run(() => newPage.Close());
+                Assert.DoesNotContain(newPage, WindowsManager.Instance.WindowList);
+
+                // 会议主窗口：只开它，不再落到普通页面
+                var lrtcUrl = "http://galvivel.app/workbench/1.0.0/index.html#/lrtc";
+                page.Call("cmdLrtcOpenMainWindow", new { url = lrtcUrl });
+                var lrtc = Assert.Single(Open<FrmLrtcMainWindow>());
+                Assert.Empty(Open<FrmNewPage>());
+                Assert.Equal(lrtcUrl, ui.Run(() => BrowserOf(lrtc).Address));
+
+                // 会议页面选共享窗口：弹出窗口选择，选中主窗体，页面拿到它的句柄
+                var picked = Task.Run(() => PageCall(ui.Run(() => BrowserOf(lrtc)), "cmdLrtcSelectShareWindow", new { }));
+                ui.WaitUntil(() => Application.OpenForms.OfType<FrmLtrcWindowSelector>().Any(f => f.Visible));
+                ui.Run(() =>
+                {
+                    var selector = Application.OpenForms.OfType<FrmLtrcWindowSelector>().Single();
+                    var list = (ListBox)selector.Controls["listWindows"];
+                    list.SelectedItem = main;
+                    ((Button)selector.Controls["btnOk"]).PerformClick();
+                });
+                Assert.True(picked.Wait(10000));
+                Assert.Equal(ui.Run(() => main.Handle).ToString(), (string)Inner(picked.Result)["Item2"]);
+
+                // 会议浮动工具条：圆角显示；开摄像头、麦克风，停止共享关闭工具条
+                var bar = ui.Run(() =>
+                {
+                    var form = new FrmLrtcControlBar();
+                    form.Show();
+                    return form;
+                });
+                ui.WaitUntil(() => bar.Region != null);
+                ui.Run(() => Field<Button>(bar, "btnCamera").PerformClick());
+                ui.Run(() => Field<Button>(bar, "btnMicrophone").PerformClick());
+                Assert.Equal(new[] { "摄像头 已启用", "麦克风 已启用" }, new[] { ui.Dialogs.Take(), ui.Dialogs.Take() });
+                Assert.Equal(("关闭摄像头", "关闭麦克风"), ui.Run(() => (Field<Button>(bar, "btnCamera").Text, Field<Button>(bar, "btnMicrophone").Text)));
+                ui.Run(() => Field<Button>(bar, "btnStopShare").PerformClick());
+                Assert.True(ui.Run(() => bar.IsDisposed));
+
+                // 聊天文件（非音视频）：下载到 我的文档/ImFiles
+                var name = "chat-" + Guid.NewGuid().ToString("n") + ".txt";
+                using (var client = new WebClient()) client.UploadData(gateway.Url + "/files/oss/chat/" + name, "PUT", Encoding.UTF8.GetBytes("化验单"));
+                page.Call("openChatFile", new { type = 4, fileUrl = gateway.Url + "/files/oss/chat/" + name });
+                var saved = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "ImFiles", name);
+                Assert.Equal("化验单", File.ReadAllText(saved));
+                File.Delete(saved);
+            }
+
+            // 主窗体页面全屏看图：遮罩上显示图片，点遮罩关闭
+            string png;
+            using (var image = new System.Drawing.Bitmap(3, 2))
+            using (var stream = new MemoryStream())
+            {
+                image.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
+                png = "data:image/png;base64," + Convert.ToBase64String(stream.ToArray());
+            }
+            var tab = ui.Run(() => BrowserOf(Field<LTabControl>(main, "pageList").TabPages[0]));
+            PageCall(tab, "cmdFullScreenShowMedia", new { type = "image", backgroundAlpha = 0.6, source = new[] { png } });
+            PictureBox Picture() => Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.OfType<PictureBox>()).FirstOrDefault(p => p.Image != null);
+            ui.WaitUntil(() => Picture() != null);
+            Assert.Equal(new System.Drawing.Size(3, 2), ui.Run(() => Picture().Image.Size));
+            var opened = ui.Run(() => Application.OpenForms.Count);
+            ui.Run(() => typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Picture().FindForm().Owner, new object[] { EventArgs.Empty }));
+            ui.WaitUntil(() => Picture() == null && Application.OpenForms.Count == opened - 2);
+        }
+
+        /// <summary>
+        /// 平台账号发来的自定义消息：IM 云经 SDK 的收消息回调送达
+        /// </summary>
+        private static void ReceiveFromPlatform(string desc, string data)
+        {
+            var message = new JArray(new JObject
+            {
+                ["message_elem_array"] = new JArray(new JObject { ["elem_type"] = (int)TIMElemType.kTIMElem_Custom, ["custom_elem_data"] = data, ["custom_elem_desc"] = desc, ["custom_elem_ext"] = "" }),
+                ["message_conv_id"] = "platform-im",
+                ["message_conv_type"] = 1,
+                ["message_sender"] = "platform-im",
+                ["message_server_time"] = DateTimeOffset.Now.ToUnixTimeSeconds(),
+                ["message_is_from_self"] = false
+            });
+            var bytes = Encoding.UTF8.GetBytes(message.ToString() + "\0");
+            var json = Marshal.AllocHGlobal(bytes.Length);
+            Marshal.Copy(bytes, 0, json, bytes.Length);
+            NativeTIm.tIMRecvNewMsgCallbackDelegate(json, IntPtr.Zero);
+            Marshal.FreeHGlobal(json);
+        }
+
+        [Fact]
+        public void ImMessagesOpenInquiryAndCallingWindows_InquiryAcceptsAndEndsWithPrescription()
+        {
+            TimHandler.Instance.Init();
+            OpenMain();
+            config.AppLoginTime = DateTimeOffset.Now.ToUnixTimeSeconds() - 10;
+            const string ask = "{\"data\":{\"senderImUserId\":\"pharmacy-im\",\"senderHumanId\":\"h2\",\"senderHumanName\":\"李药师\",\"roomId\":\"room-1\",\"roomName\":\"问诊室\",\"senderCompanyName\":\"城西大药房\"}}";
+            ReceiveFromPlatform("YUNWENZHEN.IM_PHARMACY_ASK_DOCTOR", ask);
+            ui.WaitUntil(() => Application.OpenForms.OfType<FrmCloudConsultInquiry>().Any());
+            ReceiveFromPlatform("YUNWENZHEN.IM_PHARMACY_ASK_DOCTOR", ask);
+            var inquiry = Assert.Single(Open<FrmCloudConsultInquiry>());
+            var prescription = ui.Run(() => Field<ChromiumWebBrowser>(inquiry, "prescriptionBrowser"));
+            var video = ui.Run(() => Field<ChromiumWebBrowser>(inquiry, "videoBrowser"));
+            Assert.EndsWith("/cloud-consult/1.0.0/index.html#/admin/video/consult", prescription.Address);
+            Assert.Contains("/galvivel-activity/1.0.0/index.html#/admin/lrtc/sfuRoom?", video.Address);
+            Assert.Contains("&id=room-1&roomName=问诊室", video.Address);
+
+            // 申请会诊的消息交给处方页面
+            ReceiveFromPlatform("YUNWENZHEN.IM_PHARMACY_ASSOCIATE_DOCTOR", "{}");
+            Assert.Contains(Messages(prescription), m => (string)m["command"] == "cmdNotifyInquiryData" && (string)m["args"]["data"]["type"] == "associateDoctor");
+
+            // 视频页面报告接通（34）：处方页面收到接通状态；报告结束并开方（33）：挂断并关闭窗口
+            PageCall(video, "cmdLrtcH5NotifyApp", new { type = "callStatus", data = new { callStatus = "34" } });
+            Assert.Contains(Messages(prescription), m => (string)m["command"] == "cmdNotifyInquiryData" && (string)m["args"]["data"]["type"] == "cloudConsultStatus" && (string)m["args"]["data"]["data"]["status"] == "34");
+            PageCall(video, "cmdLrtcH5NotifyApp", new { type = "callStatus", data = new { callStatus = "33" } });
+            Assert.Contains(Messages(video), m => (string)m["command"] == "cmdLrtcAppNotifyH5" && (string)m["args"]["data"]["type"] == "closeRoom");
+            ui.WaitUntil(() => inquiry.IsDisposed);
+            Assert.DoesNotContain(inquiry, WindowsManager.Instance.WindowList);
+
+            // 平台发来的视频来电：打开来电窗口，页面为聊天应用的呼叫页
+            ReceiveFromPlatform("", "{\"call_type\":1,\"actionType\":1,\"type\":\"videoCall\",\"roomId\":\"r1\"}");
+            ui.WaitUntil(() => Application.OpenForms.OfType<FrmCallingWindow>().Any());
+            var calling = Assert.Single(Open<FrmCallingWindow>());
+            Assert.Equal(("音视频通话", config.CallingH5Url), ui.Run(() => (calling.Text, BrowserOf(calling).Address)));
+        }
+
+        /// <summary>直播间里的另一位观众：记下 TRTC 替身给它的回调</summary>
+        private sealed class Audience : RealProxy
+        {
+            public readonly BlockingCollection<string> Seen = new BlockingCollection<string>();
+
+            public Audience() : base(typeof(ITRTCCloudCallback)) { }
+
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                Seen.Add(call.MethodName + "(" + string.Join(",", call.InArgs) + ")");
+                return new ReturnMessage(null, null, 0, call.LogicalCallContext, call);
+            }
+
+            public void Expect(string call)
+            {
+                var end = DateTime.Now.AddSeconds(10);
+                while (Seen.TryTake(out var seen, Math.Max(0, (int)(end - DateTime.Now).TotalMilliseconds)))
+                {
+                    if (seen == call) return;
+                }
+                throw new TimeoutException("the audience never saw " + call);
+            }
+        }
+
+        [Fact]
+        public void LiveRoom_AnchorEntersOnTrtc_PageMutesSwitchesDevicesSharesScreenAndLeaves()
+        {
+            OpenMain();
+            var anchor = config.UserInfo.id;
+            var audience = new Audience();
+            var other = new ITRTCCloud();
+            other.addCallback((ITRTCCloudCallback)audience.GetTransparentProxy());
+            var watcher = new TRTCParams { roomId = 1001, userId = "audience-1", role = TRTCRoleType.TRTCRoleAudience };
+            other.enterRoom(ref watcher, TRTCAppScene.TRTCAppSceneLIVE);
+            JArray Reports() => new JArray(((JArray)JObject.Parse(File.ReadAllText(Path.Combine(gateway.StateDir, "state.json")))["Reports"]).Where(r => ((string)r["path"]).EndsWith("ReportUserEnterLeaveRoom")));
+            var reports = Reports().Count;
+            try
+            {
+                using (var page = new BridgePage())
+                {
+                    page.Call("cmdAppOpenUrl", new { url = "http://galvivel.app/workbench/1.0.0/index.html#/live", title = "直播间", config = new { type = "anchor", id = "1001", roomId = 1001, avChatRoomId = "@TGS#live1001", roomOwner = anchor } });
+                    var live = Assert.Single(Open<FrmBroadcast>());
+                    Assert.Equal("直播间", ui.Run(() => live.Text));
+                    // 主播进房：观众看到主播与其画面、声音
+                    audience.Expect("onRemoteUserEnterRoom(" + anchor + ")");
+                    audience.Expect("onUserVideoAvailable(" + anchor + ",True)");
+                    audience.Expect("onUserAudioAvailable(" + anchor + ",True)");
+                    Assert.Equal(("1001", 1), ((string)Reports().Last()["demand"]["broadcastInfoId"], (int)Reports().Last()["demand"]["type"]));
+
+                    // 页面关掉声音（mute=false 为关）、画面，再打开声音
+                    page.Call("muteLocalAudio", new { mute = false });
+                    audience.Expect("onUserAudioAvailable(" + anchor + ",False)");
+                    page.Call("muteLocalVideo", new { mute = false });
+                    audience.Expect("onUserVideoAvailable(" + anchor + ",False)");
+                    page.Call("muteLocalAudio", new { mute = true });
+                    audience.Expect("onUserAudioAvailable(" + anchor + ",True)");
+
+                    // 切换摄像头、麦克风，调麦克风音量
+                    var cameras = Inner(page.Call("cmdLiveCameraDevicesList"));
+                    Assert.Equal(("Stand-in Camera", 2), ((string)cameras["currentDevicesId"], ((JArray)cameras["list"]).Count));
+                    page.Call("cmdLiveDevicesSelected", new { type = 1, currentDevicesId = "Stand-in Camera 2" });
+                    page.Call("cmdLiveDevicesSelected", new { type = 0, currentDevicesId = "Stand-in Microphone 2" });
+                    page.Call("cmdCurrentAudioVolume", new { volume = 40 });
+                    Assert.Equal("Stand-in Camera 2", (string)Inner(page.Call("cmdLiveCameraDevicesList"))["currentDevicesId"]);
+                    var mics = Inner(page.Call("cmdLiveAudioDevicesList"));
+                    Assert.Equal(("Stand-in Microphone 2", 40), ((string)mics["currentDevicesId"], (int)mics["volumeNumber"]));
+
+                    // 共享屏幕：选屏窗口选中显示器后观众看到辅流；停止共享时页面收到共享已关
+                    var share = Task.Run(() => page.Call("cmdOnShareScreen", new { isOpen = true }));
+                    ui.WaitUntil(() => Application.OpenForms.OfType<FrmScreenShare>().Any(f => f.Visible));
+                    ui.Run(() =>
+                    {
+                        var picker = Application.OpenForms.OfType<FrmScreenShare>().Single();
+                        Assert.Equal("显示器-1", Field<ListView>(picker, "screenListView").SelectedItems[0].Text);
+                        Field<Button>(picker, "btnOK").PerformClick();
+                    });
+                    Assert.True(share.Wait(10000));
+                    audience.Expect("onUserSubStreamAvailable(" + anchor + ",True)");
+                    page.Call("cmdOnShareScreen", new { isOpen = false });
+                    audience.Expect("onUserSubStreamAvailable(" + anchor + ",False)");
+                    var browser = ui.Run(() => Field<ChromiumWebBrowser>(live, "browser"));
+                    Assert.Contains(Messages(browser), m => (string)m["command"] == "cmdAppLiveBroadcastSettings" && (bool?)m["args"]["data"]["serviceResult"]["InnerData"]["isScreenOpen"] == false);
+
+                    // 离开直播间：观众看到主播离开，上报离开
+                    ui.Run(() => live.Close());
+                    audience.Expect("onRemoteUserLeaveRoom(" + anchor + ",0)");
+                    Assert.Equal((reports + 2, 2), (Reports().Count, (int)Reports().Last()["demand"]["type"]));
+                    Assert.Empty(Open<FrmBroadcast>());
+                }
+            }
+            finally
+            {
+                other.exitRoom();
+            }
+        }
+
+        [Fact]
+        public void ServerAppMsgOverWebsocket_ShowsAdvancedMessageOnMainWindow()
+        {
+            // 高级消息的设置由主窗体加载时的登录后设置取来
+            config.AdvancedMessageSettings = null;
+            OpenMain();
+            Assert.True(SpinWait.SpinUntil(() => config.AdvancedMessageSettings != null, 10000));
+            config.UseWebsocket = true;
+            config.WebSocketUrl = gateway.Url.Replace("http://", "ws://") + "/ws";
+            WebSocketService.Instance.CreateWebSocket();
+            try
+            {
+                SpinWait.SpinUntil(() => WebSocketService.Instance.IsConnected, 10000);
+                using (var client = new WebClient())
+                {
+                    client.Headers[HttpRequestHeader.ContentType] = "application/json";
+                    client.UploadString(gateway.Url + "/stub/push", "{\"type\":\"appMsg\",\"data\":{\"msgType\":\"1\",\"msgContent\":\"今晚停诊\",\"msgPriority\":\"1\"}}");
+                }
+                LAdvancedMessage Shown() => main.Controls.OfType<LAdvancedMessage>().FirstOrDefault(c => c.Visible);
+                ui.WaitUntil(() => Shown() != null);
+                Assert.Equal(("今晚停诊", "1"), ui.Run(() => (Shown().MessageText, Shown().TypeCode)));
+            }
+            finally
+            {
+                WebSocketService.Instance.CloseWebSocket();
+                config.UseWebsocket = false;
+            }
+        }
+    }
+}
