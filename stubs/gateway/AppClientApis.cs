@@ -41,7 +41,8 @@ namespace Galvivel.Gateway.Stub
             Route("/appClient/App/QueryToolbarMenus", true, c => ForClient("toolbars.json", c.S("clientId")));
             // 门户（不登录的客户端）的工具栏
             Route("/appClient/Portal/QueryPortalToolbarMenus", false, c => ForClient("toolbars.json", c.S("clientId")));
-            Route("/appClient/App/QueryAppMessageTypeSettingAndChannel", true, c => Store.Data<JObject>("messageSettings.json"));
+            // 门户（不登录的客户端）启动后也查询高级推送配置
+            Route("/appClient/App/QueryAppMessageTypeSettingAndChannel", false, c => Store.Data<JObject>("messageSettings.json"));
             Route("/appClient/App/QueryThirdModulePurview", true, c => ForClient("thirdModules.json", c.S("appType")));
             Route("/appClient/App/QueryQrcodeLoginUrl", false, c => new[] { new { code = "galvivel", name = "扫码登录", loginUrl = BaseUrl + "/files/qrlogin/index.html" } });
             Route("/appClient/App/QueryUserWebAppUpdateSettingFromAppV2", false, WebAppUpdateSetting);

@@ -124,7 +124,7 @@ namespace Galvivel.Windows.AppBusiness.General
                             appClientID = AppBaseConfig.Instance.AppClientId,
                             companyName = AppBaseConfig.Instance.ComputerName,
                             appID = AppBaseConfig.Instance.AppId,
-                            sn = AppBaseConfig.Instance.DeviceInfo.DeviceId,
+                            sn = AppBaseConfig.Instance.DeviceInfo.SN,
                             deviceId = AppBaseConfig.Instance.DeviceInfo.DeviceId
                         };
                         AppBaseConfig.Instance.AppResourceInfo = appResourceInfo;
@@ -158,7 +158,7 @@ namespace Galvivel.Windows.AppBusiness.General
                             appClientID = AppBaseConfig.Instance.AppClientId,
                             companyName = AppBaseConfig.Instance.ComputerName,
                             appID = AppBaseConfig.Instance.AppId,
-                            sn = AppBaseConfig.Instance.DeviceInfo.DeviceId,
+                            sn = AppBaseConfig.Instance.DeviceInfo.SN,
                             deviceId = AppBaseConfig.Instance.DeviceInfo.DeviceId
                         };
 
@@ -293,7 +293,7 @@ namespace Galvivel.Windows.AppBusiness.General
                         appClientID = AppBaseConfig.Instance.AppClientId,
                         companyName = AppBaseConfig.Instance.ComputerName,
                         appID = AppBaseConfig.Instance.AppId,
-                        sn = AppBaseConfig.Instance.DeviceInfo.DeviceId,
+                        sn = AppBaseConfig.Instance.DeviceInfo.SN,
                         deviceId = AppBaseConfig.Instance.DeviceInfo.DeviceId
                     };
 
@@ -415,7 +415,7 @@ namespace Galvivel.Windows.AppBusiness.General
                         appClientID = AppBaseConfig.Instance.AppClientId,
                         companyName = AppBaseConfig.Instance.ComputerName,
                         appID = AppBaseConfig.Instance.AppId,
-                        sn = AppBaseConfig.Instance.DeviceInfo.DeviceId,
+                        sn = AppBaseConfig.Instance.DeviceInfo.SN,
                         deviceId = AppBaseConfig.Instance.DeviceInfo.DeviceId
                     };
 
