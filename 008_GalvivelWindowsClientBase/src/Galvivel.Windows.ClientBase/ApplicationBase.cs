@@ -366,6 +366,7 @@ namespace Galvivel.Windows.AppCommon
         #region InitAppEventAndBaseInfo
         private static void InitAppEventAndBaseInfo()
         {
+            AppEvent.AppLogin = AppLogin;
             AppEvent.AppLogout = LoginOut;
             AppEvent.AppExit = AppExit;
             AppEvent.AppRestart = IsReStart;
@@ -573,6 +574,14 @@ namespace Galvivel.Windows.AppCommon
             }
 
             return default(T);
+        }
+
+        /// <summary>
+        /// 记录登录结果（登录类型、是否成功、消息）
+        /// </summary>
+        private static void AppLogin(int loginType, bool isSuccess, string message)
+        {
+            LogHelper.UploadLog(new LogViewModel(isSuccess ? GalvivelLogLevel.Info : GalvivelLogLevel.Error, LogViewModel.ErrorCode_LoginProcessFail, "登录" + (isSuccess ? "成功" : "失败") + "，登录类型：" + loginType + "，" + message, "", "AppLogin"));
         }
 
         /// <summary>

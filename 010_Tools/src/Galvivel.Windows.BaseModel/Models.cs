@@ -9,6 +9,11 @@ namespace Galvivel.Windows.BaseModel
     {
         public string id { get; set; }
         public string token { get; set; }
+        /// <summary>
+        /// 扫码登录结果：业务码（9999 为微信未绑定手机号）与微信 unionid
+        /// </summary>
+        public string code { get; set; }
+        public string unionid { get; set; }
     }
 
     /// <summary>

@@ -22,5 +22,10 @@ namespace Galvivel.Windows.Contract.Models.LocalModel
 
         [JsonProperty("CaId")]
         public string CaId { get; set; }
+        /// <summary>
+        /// 商业ID（同一 userInfo.json 中 FrmUserSetting 写入的 UserInfoModel.id）
+        /// </summary>
+        [JsonProperty("id")]
+        public string Id { get; set; }
     }
 }

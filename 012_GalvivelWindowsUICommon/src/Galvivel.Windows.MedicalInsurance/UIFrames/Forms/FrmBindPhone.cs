@@ -204,6 +204,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
             if (result != null && result.Success)
             {
                 this.timer1.Stop();
+                LoginModel = result.InnerData;
                 _toastDialog.ShowDialog(this, "绑定成功!", "确定", null, "");
                 DialogResult = DialogResult.OK;
                 Close();
@@ -216,7 +217,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
                     var resultpop = CommonApi.BindPhoneConfirm(phoneNumber, code, _unionID,dialogRes);
                     if (resultpop != null && resultpop.Success)
                     {
-                        LoginModel = result.InnerData;
+                        LoginModel = resultpop.InnerData;
                         DialogResult = DialogResult.OK;
                         Close();
                     }

@@ -24,8 +24,8 @@ namespace Galvivel.Windows.UICommon.UIFrames.Common
                 }
                 catch { }
             };
-            //加载完成后再显示内容
-            maskBox.Load += (sender, e) =>
+            //加载完成后再显示内容（投递到消息循环：Mono 在模态框 Load 之后才禁用其它窗体，Load 中显示的会收不到输入）
+            maskBox.Load += (sender, e) => maskBox.BeginInvoke(new Action(() =>
             {
                 try
                 {
@@ -44,7 +44,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Common
                     dialogForm.Location = new System.Drawing.Point(point.X+ left, point.Y + top);
                 }
                 catch (Exception ex) { }
-            };
+            }));
             maskBox.FormClosing += (sender, e) =>
             {
                 dialogForm.Hide();

@@ -274,6 +274,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
                 CaId = loginRet.InnerData?.id,
                 Name = this.txtUserName.Text,
                 Clinic = this.lbOrg.Text,
+                Remember = rememberPwd,
                 Pwd = (rememberPwd ? EncriptUtil.XorEncrypt(this.txtPassword.Text) : string.Empty)
             };
             CommonUtils.SaveConfig<SuperDogInfoModel>("userInfo.json", loginCache);
@@ -534,6 +535,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
             this.lblRetrievePassword.TabIndex = 29;
             this.lblRetrievePassword.Text = "忘记密码";
             this.lblRetrievePassword.TextAlign = ContentAlignment.MiddleCenter;
+            this.lblRetrievePassword.Click += new EventHandler(this.lblRetrievePassword_Click);
             // 
             // lblUserIcon
             // 
@@ -596,6 +598,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
             this.Name = "FrmCloudConsultingRoomLogin";
             this.StartPosition = FormStartPosition.CenterScreen;
             this.Text = "FrmCloudConsultingRoomLoginLogin";
+            this.Load += new EventHandler(this.FrmCloudConsultingRoomLogin_Load);
             this.MouseDown += new MouseEventHandler(this.FrmCloudConsultingRoomLogin_MouseDown);
             this.MouseMove += new MouseEventHandler(this.FrmCloudConsultingRoomLogin_MouseMove);
             this.MouseUp += new MouseEventHandler(this.FrmCloudConsultingRoomLogin_MouseUp);

@@ -250,7 +250,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
                         var data = ConvertUtil.SerializeObject(AppBaseConfig.Instance);
                         DbService.GetInstance().SaveOfflineData(data);//数据存入单机数据库
                     }
-                    else if (_clientType == AppClientType.CZCmebrowser || _clientType == AppClientType.CZCmebrowserStandAlone)
+                    else if (_clientType == AppClientType.CZCmebrowser || _clientType == AppClientType.CZCmebrowserStandAlone || _clientType == AppClientType.CloudConsultingRoom)
                     {
                         var data = ConvertUtil.SerializeObject(AppBaseConfig.Instance);
                         DbService.GetInstance().SaveOfflineData(data);//数据存入单机数据库
