@@ -37,7 +37,20 @@ namespace Galvivel.Windows.Tests
                 };
                 timer.Start();
                 ready.Set();
-                Application.Run();
+                // Mono 的 WinForms 不是线程安全的：被测窗体在其它线程（计时器、回调）上改控件时，消息循环可能抛出
+                // “集合已修改”。记下并继续消息循环，不让测试进程因此中止
+                while (true)
+                {
+                    try
+                    {
+                        Application.Run();
+                        return;
+                    }
+                    catch (InvalidOperationException ex)
+                    {
+                        Console.WriteLine("UI thread: " + ex.Message);
+                    }
+                }
             }) { IsBackground = true };
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();

@@ -126,6 +126,13 @@ namespace Galvivel.Windows.Tests
             Assert.True(SpinWait.SpinUntil(() => NativeTIm.TIMGetLoginStatus() == 1, 5000));
             Assert.Equal("org001", config.DoctorInfo.staffCaOrganizeId);
 
+            // 云诊室的主窗体显示当前机构：登录后的配置同样取机构
+            config.ClientType = AppClientType.CloudConsultingRoom;
+            config.Organizations = null;
+            Assert.True(LoginBusiness.DoConfigAfterLogin().Item1);
+            Assert.Contains(config.Organizations, o => o.caOrganizeId == config.DoctorInfo.doctorCaOrganizeId);
+            config.ClientType = AppClientType.DoctorV2;
+
             // 没有机构的医生登录：机构校验不通过
             var phone = "139" + new Random().Next(10000000, 99999999);
             CommonApi.GetCreateAccountValidateCode(phone);

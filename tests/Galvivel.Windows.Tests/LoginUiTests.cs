@@ -233,7 +233,7 @@ namespace Galvivel.Windows.Tests
 
                 // 下次打开：记住的账号、密码和机构
                 login = new FrmCloudConsultingRoomLogin(AppClientType.CloudConsultingRoom, "云诊室", "workbench");
-                Assert.Equal(("13800000002", Password, true, "示例云诊室"), (Get<LInputBox>(login, "txtUserName").Text, Get<LInputBox>(login, "txtPassword").Text, Get<CheckBox>(login, "cbRememberPassword").Checked, Get<Label>(login, "lbOrg").Text));
+                Assert.Equal(("13800000002", Password, true, "城西大药房"), (Get<LInputBox>(login, "txtUserName").Text, Get<LInputBox>(login, "txtPassword").Text, Get<CheckBox>(login, "cbRememberPassword").Checked, Get<Label>(login, "lbOrg").Text));
 
                 // 断网：确认后离线登录，启动从快照恢复配置
                 var net = NetStatusService.GetInstance();
