@@ -1,5 +1,5 @@
 // STAND-IN for CefSharp (the Chromium renderer, which cannot run here): CefSharp.WinForms.ChromiumWebBrowser as a plain
-// WinForms control showing the address, the page as text (tags stripped), a log pane and a one-line page-call box.
+// WinForms control showing the address, the page as text (tags stripped), a log pane (newest line first) and a one-line page-call box.
 //   - The constructor's address is loaded once the control's handle exists (as in CefSharp); Load(url) loads now.
 //     Like CefSharp's, the control fills its parent (Dock = Fill) unless the caller docks it otherwise.
 //     A load runs on a background thread: the scheme handler factories registered with Cef.Initialize's settings are
@@ -316,22 +316,23 @@ namespace CefSharp.WinForms
             line = DateTime.Now.ToString("HH:mm:ss ") + line.Replace("\r\n", "\\n").Replace("\r", "\\r").Replace("\n", "\\n") + "\r\n";
             lock (sync)
             {
-                if (logText.Length > 300000) logText.Remove(0, 150000);
-                logText.Append(line);
-                if (created) ShowText(logBox, line, append: true);
+                // newest line first: the pane is set, never appended to, because Mono's TextBox scrolls to an appended
+                // line with XCopyArea and waits for the X server's expose reply, which another UI thread may take
+                if (logText.Length > 20000) logText.Length = 10000;
+                logText.Insert(0, line);
+                if (created) ShowText(logBox, logText.ToString());
             }
         }
 
-        /// <summary>Sets (or appends to) a text box on the UI thread; before the handle exists or after disposal, nothing.</summary>
-        private void ShowText(TextBox box, string text, bool append = false)
+        /// <summary>Sets a text box on the UI thread; before the handle exists or after disposal, nothing.</summary>
+        private void ShowText(TextBox box, string text)
         {
             if (!IsHandleCreated || IsDisposed) return;
             try
             {
                 BeginInvoke((Action)(() =>
                 {
-                    if (!append || box.TextLength > 300000) box.Text = text;
-                    else box.AppendText(text);
+                    box.Text = text;
                 }));
             }
             catch (InvalidOperationException)
