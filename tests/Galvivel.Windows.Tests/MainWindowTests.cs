@@ -136,6 +136,27 @@ namespace Galvivel.Windows.Tests
         }
 
         [Fact]
+        public void TabStart_WithoutLogin_FrmMainTabHasOneTabPerToolbarMenuOfTheClient()
+        {
+            // 程序的 Tab 启动：不登录，启动界面按客户端（KSbrowser）配置，再打开 FrmMainTab
+            config.LoginInfo = null;
+            config.SiderBarForms = null;
+            config.ClientType = AppClientType.KSbrowser;
+            config.noTokenClient = new List<string> { "KSbrowser", config.AppClientId };
+            config.ProductManager.Remove("KSbrowser");
+            var configured = LoginBusiness.DoConfig();
+            Assert.True(configured.Item1, configured.Item2);
+            main = ui.Run(() =>
+            {
+                var form = new FrmMainTab();
+                form.Show();
+                return form;
+            });
+            var menu = (LMenu)typeof(FrmMain).GetField("menuList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
+            Assert.Equal(new[] { "工作台", "消息" }, ui.Run(() => Enumerable.Range(0, menu.Items.Count).Select(i => menu.Items[i].Text).ToArray()));
+        }
+
+        [Fact]
         public void OrganisationSwitch_ConfirmedChangesOrganisationLogsOutAndRestartsWithoutExitPrompt()
         {
             var restarts = 0;
