@@ -303,19 +303,23 @@ namespace Galvivel.Windows.Tests
                 Assert.Equal(DialogResult.OK, login.DialogResult);
                 Assert.Equal(("yb001", "P22010000001"), (InsuranceContext.Instance.InsuranceSetting.Account, InsuranceContext.Instance.InsuranceSetting.InsureCode));
 
-                var settings = Show(new FrmInsuranceSettings());
-                Type(settings, "textInsureCode", "X123");
-                Type(settings, "textInstitutionName", "城西大药房");
-                Type(settings, "textInstitutionId", "inst-01");
-                Type(settings, "textInsuranceApiUrl", gateway.Url + "/insurance");
-                Type(settings, "textElectronicVoucherUrl", gateway.Url + "/insurance/ev/localQrCodeQuery");
-                Type(settings, "textElectronicPrescriptionUrl", gateway.Url + "/insurance/epc/api");
-                Get<ComboBox>(settings, "comArea").SelectedValue = "GuangXi";
-                Get<ComboBox>(settings, "comInstitutionType").SelectedValue = "1";
-                Assert.Equal(new[] { "请输入正确的医保机构编码！" }, Dialogs(() => Click(settings, "btnRegister")));
-                Type(settings, "textInsureCode", "H22010000002");
-                Click(settings, "btnRegister");
-                Assert.Equal(DialogResult.OK, settings.DialogResult);
+                // 登录窗体上的“医保设置”打开设置窗体
+                WhenShown<FrmInsuranceSettings>(f => true, settings =>
+                {
+                    Type(settings, "textInsureCode", "X123");
+                    Type(settings, "textInstitutionName", "城西大药房");
+                    Type(settings, "textInstitutionId", "inst-01");
+                    Type(settings, "textInsuranceApiUrl", gateway.Url + "/insurance");
+                    Type(settings, "textElectronicVoucherUrl", gateway.Url + "/insurance/ev/localQrCodeQuery");
+                    Type(settings, "textElectronicPrescriptionUrl", gateway.Url + "/insurance/epc/api");
+                    Get<ComboBox>(settings, "comArea").SelectedValue = "GuangXi";
+                    Get<ComboBox>(settings, "comInstitutionType").SelectedValue = "1";
+                    Assert.Equal(new[] { "请输入正确的医保机构编码！" }, Dialogs(() => Click(settings, "btnRegister")));
+                    Type(settings, "textInsureCode", "H22010000002");
+                    Click(settings, "btnRegister");
+                    Assert.Equal(DialogResult.OK, settings.DialogResult);
+                });
+                Call(Get<LinkLabel>(login, "lnkSettings"), "OnLinkClicked", new LinkLabelLinkClickedEventArgs(null));
                 Assert.Equal((InsuranceArea.GuangXi, DataSourceType.Clinic), (InsuranceContext.Instance.InsuranceSetting.Area, InsuranceContext.Instance.InsuranceSetting.DataSourceType));
 
                 var shown = new FrmInsuranceSettings();

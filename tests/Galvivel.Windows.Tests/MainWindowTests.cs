@@ -3,6 +3,7 @@ using Galvivel.Windows.AppBusiness.Protocol;
 using Galvivel.Windows.BaseModel;
 using Galvivel.Windows.BaseModel.GalvivelWindows;
 using Galvivel.Windows.CefBrowser;
+using Galvivel.Windows.MedicalInsurance.MedicalInsurance;
 using Galvivel.Windows.Common;
 using Galvivel.Windows.NetRequest;
 using Galvivel.Windows.Service.Apis;
@@ -154,6 +155,26 @@ namespace Galvivel.Windows.Tests
             });
             var menu = (LMenu)typeof(FrmMain).GetField("menuList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
             Assert.Equal(new[] { "工作台", "消息" }, ui.Run(() => Enumerable.Range(0, menu.Items.Count).Select(i => menu.Items[i].Text).ToArray()));
+        }
+
+        [Fact]
+        public void InsuranceStart_FrmInsuranceMainOpensTheH5PackageOfTheInsuranceArea()
+        {
+            // 程序的 Insurance 启动：医保库登录（区域吉林）后，启动界面按医保客户端（1000008）取资源包，再打开 FrmInsuranceMain
+            InsuranceConfigSettings.InitConfigSettings(InsuranceArea.JiLin, "1.0.0", 100);
+            config.LoginInfo = null;
+            config.ClientType = (AppClientType)1000008;
+            config.noTokenClient = new List<string> { "1000008", config.AppClientId };
+            config.ProductManager.Remove("1000008");
+            var configured = LoginBusiness.DoConfig();
+            Assert.True(configured.Item1, configured.Item2);
+            var insuranceMain = ui.Run(() =>
+            {
+                var form = new FrmInsuranceMain();
+                form.Show();
+                return form;
+            });
+            Assert.EndsWith("/medical-insurance-jilin/1.0.0/index.html", ui.Run(() => BrowserOf(insuranceMain).Address));
         }
 
         [Fact]

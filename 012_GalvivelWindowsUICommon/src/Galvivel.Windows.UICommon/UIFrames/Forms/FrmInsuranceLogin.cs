@@ -20,6 +20,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
         private readonly LInputBox txtAccount;
         private readonly LInputBox txtPassword;
         private readonly LButton btnLogin;
+        private readonly LinkLabel lnkSettings;
         private readonly ToastDialog _toastDialog = new ToastDialog();
 
         public FrmInsuranceLogin(AppClientType appClientType, string appName, string webAppName)
@@ -32,7 +33,10 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
             txtPassword = new LInputBox { Name = "txtPassword", Hint = "请输入密码", PasswordChar = '*', Bounds = new Rectangle(60, 140, 300, 40) };
             btnLogin = new LButton { Name = "btnLogin", Text = "登录", Type = LButton.GalvivelButtonType.Primary, Bounds = new Rectangle(60, 210, 300, 44) };
             btnLogin.Click += BtnLogin_Click;
-            Controls.AddRange(new Control[] { txtAccount, txtPassword, btnLogin });
+            // 医保设置（区域、机构、接口地址）：区域决定医保接口与主界面的H5包
+            lnkSettings = new LinkLabel { Name = "lnkSettings", Text = "医保设置", AutoSize = true, Location = new Point(300, 266) };
+            lnkSettings.LinkClicked += (s, e) => new FrmInsuranceSettings().ShowDialog(this);
+            Controls.AddRange(new Control[] { txtAccount, txtPassword, btnLogin, lnkSettings });
             AcceptButton = btnLogin;
         }
 
