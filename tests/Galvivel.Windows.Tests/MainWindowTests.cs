@@ -3,7 +3,6 @@ using Galvivel.Windows.AppBusiness.Protocol;
 using Galvivel.Windows.BaseModel;
 using Galvivel.Windows.BaseModel.GalvivelWindows;
 using Galvivel.Windows.CefBrowser;
-using Galvivel.Windows.MedicalInsurance.MedicalInsurance;
 using Galvivel.Windows.Common;
 using Galvivel.Windows.NetRequest;
 using Galvivel.Windows.Service.Apis;
@@ -161,7 +160,7 @@ namespace Galvivel.Windows.Tests
         public void InsuranceStart_FrmInsuranceMainOpensTheH5PackageOfTheInsuranceArea()
         {
             // 程序的 Insurance 启动：医保库登录（区域吉林）后，启动界面按医保客户端（1000008）取资源包，再打开 FrmInsuranceMain
-            InsuranceConfigSettings.InitConfigSettings(InsuranceArea.JiLin, "1.0.0", 100);
+            _ = new InsuranceTests();
             config.LoginInfo = null;
             config.ClientType = (AppClientType)1000008;
             config.noTokenClient = new List<string> { "1000008", config.AppClientId };
