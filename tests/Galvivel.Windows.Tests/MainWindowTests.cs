@@ -177,6 +177,30 @@ namespace Galvivel.Windows.Tests
         }
 
         [Fact]
+        public void ChatAudio_OpensTheVlcPlayerWhichPlaysTheFileToItsEnd()
+        {
+            OpenMain();
+            // 一秒静音的 WAV（8 kHz、16 位、单声道）放到文件服务上
+            var wav = new MemoryStream();
+            using (var writer = new BinaryWriter(wav, Encoding.ASCII, true))
+            {
+                writer.Write(Encoding.ASCII.GetBytes("RIFF")); writer.Write(36 + 16000); writer.Write(Encoding.ASCII.GetBytes("WAVEfmt "));
+                writer.Write(16); writer.Write((short)1); writer.Write((short)1); writer.Write(8000); writer.Write(16000); writer.Write((short)2); writer.Write((short)16);
+                writer.Write(Encoding.ASCII.GetBytes("data")); writer.Write(16000); writer.Write(new byte[16000]);
+            }
+            var url = gateway.Url + "/files/oss/chat/voice-" + Guid.NewGuid().ToString("n") + ".wav";
+            using (var client = new WebClient()) client.UploadData(url, "PUT", wav.ToArray());
+            using (var page = new BridgePage())
+            {
+                page.Call("openChatFile", new { type = 2, fileUrl = url });
+                var player = Assert.Single(Open<FrmVlcPlayer>());
+                // libvlc 放完（本机没有声卡，声音不出）：EndReached 把进度条拉满
+                ui.WaitUntil(() => Field<bool>(player, "isPlaybackFinished"), 15000);
+                Assert.Equal(100, ui.Run(() => Field<TrackBar>(player, "trackBar1").Value));
+            }
+        }
+
+        [Fact]
         public void OrganisationSwitch_ConfirmedChangesOrganisationLogsOutAndRestartsWithoutExitPrompt()
         {
             var restarts = 0;
