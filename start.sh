@@ -14,7 +14,8 @@ gateway=$(ls stubs/gateway/bin/Release/*/Galvivel.Gateway.Stub.dll | head -1)
 dotnet "$gateway" 18080 "$PWD/stubs/gateway/data" "$state" >"$state/console.log" 2>&1 &
 gateway_pid=$!
 trap 'kill $gateway_pid 2>/dev/null' EXIT
-for i in $(seq 50); do (echo >/dev/tcp/127.0.0.1/18080) 2>/dev/null && break; sleep 0.2; done
+# 等它打印 listening（启动中不去连端口：.NET 的 HttpListener 在 Start 期间收到连接会崩溃）
+for i in $(seq 50); do grep -q "listening" "$state/console.log" 2>/dev/null && break; sleep 0.2; done
 echo "gateway stand-in: http://127.0.0.1:18080 (accounts 13800000001 / 13800000002, password Galvivel@123; SMS codes in $state/gateway.log)"
 cd bin/Release/net48
 if [ -n "${DISPLAY:-}" ]; then mono Galvivel.Windows.Client.exe "$@"; else xvfb-run -a mono Galvivel.Windows.Client.exe "$@"; fi

@@ -49,13 +49,11 @@ namespace Galvivel.Windows.Tests
                 UseShellExecute = false,
                 RedirectStandardOutput = true
             });
+            // 等它打印“listening”：启动中不去连端口（.NET 的 HttpListener 在 Start 期间收到连接会崩溃），端口被占用时也不会误连到别的进程
+            var listening = new ManualResetEventSlim();
+            process.OutputDataReceived += (s, e) => { if (e.Data?.StartsWith("gateway stand-in listening") == true) listening.Set(); };
             process.BeginOutputReadLine();
-            for (int i = 0; i < 100; i++)
-            {
-                try { using (new TcpClient("127.0.0.1", port)) return; }
-                catch (SocketException) { Thread.Sleep(100); }
-            }
-            throw new TimeoutException("gateway stand-in did not start");
+            if (!listening.Wait(10000)) throw new TimeoutException("gateway stand-in did not start on port " + port);
         }
 
         /// <summary>网关替身打印到日志中的最新短信验证码</summary>
