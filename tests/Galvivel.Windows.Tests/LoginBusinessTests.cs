@@ -255,7 +255,7 @@ namespace Galvivel.Windows.Tests
         /// <summary>
         /// 平台账号发来的自定义消息：IM 云经 SDK 的收消息回调送达（IM替身只把发给自己的消息送回，且标为自己发的）
         /// </summary>
-        private static void ReceiveFromPlatform(string desc, string data, long serverTime)
+        internal static void ReceiveFromPlatform(string desc, string data, long serverTime)
         {
             var message = new JArray(new JObject
             {

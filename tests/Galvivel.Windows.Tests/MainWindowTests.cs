@@ -7,7 +7,6 @@ using Galvivel.Windows.Common;
 using Galvivel.Windows.NetRequest;
 using Galvivel.Windows.Service.Apis;
 using Galvivel.Windows.TIMSdk;
-using Galvivel.Windows.TIMSdk.TIMEnum;
 using Galvivel.Windows.UICommon.UIFrames.Controls;
 using Galvivel.Windows.UICommon.UIFrames.Forms;
 using Galvivel.Windows.UIControl;
@@ -22,7 +21,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Reflection;
-using System.Runtime.InteropServices;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
 using System.Text;
@@ -319,27 +317,6 @@ namespace Galvivel.Windows.Tests
             ui.WaitUntil(() => Picture() == null && Application.OpenForms.Count == opened - 2);
         }
 
-        /// <summary>
-        /// 平台账号发来的自定义消息：IM 云经 SDK 的收消息回调送达
-        /// </summary>
-        private static void ReceiveFromPlatform(string desc, string data)
-        {
-            var message = new JArray(new JObject
-            {
-                ["message_elem_array"] = new JArray(new JObject { ["elem_type"] = (int)TIMElemType.kTIMElem_Custom, ["custom_elem_data"] = data, ["custom_elem_desc"] = desc, ["custom_elem_ext"] = "" }),
-                ["message_conv_id"] = "platform-im",
-                ["message_conv_type"] = 1,
-                ["message_sender"] = "platform-im",
-                ["message_server_time"] = DateTimeOffset.Now.ToUnixTimeSeconds(),
-                ["message_is_from_self"] = false
-            });
-            var bytes = Encoding.UTF8.GetBytes(message.ToString() + "\0");
-            var json = Marshal.AllocHGlobal(bytes.Length);
-            Marshal.Copy(bytes, 0, json, bytes.Length);
-            NativeTIm.tIMRecvNewMsgCallbackDelegate(json, IntPtr.Zero);
-            Marshal.FreeHGlobal(json);
-        }
-
         [Fact]
         public void ImMessagesOpenInquiryAndCallingWindows_InquiryAcceptsAndEndsWithPrescription()
         {
@@ -347,9 +324,9 @@ namespace Galvivel.Windows.Tests
             OpenMain();
             config.AppLoginTime = DateTimeOffset.Now.ToUnixTimeSeconds() - 10;
             const string ask = "{\"data\":{\"senderImUserId\":\"pharmacy-im\",\"senderHumanId\":\"h2\",\"senderHumanName\":\"李药师\",\"roomId\":\"room-1\",\"roomName\":\"问诊室\",\"senderCompanyName\":\"城西大药房\"}}";
-            ReceiveFromPlatform("YUNWENZHEN.IM_PHARMACY_ASK_DOCTOR", ask);
+            LoginBusinessTests.ReceiveFromPlatform("YUNWENZHEN.IM_PHARMACY_ASK_DOCTOR", ask, DateTimeOffset.Now.ToUnixTimeSeconds());
             ui.WaitUntil(() => Application.OpenForms.OfType<FrmCloudConsultInquiry>().Any());
-            ReceiveFromPlatform("YUNWENZHEN.IM_PHARMACY_ASK_DOCTOR", ask);
+            LoginBusinessTests.ReceiveFromPlatform("YUNWENZHEN.IM_PHARMACY_ASK_DOCTOR", ask, DateTimeOffset.Now.ToUnixTimeSeconds());
             var inquiry = Assert.Single(Open<FrmCloudConsultInquiry>());
             var prescription = ui.Run(() => Field<ChromiumWebBrowser>(inquiry, "prescriptionBrowser"));
             var video = ui.Run(() => Field<ChromiumWebBrowser>(inquiry, "videoBrowser"));
@@ -358,7 +335,7 @@ namespace Galvivel.Windows.Tests
             Assert.Contains("&id=room-1&roomName=问诊室", video.Address);
 
             // 申请会诊的消息交给处方页面
-            ReceiveFromPlatform("YUNWENZHEN.IM_PHARMACY_ASSOCIATE_DOCTOR", "{}");
+            LoginBusinessTests.ReceiveFromPlatform("YUNWENZHEN.IM_PHARMACY_ASSOCIATE_DOCTOR", "{}", DateTimeOffset.Now.ToUnixTimeSeconds());
             Assert.Contains(Messages(prescription), m => (string)m["command"] == "cmdNotifyInquiryData" && (string)m["args"]["data"]["type"] == "associateDoctor");
 
             // 视频页面报告接通（34）：处方页面收到接通状态；报告结束并开方（33）：挂断并关闭窗口
@@ -370,7 +347,7 @@ namespace Galvivel.Windows.Tests
             Assert.DoesNotContain(inquiry, WindowsManager.Instance.WindowList);
 
             // 平台发来的视频来电：打开来电窗口，页面为聊天应用的呼叫页
-            ReceiveFromPlatform("", "{\"call_type\":1,\"actionType\":1,\"type\":\"videoCall\",\"roomId\":\"r1\"}");
+            LoginBusinessTests.ReceiveFromPlatform("", "{\"call_type\":1,\"actionType\":1,\"type\":\"videoCall\",\"roomId\":\"r1\"}", DateTimeOffset.Now.ToUnixTimeSeconds());
             ui.WaitUntil(() => Application.OpenForms.OfType<FrmCallingWindow>().Any());
             var calling = Assert.Single(Open<FrmCallingWindow>());
             Assert.Equal(("音视频通话", config.CallingH5Url), ui.Run(() => (calling.Text, BrowserOf(calling).Address)));
