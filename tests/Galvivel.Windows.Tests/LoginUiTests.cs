@@ -12,8 +12,10 @@ using Galvivel.Windows.Service.Network;
 using Galvivel.Windows.TIMSdk;
 using Galvivel.Windows.UICommon.UIFrames.Forms;
 using Galvivel.Windows.UIControl;
+using Galvivel.Windows.UIControl.Controls;
 using Newtonsoft.Json;
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -63,11 +65,46 @@ namespace Galvivel.Windows.Tests
             browser.RunPageCall("GalvivelJsApi.webCallAppV2(" + JsonConvert.SerializeObject(json) + ")");
         }
 
-        /// <summary>人机验证框打开后，验证页把结果（表单类型取自页面地址）交回客户端</summary>
-        private static void PassVerifyBoxWhenShown()
+        /// <summary>屏幕上一块区域里亮（不是黑的）的像素所占比例</summary>
+        private static double Lit(Rectangle area)
         {
+            using (var shot = new Bitmap(area.Width, area.Height))
+            {
+                using (var g = Graphics.FromImage(shot)) g.CopyFromScreen(area.Location, Point.Empty, area.Size);
+                int lit = 0, all = 0;
+                for (int x = 0; x < shot.Width; x += 4)
+                    for (int y = 0; y < shot.Height; y += 4, all++)
+                        if (shot.GetPixel(x, y).GetBrightness() > 0.2) lit++;
+                return (double)lit / all;
+            }
+        }
+
+        /// <summary>标签把文字画出来了：画出的位图里有其文字颜色的像素</summary>
+        private static bool TextDrawn(Control label)
+        {
+            using (var bitmap = new Bitmap(label.Width, label.Height))
+            {
+                label.DrawToBitmap(bitmap, new Rectangle(Point.Empty, label.Size));
+                var fore = label.ForeColor;
+                for (int x = 0; x < bitmap.Width; x++)
+                    for (int y = 0; y < bitmap.Height; y++)
+                    {
+                        var p = bitmap.GetPixel(x, y);
+                        if (Math.Abs(p.R - fore.R) + Math.Abs(p.G - fore.G) + Math.Abs(p.B - fore.B) < 60) return true;
+                    }
+                return false;
+            }
+        }
+
+        private static bool verifyBoxOnScreen;
+
+        /// <summary>人机验证框打开后（记下它是否真的显示在盖住窗体的黑色遮罩上），验证页把结果（表单类型取自页面地址）交回客户端</summary>
+        private static void PassVerifyBoxWhenShown(Form under)
+        {
+            verifyBoxOnScreen = false;
             WhenShown<FrmVerifyBox>(box => Get<ChromiumWebBrowser>(box, "browser") != null, box =>
             {
+                verifyBoxOnScreen = Until(() => Lit(new Rectangle(under.Location, new Size(8, 8))) == 0 && Lit(box.Bounds) > 0.5, 3000);
                 var form = Regex.Match(Get<string>(box, "url"), "form=(\\w+)").Groups[1].Value;
                 PageCall(Get<ChromiumWebBrowser>(box, "browser"), "cmdH5VerifyHumanResult", new { code = "0", form, requestId = "r1", token = "human-token" });
             });
@@ -76,8 +113,9 @@ namespace Galvivel.Windows.Tests
         /// <summary>点获取验证码，过人机验证，返回网关替身发出的短信验证码</summary>
         private string GetSmsCode(Form form, string phone)
         {
-            PassVerifyBoxWhenShown();
+            PassVerifyBoxWhenShown(form);
             Assert.Empty(Dialogs(() => Click(form, "btnGetValidateCode")));
+            Assert.True(verifyBoxOnScreen);
             Assert.False(Get<Button>(form, "btnGetValidateCode").Enabled);
             Assert.True(Get<Timer>(form, "timer1").Enabled);
             return gateway.LastSmsCode(phone);
@@ -101,6 +139,7 @@ namespace Galvivel.Windows.Tests
             Type(login, "txtPassword", "Wrong@123");
             Assert.Empty(Dialogs(() => Click(login, "btnLogin")));
             Assert.Equal("用户名或密码错误", Get<Label>(login, "lblMessage").Text);
+            Assert.True(TextDrawn(Get<Label>(login, "lblMessage")));
             Assert.Equal(DialogResult.None, login.DialogResult);
 
             Type(login, "txtPassword", Password);
@@ -133,10 +172,11 @@ namespace Galvivel.Windows.Tests
             Assert.Equal(DialogResult.OK, login.DialogResult);
             Assert.Equal(AccountId("13800000002"), config.LoginInfo.id);
 
-            // 60 秒后可重新获取
+            // 60 秒后可重新获取：同一个验证框再次显示，发出新的验证码
             Get<Timer>(login, "timer1").Stop();
             for (int i = 0; i < 60; i++) Call(login, "timer1_Tick", null, EventArgs.Empty);
             Assert.Equal(("重新获取", true), (Get<Button>(login, "btnGetValidateCode").Text, Get<Button>(login, "btnGetValidateCode").Enabled));
+            Assert.NotEqual(code, GetSmsCode(login, "13800000002"));
         }
 
         [Fact]
@@ -247,6 +287,9 @@ namespace Galvivel.Windows.Tests
                 AppBaseConfig.Instance.UserInfo = null;
                 Assert.Equal(DialogResult.OK, ShowStartup());
                 Assert.Equal("李药师", AppBaseConfig.Instance.UserInfo.name);
+                // 主窗体按快照里的工具栏列出菜单
+                var menu = Get<LMenu>(Show(new FrmMain()), "menuList");
+                Assert.NotEmpty(Enumerable.Range(0, menu.Items.Count).Select(i => menu.Items[i].Text));
             }
             finally
             {

@@ -155,6 +155,20 @@ namespace Galvivel.Windows.Tests
         }
 
         [Fact]
+        public void BrowserStart_FrmMainBrowserKeepsItsPageBelowTheTitleBar()
+        {
+            // 程序的 Browser 启动打开 FrmMainBrowser：页面不盖住 LForm 画的标题栏（关闭、最小化按钮）
+            var form = ui.Run(() =>
+            {
+                var f = new FrmMainBrowser();
+                f.Show();
+                return f;
+            });
+            var page = ui.Run(() => BrowserOf(form).Bounds);
+            Assert.Equal((form.TitleBarHeight, form.ClientSize.Height), (page.Top, page.Bottom));
+        }
+
+        [Fact]
         public void InsuranceStart_FrmInsuranceMainOpensTheH5PackageOfTheInsuranceArea()
         {
             // 程序的 Insurance 启动：医保库登录（区域吉林）后，启动界面按医保客户端（1000008）取资源包，再打开 FrmInsuranceMain

@@ -65,7 +65,12 @@ namespace Galvivel.Windows.BaseModel
         public LoginUserDoctorInfo DoctorInfo { get; set; }
         public List<LoginUserOrganizeModel> Organizations { get; set; }
         public object AppResourceInfo { get; set; }
+        /// <summary>
+        /// 工具栏与消息设置：离线快照里记下实际类型，离线登录还原后主窗体仍能按类型读取
+        /// </summary>
+        [JsonProperty(TypeNameHandling = TypeNameHandling.Auto)]
         public object SiderBarForms { get; set; }
+        [JsonProperty(TypeNameHandling = TypeNameHandling.Auto)]
         public object AdvancedMessageSettings { get; set; }
         public Dictionary<string, object> ProductManager { get; set; } = new Dictionary<string, object>();
         public Dictionary<string, object> AppProductInfos { get; set; } = new Dictionary<string, object>();

@@ -48,6 +48,8 @@ namespace Galvivel.Windows.UICommon.UIFrames.Common
             maskBox.FormClosing += (sender, e) =>
             {
                 dialogForm.Hide();
+                //同 Windows 销毁所有者时一并销毁其拥有的窗口：Mono 不销毁，下次换遮罩作所有者时把旧窗口挂到隐藏的父窗口下，再显示就看不到
+                typeof(Control).GetMethod("DestroyHandle", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(dialogForm, null);
             };
             dialogForm.Closed += (sender, e) =>
             {

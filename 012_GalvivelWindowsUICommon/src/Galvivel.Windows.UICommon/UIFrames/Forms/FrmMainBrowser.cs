@@ -26,6 +26,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
             Icon = ResourceHelper.GetIcon("logo");
             StartPosition = FormStartPosition.CenterScreen;
             Size = new Size(1280, 800);
+            Padding = new Padding(0, TitleBarHeight, 0, 0); // 浏览器避开 LForm 画的标题栏，同其它主窗体
             AppBaseConfig.Instance.MainForm = this;
 
             var webApps = (AppBaseConfig.Instance.AppResourceInfo as UserWebAppUpdateSettingModel)?.webApps;
