@@ -2,7 +2,11 @@ using Galvivel.DataAccess;
 using Galvivel.DataAccess.Enum;
 using Galvivel.Windows.Broker;
 using Galvivel.Windows.Broker.TcpService;
+using Galvivel.Windows.BaseModel;
+using Galvivel.Windows.Common;
 using Galvivel.Windows.NetRequest;
+using Galvivel.Windows.Service.Apis;
+using Galvivel.Windows.UICommon.UIFrames.Forms;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
@@ -10,35 +14,51 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using System.Windows.Forms;
 using Xunit;
 
 namespace Galvivel.Windows.Tests
 {
     /// <summary>
-    /// 云数据库节点（001）：对网关替身（共用，端口18181，长连接18182）与临时 SQLite 文件
+    /// 云数据库节点（001）：对网关替身（共用，端口18181，长连接18182）与 SQLite 文件；程序里的节点由 CZbrowser 启动初始化
     /// </summary>
     public class BrokerTests
     {
         private const string Org = "org001";
-        private const string Device = "broker-test-device";
         private static readonly string Root = Path.Combine(Path.GetTempPath(), "broker-" + Guid.NewGuid().ToString("n"));
-        private static readonly string ManagerDb = Path.Combine(Root, Org, "org_institution_org001_enc.db");
+        private static readonly string ManagerDb = Path.Combine(CommonUtils.GetApplicationDirectory(), "DbFiles", Org, "org_institution_org001_enc.db");
         private static OptimizedBrokerManager manager;
+
+        /// <summary>本机在本机构的节点设备标识（启动界面按设备号与机构生成）</summary>
+        private static string Device => Manager().OrganizeDeviceId;
 
         #region 辅助
         /// <summary>
-        /// 按程序启动时的做法（FrmStartup）初始化并启动节点，整个测试进程一次
+        /// 程序的 CZbrowser 启动：王医生（org001）登录后，启动界面经登录后配置取当前机构，按机构初始化并启动节点；整个测试进程一次
         /// </summary>
         internal static OptimizedBrokerManager Manager()
         {
-            TestConfig.Services();
+            var config = TestConfig.Services();
             if (manager == null)
             {
+                var clientType = config.ClientType;
+                var context = SynchronizationContext.Current;
+                config.ClientType = AppClientType.CZbrowser;
+                try
+                {
+                    var login = CommonApi.SmsDoLogin(config.ClientType, "13800000001", "Galvivel@123", "", 1);
+                    config.LoginInfo = new LoginInfoModel { id = login.InnerData.id, token = login.InnerData.token };
+                    var result = DialogResult.None;
+                    FormHelper.Dialogs(() => result = new FrmStartup(AppClientType.CZbrowser).ShowDialog());
+                    Assert.Equal(DialogResult.OK, result);
+                }
+                finally
+                {
+                    // 模态框在本线程装上的 WinForms 同步上下文不留给之后的测试（节点的同步等待会卡在它上面）
+                    SynchronizationContext.SetSynchronizationContext(context);
+                    config.ClientType = clientType;
+                }
                 manager = OptimizedBrokerManager.GetInstance();
-                var init = manager.InitAsync(Device, Org, GatewayHost.Shared.Url, ManagerDb).Result;
-                Assert.True(init.Success, init.Message);
-                var start = manager.StartAsync().Result;
-                Assert.True(start.Success, start.Message);
             }
             return manager;
         }
@@ -111,14 +131,21 @@ namespace Galvivel.Windows.Tests
 
         #region 各项功能
         [Fact]
-        public async Task Manager_InitStartPauseResumeTriggerStop()
+        public void CZbrowserStart_RegistersTheNodeOfTheDoctorsOrganisation_AndLoadsItsBaseline()
         {
             var m = Manager();
-            Assert.StartsWith("node", m.CurrentNodeId);
+            Assert.Equal(EncriptUtil.GetMD5String(AppBaseConfig.Instance.DeviceId + Org), Device);
+            Assert.Contains(Received("Nodes"), n => (string)n["id"] == m.CurrentNodeId && (string)n["org"] == Org && (string)n["deviceUniqueId"] == Device);
             Assert.Equal(Device, (string)Query(ManagerDb, "select device_unique_id from vd_broker_node").Single().device_unique_id);
             Assert.NotEmpty(Query(ManagerDb, "select id from prescription"));
             WaitFor(() => GatewayLog().Contains("BROKER tcp login node=" + m.CurrentNodeId), "长连接未登录");
             Assert.True(m.GetSchedulerStatus().IsRunning);
+        }
+
+        [Fact]
+        public async Task Manager_PauseResumeTriggerStop()
+        {
+            var m = Manager();
             Assert.True(await m.GetNetworkQualityScoreAsync() > 5);
 
             await m.PauseSyncAsync();

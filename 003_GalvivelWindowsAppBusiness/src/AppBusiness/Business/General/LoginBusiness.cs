@@ -470,7 +470,7 @@ namespace Galvivel.Windows.AppBusiness.General
                 #endregion
 
                 #region 医生端校验当前登录人机构信息
-                if (AppBaseConfig.Instance.ClientType == AppClientType.DoctorV2 || AppBaseConfig.Instance.ClientType == AppClientType.Doctor || AppBaseConfig.Instance.ClientType == AppClientType.CloudConsultingRoom) // 云诊室主窗体显示当前机构
+                if (AppBaseConfig.Instance.ClientType == AppClientType.DoctorV2 || AppBaseConfig.Instance.ClientType == AppClientType.Doctor || AppBaseConfig.Instance.ClientType == AppClientType.CloudConsultingRoom || AppBaseConfig.Instance.ClientType == AppClientType.CZbrowser) // 云诊室主窗体显示当前机构；云数据库节点按当前机构初始化
                 {
                     var currHumanOrganizationsResult = CommonApi.QueryDoctorOrganize();
 

@@ -211,11 +211,11 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
                         var dbPath = string.Empty;
                         if (AppBaseConfig.Instance.Environment == SystemEnvironmentName.Test)
                         {
-                            dbPath = System.IO.Path.Combine(CommonUtils.GetApplicationDirectory() + "\\DbFiles\\", AppBaseConfig.Instance.DoctorInfo.staffCaOrganizeId, "test_org_institution_" + AppBaseConfig.Instance.DoctorInfo.staffCaOrganizeId + "_enc.db");
+                            dbPath = System.IO.Path.Combine(CommonUtils.GetApplicationDirectory(), "DbFiles", AppBaseConfig.Instance.DoctorInfo.staffCaOrganizeId, "test_org_institution_" + AppBaseConfig.Instance.DoctorInfo.staffCaOrganizeId + "_enc.db");
                         }
                         else
                         {
-                            dbPath = System.IO.Path.Combine(CommonUtils.GetApplicationDirectory() + "\\DbFiles\\", AppBaseConfig.Instance.DoctorInfo.staffCaOrganizeId, "org_institution_" + AppBaseConfig.Instance.DoctorInfo.staffCaOrganizeId + "_enc.db");
+                            dbPath = System.IO.Path.Combine(CommonUtils.GetApplicationDirectory(), "DbFiles", AppBaseConfig.Instance.DoctorInfo.staffCaOrganizeId, "org_institution_" + AppBaseConfig.Instance.DoctorInfo.staffCaOrganizeId + "_enc.db");
                         }
                         var brokerManager = OptimizedBrokerManager.GetInstance();
                         var initRes = await brokerManager.InitAsync(identityNumber, orgId, AppBaseConfig.Instance.GatewayUrl, dbPath);
