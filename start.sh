@@ -18,4 +18,6 @@ trap 'kill $gateway_pid 2>/dev/null' EXIT
 for i in $(seq 50); do grep -q "listening" "$state/console.log" 2>/dev/null && break; sleep 0.2; done
 echo "gateway stand-in: http://127.0.0.1:18080 (accounts 13800000001 / 13800000002, password Galvivel@123; SMS codes in $state/gateway.log)"
 cd bin/Release/net48
-if [ -n "${DISPLAY:-}" ]; then mono Galvivel.Windows.Client.exe "$@"; else xvfb-run -a mono Galvivel.Windows.Client.exe "$@"; fi
+# 客户端重启自己（Application.Restart）时另起新进程：等到没有客户端进程，再收起网关替身（和 Xvfb）
+client='mono Galvivel.Windows.Client.exe "$@"; while pgrep -f "^(/usr/bin/)?mono .*Galvivel\.Windows\.Client\.exe" >/dev/null; do sleep 1; done'
+if [ -n "${DISPLAY:-}" ]; then bash -c "$client" client "$@"; else xvfb-run -a bash -c "$client" client "$@"; fi

@@ -1,5 +1,5 @@
 // STAND-IN for CefSharp (the Chromium renderer, which cannot run here): CefSharp.WinForms.ChromiumWebBrowser as a plain
-// WinForms control showing the address, the page as text (tags stripped), a log pane (newest line first) and a one-line page-call box.
+// WinForms control showing the address, the page as text (tags stripped), a log pane (the newest lines first, each cut short) and a one-line page-call box.
 //   - The constructor's address is loaded once the control's handle exists (as in CefSharp); Load(url) loads now.
 //     Like CefSharp's, the control fills its parent (Dock = Fill) unless the caller docks it otherwise.
 //     A load runs on a background thread: the scheme handler factories registered with Cef.Initialize's settings are
@@ -68,7 +68,8 @@ namespace CefSharp.WinForms
         private readonly object sync = new object();
         private readonly JavascriptObjectRepository repository;
         private readonly List<string> executedScripts = new List<string>();
-        private readonly StringBuilder logText = new StringBuilder();
+        private const int MaxPaneLines = 100, MaxPaneLineLength = 300;
+        private readonly List<string> logLines = new List<string>();
         private readonly TextBox addressBox, pageBox, logBox, callBox;
         private string address, pendingHtml;
         private int loadSeq;
@@ -174,7 +175,7 @@ namespace CefSharp.WinForms
                 if (created) return;
                 created = true;
                 (url, html) = (address, pendingHtml);
-                logBox.Text = logText.ToString(); // the lines logged before the handle existed
+                logBox.Text = string.Join("\r\n", logLines); // the lines logged before the handle existed
             }
             if (url.Length > 0 || html != null) StartLoad(url, html);
         }
@@ -313,14 +314,15 @@ namespace CefSharp.WinForms
         private void Log(string line)
         {
             Cef.Out($"#{id} {line}");
-            line = DateTime.Now.ToString("HH:mm:ss ") + line.Replace("\r\n", "\\n").Replace("\r", "\\r").Replace("\n", "\\n") + "\r\n";
+            line = DateTime.Now.ToString("HH:mm:ss ") + line.Replace("\r\n", "\\n").Replace("\r", "\\r").Replace("\n", "\\n");
             lock (sync)
             {
                 // newest line first: the pane is set, never appended to, because Mono's TextBox scrolls to an appended
-                // line with XCopyArea and waits for the X server's expose reply, which another UI thread may take
-                if (logText.Length > 20000) logText.Length = 10000;
-                logText.Insert(0, line);
-                if (created) ShowText(logBox, logText.ToString());
+                // line with XCopyArea and waits for the X server's expose reply, which another UI thread may take.
+                // It keeps the newest lines, each cut short: Mono's TextBox lays out long text slowly (stdout keeps them whole)
+                logLines.Insert(0, line.Length > MaxPaneLineLength ? line.Substring(0, MaxPaneLineLength) + "..." : line);
+                if (logLines.Count > MaxPaneLines) logLines.RemoveAt(MaxPaneLines);
+                if (created) ShowText(logBox, string.Join("\r\n", logLines));
             }
         }
 

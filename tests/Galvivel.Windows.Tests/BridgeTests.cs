@@ -106,10 +106,10 @@ namespace Galvivel.Windows.Tests
             Assert.False(all.ContainsKey("bridge-k1"));
             Assert.Equal("v2", (string)all["bridge-k2"]);
 
-            var userInfo = Path.Combine(CommonUtils.GetApplicationDirectory(), "Galvivel", "userInfo.json");
-            FileUtil.SaveFile(userInfo, new { name = "王医生" });
+            // 程序保存的登录用户（CommonUtils.SaveConfig，启动时 ReadConfig 读回）
+            CommonUtils.SaveConfig("userInfo.json", new UserInfoModel { id = "biz-001", name = "王医生" });
             Assert.True((bool)Result(page.Call("clearCacheData"))["opFlag"]);
-            Assert.False(File.Exists(userInfo));
+            Assert.Null(CommonUtils.ReadConfig<UserInfoModel>("userInfo.json"));
         }
 
         [Fact]
@@ -148,6 +148,8 @@ namespace Galvivel.Windows.Tests
         [Fact]
         public void ExecuteSql_Local_BulkInsertAndQuery_AndItsErrorBranches()
         {
+            // 页面的 executeQuerySQL：应答成功（其自身不查数据）
+            Assert.True((bool)Result(page.Call("executeQuerySQL", new { sql = "select 1" }))["opFlag"]);
             var done = ExecuteSql("local",
                 Sql("create", 4, "create table if not exists bridge_drug(id text primary key, name text, price real)"),
                 Sql("clear", 4, "delete from bridge_drug"),
@@ -519,6 +521,12 @@ namespace Galvivel.Windows.Tests
             {
                 Assert.Equal("结算清单", reader.ReadToEnd());
             }
+            // 读压缩包：解压到它所在的目录、删去压缩包，读出其中的文件
+            var zipFile = Path.Combine(Path.GetTempPath(), "bridge-" + Guid.NewGuid().ToString("n"), "settle.zip");
+            Directory.CreateDirectory(Path.GetDirectoryName(zipFile));
+            File.WriteAllBytes(zipFile, zip);
+            Assert.Equal("结算清单", (string)Inner(page.Call("insuranceAssist", new { command = "ReadZipFile", param = new { fileName = zipFile } })));
+            Assert.False(File.Exists(zipFile));
 
             var json = Path.Combine(Environment.CurrentDirectory, "ConfigFiles", "bridge-assist.json");
             try

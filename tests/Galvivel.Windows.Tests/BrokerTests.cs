@@ -42,20 +42,21 @@ namespace Galvivel.Windows.Tests
             if (manager == null)
             {
                 var clientType = config.ClientType;
-                var context = SynchronizationContext.Current;
                 config.ClientType = AppClientType.CZbrowser;
                 try
                 {
                     var login = CommonApi.SmsDoLogin(config.ClientType, "13800000001", "Galvivel@123", "", 1);
                     config.LoginInfo = new LoginInfoModel { id = login.InnerData.id, token = login.InnerData.token };
+                    // 启动界面在它自己的界面线程上（如同程序），不占用测试线程
                     var result = DialogResult.None;
-                    FormHelper.Dialogs(() => result = new FrmStartup(AppClientType.CZbrowser).ShowDialog());
+                    var ui = new Thread(() => FormHelper.Dialogs(() => result = new FrmStartup(AppClientType.CZbrowser).ShowDialog()));
+                    ui.SetApartmentState(ApartmentState.STA);
+                    ui.Start();
+                    Assert.True(ui.Join(60000), "启动界面未结束");
                     Assert.Equal(DialogResult.OK, result);
                 }
                 finally
                 {
-                    // 模态框在本线程装上的 WinForms 同步上下文不留给之后的测试（节点的同步等待会卡在它上面）
-                    SynchronizationContext.SetSynchronizationContext(context);
                     config.ClientType = clientType;
                 }
                 manager = OptimizedBrokerManager.GetInstance();
@@ -283,7 +284,7 @@ namespace Galvivel.Windows.Tests
             Assert.True(service.DownloadNodeDataChange().Success);
             var brokerVoices = new List<string>();
             var pageVoices = new List<string>();
-            Action<Broker.Models.DataChangeNoticeModel, string> onBroker = (n, voice) => brokerVoices.Add(Path.GetFileName(voice));
+            Action<Broker.Models.DataChangeNoticeModel, string> onBroker = (n, voice) => brokerVoices.Add(voice);
             Action<Models.CloudConsultingRoom.AppNoticeWeb.DataChangeNoticeModel, string> onPage = (n, voice) => pageVoices.Add(Path.GetFileName(voice));
             EventHelper.DataChangeNotice += onBroker;
             Models.Event.EventHelper.DataChangeNotice += onPage;
@@ -303,8 +304,10 @@ namespace Galvivel.Windows.Tests
                 await m.ResumeSyncAsync();
             }
             var expected = new[] { "charge.wav", "", "reminderAudio.wav", "", "prescription.wav" };
-            Assert.Equal(expected, brokerVoices);
+            Assert.Equal(expected, brokerVoices.Select(Path.GetFileName));
             Assert.Equal(expected, pageVoices);
+            // 提示音随程序发布在 ConfigFiles 下
+            Assert.All(brokerVoices.Where(v => v != ""), v => Assert.True(File.Exists(v), v));
         }
         #endregion
 

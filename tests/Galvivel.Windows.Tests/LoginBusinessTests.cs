@@ -126,11 +126,15 @@ namespace Galvivel.Windows.Tests
             Assert.True(SpinWait.SpinUntil(() => NativeTIm.TIMGetLoginStatus() == 1, 5000));
             Assert.Equal("org001", config.DoctorInfo.staffCaOrganizeId);
 
-            // 云诊室的主窗体显示当前机构：登录后的配置同样取机构
+            // 云诊室的主窗体显示当前机构：登录后的配置同样取机构；本机已安装的产品（上次会话 installProduct 存入本地库）读回
             config.ClientType = AppClientType.CloudConsultingRoom;
             config.Organizations = null;
+            DbService.GetInstance().AddProduct(new ProtalProductViewModel { id = "login-p1", appClientCode = "mall", productName = "商城" });
+            config.ProductList = new List<ProtalProductViewModel>();
             Assert.True(LoginBusiness.DoConfigAfterLogin().Item1);
             Assert.Contains(config.Organizations, o => o.caOrganizeId == config.DoctorInfo.doctorCaOrganizeId);
+            Assert.Contains(config.ProductList, p => p.id == "login-p1");
+            DbService.GetInstance().DeleteProduct("login-p1");
             config.ClientType = AppClientType.DoctorV2;
 
             // 没有机构的医生登录：机构校验不通过

@@ -131,6 +131,9 @@ namespace Galvivel.Windows.Tests
             ui.Run(() => main.Close());
             Assert.Equal("确定退出登录？", ui.Dialogs.Take());
             Assert.True(ui.Run(() => main.Visible));
+            // 重启（Application.Restart 关闭各窗体）不问退出登录
+            ui.Run(() => FormHelper.Call(main, "FrmMain_FormClosing", main, new FormClosingEventArgs(CloseReason.ApplicationExitCall, false)));
+            Assert.Empty(ui.Dialogs);
         }
 
         [Fact]
@@ -186,6 +189,25 @@ namespace Galvivel.Windows.Tests
                 return form;
             });
             Assert.EndsWith("/medical-insurance-jilin/1.0.0/index.html", ui.Run(() => BrowserOf(insuranceMain).Address));
+
+            // 设为另一区域（广西）的医保客户端打开该区域的包
+            var setting = MedicalInsurance.MedicalInsurance.InsuranceContext.Instance.InsuranceSetting;
+            var area = setting.Area;
+            setting.Area = MedicalInsurance.MedicalInsurance.InsuranceArea.GuangXi;
+            try
+            {
+                var guangXi = ui.Run(() =>
+                {
+                    var form = new FrmInsuranceMain();
+                    form.Show();
+                    return form;
+                });
+                Assert.EndsWith("/medical-insurance-guangxi/1.0.0/index.html", ui.Run(() => BrowserOf(guangXi).Address));
+            }
+            finally
+            {
+                setting.Area = area;
+            }
         }
 
         [Fact]
@@ -275,6 +297,10 @@ namespace Galvivel.Windows.Tests
                 var lrtc = Assert.Single(Open<FrmLrtcMainWindow>());
                 Assert.Empty(Open<FrmNewPage>());
                 Assert.Equal(lrtcUrl, ui.Run(() => BrowserOf(lrtc).Address));
+                // 关掉再开：只由新开的窗口应答
+                ui.Run(() => lrtc.Close());
+                page.Call("cmdLrtcOpenMainWindow", new { url = lrtcUrl });
+                lrtc = Assert.Single(Open<FrmLrtcMainWindow>());
 
                 // 会议页面选共享窗口：弹出窗口选择，选中主窗体，页面拿到它的句柄
                 var picked = Task.Run(() => PageCall(ui.Run(() => BrowserOf(lrtc)), "cmdLrtcSelectShareWindow", new { }));
@@ -315,9 +341,11 @@ namespace Galvivel.Windows.Tests
 
             // 主窗体页面全屏看图：遮罩上显示图片，点遮罩关闭
             string png;
-            using (var image = new System.Drawing.Bitmap(3, 2))
+            using (var image = new System.Drawing.Bitmap(400, 300))
             using (var stream = new MemoryStream())
             {
+                // 透明底上的红块
+                using (var g = System.Drawing.Graphics.FromImage(image)) g.FillRectangle(System.Drawing.Brushes.Red, 100, 75, 200, 150);
                 image.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
                 png = "data:image/png;base64," + Convert.ToBase64String(stream.ToArray());
             }
@@ -325,7 +353,18 @@ namespace Galvivel.Windows.Tests
             PageCall(tab, "cmdFullScreenShowMedia", new { type = "image", backgroundAlpha = 0.6, source = new[] { png } });
             PictureBox Picture() => Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.OfType<PictureBox>()).FirstOrDefault(p => p.Image != null);
             ui.WaitUntil(() => Picture() != null);
-            Assert.Equal(new System.Drawing.Size(3, 2), ui.Run(() => Picture().Image.Size));
+            Assert.Equal(new System.Drawing.Size(400, 300), ui.Run(() => Picture().Image.Size));
+            // 屏幕上是这张图（红色），不是空白
+            ui.WaitUntil(() =>
+            {
+                var center = Picture().RectangleToScreen(Picture().ClientRectangle);
+                using (var shot = new System.Drawing.Bitmap(1, 1))
+                {
+                    using (var g = System.Drawing.Graphics.FromImage(shot)) g.CopyFromScreen(center.X + center.Width / 2, center.Y + center.Height / 2, 0, 0, shot.Size);
+                    var p = shot.GetPixel(0, 0);
+                    return p.R > 200 && p.G < 60 && p.B < 60;
+                }
+            }, 5000);
             var opened = ui.Run(() => Application.OpenForms.Count);
             ui.Run(() => typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Picture().FindForm().Owner, new object[] { EventArgs.Empty }));
             ui.WaitUntil(() => Picture() == null && Application.OpenForms.Count == opened - 2);

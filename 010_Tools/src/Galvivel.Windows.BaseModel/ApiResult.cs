@@ -1,4 +1,5 @@
 using Newtonsoft.Json;
+using System.Runtime.Serialization;
 
 namespace Galvivel.Windows.BaseModel
 {
@@ -41,7 +42,13 @@ namespace Galvivel.Windows.BaseModel
         /// 业务结果
         /// </summary>
         [JsonProperty("serviceResult")]
-        public WebApiResult<T> ServiceResult { get; set; }
+        public WebApiResult<T> ServiceResult { get; set; } = new WebApiResult<T>();
+
+        /// <summary>
+        /// 反序列化前置空：报文里没有 serviceResult 时仍为空，由调用方按错误报文组装
+        /// </summary>
+        [OnDeserializing]
+        private void OnDeserializing(StreamingContext context) => ServiceResult = null;
     }
 
     /// <summary>

@@ -496,6 +496,7 @@ namespace Galvivel.Windows.AppBusiness.General
                 #endregion
 
                 DbService.GetInstance().ClearCache();
+                AppBaseConfig.Instance.ProductList = DbService.GetInstance().GetLocalProducts(); // 本机已安装的产品（installProduct 存入本地库）
             }
             catch (Exception ex)
             {
@@ -1184,6 +1185,12 @@ namespace Galvivel.Windows.AppBusiness.General
         #region 重启客户端
         public static void RestartApp()
         {
+            // 页面、网络线程上的重启交给主窗体的界面线程（同切换机构）：在其它线程关闭窗体会卡住，新进程也起不来
+            if (AppBaseConfig.Instance.MainForm is Control mainForm && mainForm.InvokeRequired)
+            {
+                mainForm.BeginInvoke(new Action(RestartApp));
+                return;
+            }
             int currentProcessId = System.Diagnostics.Process.GetCurrentProcess().Id;
             Application.Restart();
             foreach (var p in System.Diagnostics.Process.GetProcessesByName(System.Reflection.Assembly.GetEntryAssembly().GetName().Name))

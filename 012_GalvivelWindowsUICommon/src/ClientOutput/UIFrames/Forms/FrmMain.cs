@@ -267,6 +267,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
 
         private void FrmMain_FormClosing(object sender, FormClosingEventArgs e)
         {
+            if (e.CloseReason == CloseReason.ApplicationExitCall) return; // 重启（Application.Restart）不走退出登录
             if (MessageBoxEx.Show("确定退出登录？", "温馨提示", MessageBoxButtons.OKCancel) == DialogResult.Cancel)
             {
                 e.Cancel = true;

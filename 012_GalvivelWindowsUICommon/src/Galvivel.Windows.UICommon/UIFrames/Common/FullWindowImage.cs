@@ -201,8 +201,8 @@ namespace Galvivel.Windows.UICommon.UIFrames.Common
                 return (Image)original.Clone();
             }
 
-            // 创建不透明版本
-            Bitmap opaque = new Bitmap(original.Width, original.Height, PixelFormat.Format24bppRgb);
+            // 创建不透明版本（铺白底后绘制，仍不透明；不用 24 位格式：Mono 的 libgdiplus 把它画到屏幕上是空白）
+            Bitmap opaque = new Bitmap(original.Width, original.Height);
 
             using (Graphics g = Graphics.FromImage(opaque))
             {

@@ -124,6 +124,7 @@ private void FrmNewPage_Load(object sender, EventArgs e)
 
         protected override void Dispose(bool disposing)
         {
+            EventHelper.SelectShareWindow -= SelectShareWindowAsync; // 关闭后不再应答选择共享窗口
             if (disposing && (components != null))
             {
                 components.Dispose();

@@ -13,7 +13,7 @@ namespace Galvivel.Windows.AppBusiness.Communication.BridgeProtocolApis.Common
         {
             try
             {
-                string userInfoPath = Path.Combine(CommonUtils.GetApplicationDirectory(), "Galvivel", "userInfo.json");
+                string userInfoPath = Path.Combine(CommonUtils.GetApplicationDirectory(), "userInfo.json");
                 if (System.IO.File.Exists(userInfoPath))
                 {
                     System.IO.File.Delete(userInfoPath);

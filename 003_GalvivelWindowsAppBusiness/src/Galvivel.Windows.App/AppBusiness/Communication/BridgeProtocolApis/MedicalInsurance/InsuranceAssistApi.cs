@@ -43,8 +43,9 @@ namespace Galvivel.Windows.AppBusiness.Communication.BridgeProtocolApis.MedicalI
                         {
                             var folderPath = Path.GetDirectoryName(zipPath);
                             ZipUtil.UnZip(zipPath, folderPath);
+                            string unzipped = Path.Combine(folderPath, ZipUtil.GetFiles((string)zipPath).First()); // 删除压缩包前读出其中的文件名（路径是 dynamic，转成 string 才能用 First）
                             File.Delete(zipPath);
-                            zipPath = Path.Combine(folderPath, ZipUtil.GetFiles(zipPath).First());
+                            zipPath = unzipped;
                         }
                         if (!string.IsNullOrEmpty(zipPath))
                         {
