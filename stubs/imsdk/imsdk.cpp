@@ -2,7 +2,8 @@
  * Stand-in for the Tencent IM SDK native library (imsdk.dll), built as libimsdk.so for Mono.
  * No real IM cloud can be reached here, so this library plays the SDK and its cloud in memory for
  * the life of the process: init and login state, per-account conversations and messages (C2C
- * messages to the logged-in user's own id come back through the receive-new-message listener),
+ * messages to the logged-in user's own id come back through the receive-new-message listener;
+ * messages from other accounts are a tester's JSON files in the inbox directory, see deliver()),
  * groups and members, user profiles, receive options and friends. Every call is checked, queued and
  * answered later on one worker thread, in call order, through the C# delegates, with the JSON field
  * names that 009_RENTEVOTIMSdk (TImSdkService.cs, IMGalvivelService.cs, the TIMEntity classes)
@@ -23,12 +24,15 @@
 #include <cstring>
 #include <ctime>
 #include <deque>
+#include <filesystem>
+#include <fstream>
 #include <functional>
 #include <future>
 #include <map>
 #include <memory>
 #include <mutex>
 #include <random>
+#include <sstream>
 #include <string>
 #include <thread>
 #include <vector>
@@ -423,11 +427,14 @@ REGISTRAR(TIMSetMsgUpdateCallback, msg_update, TIMJsonCallback)
 REGISTRAR(TIMSetConvTotalUnreadMessageCountChangedCallback, unread_total, TIMJsonCallback)
 #undef REGISTRAR
 
+static void watch_inbox();  // messages from other accounts, below
+
 // ---- SDK, login
 TIM_API int TIMInit(int64_t, const char* json_sdk_config) {
     json cfg;
     if (json_sdk_config && take(json_sdk_config, cfg, false)) return TIM_ERR_JSON;
     S().inited = true;
+    watch_inbox();
     return TIM_SUCC;
 }
 
@@ -568,6 +575,33 @@ TIM_API int TIMConvCleanConversationUnreadMessageCount(const char* conversation_
 }
 
 // ---- messages
+// One message as the cloud keeps it: elements and the sender's optional fields from `in`
+static json make_msg(const json& in, const std::string& conv_id, int type, const std::string& sender, uint64_t seq, Group* g) {
+    State& s = S();
+    int64_t t = now();
+    uint64_t uid = ((uint64_t)t << 20) | (++s.counter & 0xFFFFF);
+    uint32_t rnd = s.rng();
+    bool mine = sender == s.self;
+    json m = {{"message_elem_array", in["message_elem_array"]}, {"message_conv_id", conv_id}, {"message_conv_type", type},
+              {"message_sender", sender}, {"message_priority", num(in, "message_priority")},
+              {"message_client_time", num(in, "message_client_time", 0) ? num(in, "message_client_time") : t},
+              {"message_server_time", t}, {"message_is_from_self", mine}, {"message_is_read", mine},
+              {"message_is_online_msg", flag(in, "message_is_online_msg")}, {"message_is_peer_read", false},
+              {"message_status", MSG_SEND_SUCC}, {"message_unique_id", uid},
+              {"message_msg_id", std::to_string(uid) + "-" + std::to_string(t) + "-" + std::to_string(rnd)},
+              {"message_rand", rnd}, {"message_seq", seq}, {"message_custom_int", num(in, "message_custom_int")},
+              {"message_custom_str", str(in, "message_custom_str")},
+              {"message_cloud_custom_str", str(in, "message_cloud_custom_str")},
+              {"message_sender_profile", user(sender).profile}};
+    if (g) {
+        Member* mem = g->member(sender);
+        m["message_sender_group_member_info"] = member_json(mem ? *mem : Member{sender});
+    }
+    m["message_is_forward_message"] = false;
+    m["message_excluded_from_last_message"] = false;
+    return m;
+}
+
 TIM_API int TIMMsgSendNewMsg(const char* conv_id, int32_t type, const char* json_msg_param, TIMCommCallbackIntData cb,
                              int32_t ud) {
     std::string id = cstr(conv_id);
@@ -592,23 +626,8 @@ TIM_API int TIMMsgSendNewMsg(const char* conv_id, int32_t type, const char* json
         bool created;
         Conv& c = conv(u, type, id, &created);
         int64_t t = now();
-        uint64_t uid = ((uint64_t)t << 20) | (++s.counter & 0xFFFFF);
-        uint32_t rnd = s.rng();
         uint64_t seq = g ? ++g->msg_seq : (c.msgs.empty() ? 1 : num(c.msgs.back(), "message_seq") + 1);
-        json m = {{"message_elem_array", *elems}, {"message_conv_id", id}, {"message_conv_type", type},
-                  {"message_sender", s.self}, {"message_priority", num(in, "message_priority")},
-                  {"message_client_time", num(in, "message_client_time", 0) ? num(in, "message_client_time") : t},
-                  {"message_server_time", t}, {"message_is_from_self", true}, {"message_is_read", true},
-                  {"message_is_online_msg", flag(in, "message_is_online_msg")}, {"message_is_peer_read", false},
-                  {"message_status", MSG_SEND_SUCC}, {"message_unique_id", uid},
-                  {"message_msg_id", std::to_string(uid) + "-" + std::to_string(t) + "-" + std::to_string(rnd)},
-                  {"message_rand", rnd}, {"message_seq", seq}, {"message_custom_int", num(in, "message_custom_int")},
-                  {"message_custom_str", str(in, "message_custom_str")},
-                  {"message_cloud_custom_str", str(in, "message_cloud_custom_str")},
-                  {"message_sender_profile", u.profile}};
-        if (g) m["message_sender_group_member_info"] = member_json(*g->member(s.self));
-        m["message_is_forward_message"] = false;
-        m["message_excluded_from_last_message"] = false;
+        json m = make_msg(in, id, type, s.self, seq, g);
         c.msgs.push_back(m);
         c.active = t;
         // the cloud's delivery: a copy in each other recipient's conversation
@@ -636,6 +655,85 @@ TIM_API int TIMMsgSendNewMsg(const char* conv_id, int32_t type, const char* json
             emit("recv new msg", s.l.recv, json::array({m}));
         conv_event(created ? CONV_ADD : CONV_UPDATE, {conv_json(c)});
         unread_changed(before);
+    });
+}
+
+// ---- messages from other accounts
+// The cloud's other side, which no client here plays: each JSON file in the inbox directory (IMSDK_INBOX, else
+// ./im-inbox) is one message from another account to the logged-in user, written by a tester:
+//   {"sender": "<user id>", "nickName": "<optional>", "groupId": "<optional: a group the user is in; else C2C>",
+//    "message_elem_array": [<SDK elements, e.g. {"elem_type":0,"text_elem_content":"..."} or
+//                            {"elem_type":3,"custom_elem_data":"...","custom_elem_desc":"...","custom_elem_ext":""}>]}
+// It arrives as a received message (conversation, unread count, receive-new-message listener) and the file is removed.
+static void deliver(const json& in, const std::string& file) {
+    State& s = S();
+    std::string from = str(in, "sender"), group = str(in, "groupId");
+    auto elems = in.find("message_elem_array");
+    Group* g = group.empty() ? nullptr : find_group(group);
+    const char* bad = s.self.empty() ? "not logged in"
+        : from.empty() || from == s.self ? "sender missing or the logged-in user"
+        : elems == in.end() || !elems->is_array() || elems->empty() ? "message_elem_array missing"
+        : !group.empty() && (!g || !g->member(s.self)) ? "groupId is not a group the logged-in user is in" : nullptr;
+    if (bad) {
+        std::fprintf(stderr, "[imsdk] inbox %s: %s\n", file.c_str(), bad);
+        return;
+    }
+    if (!str(in, "nickName").empty()) user(from).profile["user_profile_nick_name"] = str(in, "nickName");
+    int type = g ? GROUP : C2C;
+    std::string id = g ? group : from;
+    int before = total_unread();
+    User& u = me();
+    bool created;
+    Conv& c = conv(u, type, id, &created);
+    uint64_t seq = g ? ++g->msg_seq : (c.msgs.empty() ? 1 : num(c.msgs.back(), "message_seq") + 1);
+    json m = make_msg(in, id, type, from, seq, g);
+    c.msgs.push_back(m);
+    c.active = now();
+    c.unread++;
+    if (g) g->msg_time = c.active;
+    if (opt_of(g ? u.group_opt : u.c2c_opt, id) != RECV_OPT_NOT_RECEIVE) emit("recv new msg", s.l.recv, json::array({m}));
+    conv_event(created ? CONV_ADD : CONV_UPDATE, {conv_json(c)});
+    unread_changed(before);
+}
+
+// One thread for the process, started by TIMInit: while a user is logged in, every 300 ms it reads the inbox's *.json
+// files (oldest name first) and queues their delivery. It never calls into managed code, so it may sleep until exit.
+static void watch_inbox() {
+    static std::once_flag once;
+    std::call_once(once, [] {
+        std::thread([] {
+            namespace fs = std::filesystem;
+            for (;;) {
+                std::this_thread::sleep_for(std::chrono::milliseconds(300));
+                if (!S().inited || S().login_status != 1) continue;
+                const char* env = std::getenv("IMSDK_INBOX");
+                fs::path dir = env && *env ? env : "im-inbox";
+                std::error_code ec;
+                fs::create_directories(dir, ec);
+                std::vector<fs::path> files;
+                for (auto it = fs::directory_iterator(dir, ec); !ec && it != fs::directory_iterator(); it.increment(ec))
+                    if (it->path().extension() == ".json") files.push_back(it->path());
+                std::sort(files.begin(), files.end());
+                for (auto& f : files) {
+                    std::ifstream is(f);
+                    std::stringstream text;
+                    text << is.rdbuf();
+                    is.close();
+                    json in;
+                    try {
+                        in = json::parse(text.str());
+                    } catch (...) {  // still being written, or not JSON: give up on it after two seconds
+                        if (fs::last_write_time(f, ec) < fs::file_time_type::clock::now() - std::chrono::seconds(2)) {
+                            std::fprintf(stderr, "[imsdk] inbox %s: not JSON, renamed .bad\n", f.filename().c_str());
+                            fs::rename(f, fs::path(f).concat(".bad"), ec);
+                        }
+                        continue;
+                    }
+                    fs::remove(f, ec);
+                    post("inbox", [in, name = f.filename().string()] { deliver(in, name); });
+                }
+            }
+        }).detach();
     });
 }
 

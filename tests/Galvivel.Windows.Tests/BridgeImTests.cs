@@ -78,25 +78,6 @@ namespace Galvivel.Windows.Tests
             throw new TimeoutException("no matching getConversationList; got: " + string.Join("\n", page.Messages().Skip(before)));
         }
 
-        /// <summary>别人发来一条C2C文本消息：像 SDK 那样调用登记的新消息回调（替身只把发给自己的消息送回来）</summary>
-        private static void ArriveFrom(string sender, string text)
-        {
-            var json = JsonConvert.SerializeObject(new[]
-            {
-                new
-                {
-                    message_elem_array = new[] { new { elem_type = 0, text_elem_content = text } },
-                    message_conv_id = sender, message_conv_type = 1, message_sender = sender, message_is_from_self = false,
-                    message_msg_id = "1-1700000000-7", message_server_time = 1700000000, message_seq = 1, message_unique_id = 1
-                }
-            });
-            var bytes = Encoding.UTF8.GetBytes(json + "\0");
-            var p = Marshal.AllocHGlobal(bytes.Length);
-            Marshal.Copy(bytes, 0, p, bytes.Length);
-            try { NativeTIm.tIMRecvNewMsgCallbackDelegate(p, IntPtr.Zero); }
-            finally { Marshal.FreeHGlobal(p); }
-        }
-
         [Fact]
         public void Messages_SendTextAndCustom_HistoryIncludingEmpty_Delete_AndReceivedPush()
         {
@@ -126,7 +107,7 @@ namespace Galvivel.Windows.Tests
             // 发给自己的消息经接收回调回来，但是自己发的，不推给页面；别人发来的推 recivedC2CTextMessage
             var mine = Inner(Reply("sendC2CTextMessage", new { userID = self, text = "备忘" }));
             Reply("getC2CHistoryMessageList", new { userID = self, count = 1, lastMsg = new { } }); // 替身按序应答：此时接收回调已过
-            ArriveFrom(patient, "医生您好");
+            ImInbox.Send(new { sender = patient, nickName = "张患者", message_elem_array = new[] { new { elem_type = 0, text_elem_content = "医生您好" } } });
             var push = page.WaitFor(m => (string)m["command"] == "recivedC2CTextMessage")["args"]["data"];
             Assert.Equal(("医生您好", patient, false), ((string)push["textElem"]["text"], (string)push["sender"], (bool)push["isSelf"]));
             Assert.DoesNotContain(page.Messages(), m => (string)m["command"] == "recivedC2CTextMessage" && (string)m["args"]["data"]["msgId"] == (string)mine["msgId"]);
@@ -183,6 +164,10 @@ namespace Galvivel.Windows.Tests
             Assert.Equal((groupId, "大家好"), ((string)sent["groupId"], (string)sent["textElem"]["text"]));
             var history = Inner(Reply("getGroupHistoryMessageList", new { groupID = groupId, count = 20, lastMsg = new { } }))["list"];
             Assert.Equal((string)sent["msgId"], (string)history.Single()["msgId"]);
+            // 群里另一位成员发言：页面收到 recivedGroupTextMessage
+            ImInbox.Send(new { sender = "nurse-x", groupId, message_elem_array = new[] { new { elem_type = 0, text_elem_content = "收到" } } });
+            var heard = page.WaitFor(m => (string)m["command"] == "recivedGroupTextMessage")["args"]["data"];
+            Assert.Equal(("收到", "nurse-x", groupId), ((string)heard["textElem"]["text"], (string)heard["sender"], (string)heard["groupId"]));
             Assert.True((bool)Reply("setGroupReceiveMessageOpt", new { groupId, opt = 2 })["opFlag"]);
 
             var roomId = (string)Inner(Reply("createGroupWithMemberList", new { info = new { groupName = "直播间", groupType = "AVChatRoom" }, memberList = new object[0] }))["groupId"];

@@ -6,6 +6,7 @@ using Galvivel.Windows.BaseModel;
 using Galvivel.Windows.Common;
 using Galvivel.Windows.NetRequest;
 using Galvivel.Windows.Service.Apis;
+using Galvivel.Windows.TIMSdk;
 using Galvivel.Windows.UICommon.UIFrames.Forms;
 using Newtonsoft.Json.Linq;
 using System;
@@ -42,21 +43,23 @@ namespace Galvivel.Windows.Tests
             if (manager == null)
             {
                 var clientType = config.ClientType;
+                var context = SynchronizationContext.Current;
                 config.ClientType = AppClientType.CZbrowser;
+                // 程序启动时已初始化 IM（登录后的配置随即登录 IM）
+                if (NativeTIm.TIMGetLoginStatus() != 1) Assert.Equal(0, TImSdkService.GetInstance.InitTImSdk(1400000001).Code);
                 try
                 {
                     var login = CommonApi.SmsDoLogin(config.ClientType, "13800000001", "Galvivel@123", "", 1);
                     config.LoginInfo = new LoginInfoModel { id = login.InnerData.id, token = login.InnerData.token };
-                    // 启动界面在它自己的界面线程上（如同程序），不占用测试线程
                     var result = DialogResult.None;
-                    var ui = new Thread(() => FormHelper.Dialogs(() => result = new FrmStartup(AppClientType.CZbrowser).ShowDialog()));
-                    ui.SetApartmentState(ApartmentState.STA);
-                    ui.Start();
-                    Assert.True(ui.Join(60000), "启动界面未结束");
+                    FormHelper.Dialogs(() => result = new FrmStartup(AppClientType.CZbrowser).ShowDialog());
                     Assert.Equal(DialogResult.OK, result);
                 }
                 finally
                 {
+                    // 模态框在本线程装上的 WinForms 同步上下文不留给之后的测试（节点的同步等待会卡在它上面）
+                    SynchronizationContext.SetSynchronizationContext(context);
+                    TImSdkService.GetInstance.UnInitTImSdk();
                     config.ClientType = clientType;
                 }
                 manager = OptimizedBrokerManager.GetInstance();

@@ -38,7 +38,7 @@ namespace Galvivel.Windows.Tests
                 timer.Start();
                 ready.Set();
                 // Mono 的 WinForms 不是线程安全的：被测窗体在其它线程（计时器、回调）上改控件时，消息循环可能抛出
-                // “集合已修改”。记下并继续消息循环，不让测试进程因此中止
+                // “集合已修改”，或在别的线程刚销毁的窗口上处理重绘时空引用。记下并继续消息循环，不让测试进程因此中止
                 while (true)
                 {
                     try
@@ -46,7 +46,7 @@ namespace Galvivel.Windows.Tests
                         Application.Run();
                         return;
                     }
-                    catch (InvalidOperationException ex)
+                    catch (Exception ex) when (ex is InvalidOperationException || ex is NullReferenceException)
                     {
                         Console.WriteLine("UI thread: " + ex.Message);
                     }

@@ -257,7 +257,7 @@ namespace Galvivel.Windows.Tests
         }
 
         /// <summary>
-        /// 平台账号发来的自定义消息：IM 云经 SDK 的收消息回调送达（IM替身只把发给自己的消息送回，且标为自己发的）
+        /// 平台账号发来的、带给定服务器时间（早到的、迟到的）的自定义消息，经 SDK 的收消息回调送达（IM 替身的收件箱按送达时刻计时）
         /// </summary>
         internal static void ReceiveFromPlatform(string desc, string data, long serverTime)
         {

@@ -370,6 +370,10 @@ namespace Galvivel.Windows.Tests
             ui.WaitUntil(() => Picture() == null && Application.OpenForms.Count == opened - 2);
         }
 
+        /// <summary>另一账号发来的自定义消息，经 IM 替身送达</summary>
+        private static void CustomFrom(string sender, string desc, string data) =>
+            ImInbox.Send(new { sender, message_elem_array = new[] { new { elem_type = 3, custom_elem_data = data, custom_elem_desc = desc, custom_elem_ext = "" } } });
+
         [Fact]
         public void ImMessagesOpenInquiryAndCallingWindows_InquiryAcceptsAndEndsWithPrescription()
         {
@@ -377,10 +381,10 @@ namespace Galvivel.Windows.Tests
             OpenMain();
             config.AppLoginTime = DateTimeOffset.Now.ToUnixTimeSeconds() - 10;
             const string ask = "{\"data\":{\"senderImUserId\":\"pharmacy-im\",\"senderHumanId\":\"h2\",\"senderHumanName\":\"李药师\",\"roomId\":\"room-1\",\"roomName\":\"问诊室\",\"senderCompanyName\":\"城西大药房\"}}";
-            LoginBusinessTests.ReceiveFromPlatform("YUNWENZHEN.IM_PHARMACY_ASK_DOCTOR", ask, DateTimeOffset.Now.ToUnixTimeSeconds());
+            CustomFrom("pharmacy-im", "YUNWENZHEN.IM_PHARMACY_ASK_DOCTOR", ask);
             ui.WaitUntil(() => Application.OpenForms.OfType<FrmCloudConsultInquiry>().Any());
-            LoginBusinessTests.ReceiveFromPlatform("YUNWENZHEN.IM_PHARMACY_ASK_DOCTOR", ask, DateTimeOffset.Now.ToUnixTimeSeconds());
             var inquiry = Assert.Single(Open<FrmCloudConsultInquiry>());
+            CustomFrom("pharmacy-im", "YUNWENZHEN.IM_PHARMACY_ASK_DOCTOR", ask);
             var prescription = ui.Run(() => Field<ChromiumWebBrowser>(inquiry, "prescriptionBrowser"));
             var video = ui.Run(() => Field<ChromiumWebBrowser>(inquiry, "videoBrowser"));
             Assert.EndsWith("/cloud-consult/1.0.0/index.html#/admin/video/consult", prescription.Address);
@@ -388,8 +392,9 @@ namespace Galvivel.Windows.Tests
             Assert.Contains("&id=room-1&roomName=问诊室", video.Address);
 
             // 申请会诊的消息交给处方页面
-            LoginBusinessTests.ReceiveFromPlatform("YUNWENZHEN.IM_PHARMACY_ASSOCIATE_DOCTOR", "{}", DateTimeOffset.Now.ToUnixTimeSeconds());
-            Assert.Contains(Messages(prescription), m => (string)m["command"] == "cmdNotifyInquiryData" && (string)m["args"]["data"]["type"] == "associateDoctor");
+            CustomFrom("pharmacy-im", "YUNWENZHEN.IM_PHARMACY_ASSOCIATE_DOCTOR", "{}");
+            ui.WaitUntil(() => Messages(prescription).Any(m => (string)m["command"] == "cmdNotifyInquiryData" && (string)m["args"]["data"]["type"] == "associateDoctor"));
+            Assert.Same(inquiry, Assert.Single(Open<FrmCloudConsultInquiry>())); // 重复的问诊请求（先送达）不另开窗口
 
             // 视频页面报告接通（34）：处方页面收到接通状态；报告结束并开方（33）：挂断并关闭窗口
             PageCall(video, "cmdLrtcH5NotifyApp", new { type = "callStatus", data = new { callStatus = "34" } });
@@ -400,7 +405,7 @@ namespace Galvivel.Windows.Tests
             Assert.DoesNotContain(inquiry, WindowsManager.Instance.WindowList);
 
             // 平台发来的视频来电：打开来电窗口，页面为聊天应用的呼叫页
-            LoginBusinessTests.ReceiveFromPlatform("", "{\"call_type\":1,\"actionType\":1,\"type\":\"videoCall\",\"roomId\":\"r1\"}", DateTimeOffset.Now.ToUnixTimeSeconds());
+            CustomFrom("platform-im", "", "{\"call_type\":1,\"actionType\":1,\"type\":\"videoCall\",\"roomId\":\"r1\"}");
             ui.WaitUntil(() => Application.OpenForms.OfType<FrmCallingWindow>().Any());
             var calling = Assert.Single(Open<FrmCallingWindow>());
             Assert.Equal(("音视频通话", config.CallingH5Url), ui.Run(() => (calling.Text, BrowserOf(calling).Address)));
