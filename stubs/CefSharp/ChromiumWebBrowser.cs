@@ -70,10 +70,11 @@ namespace CefSharp.WinForms
         private readonly List<string> executedScripts = new List<string>();
         private const int MaxPaneLines = 100, MaxPaneLineLength = 300;
         private readonly List<string> logLines = new List<string>();
-        private readonly TextBox addressBox, pageBox, logBox, callBox;
+        private readonly TextBox addressBox, pageBox, callBox;
+        private readonly ListBox logBox;
         private string address, pendingHtml;
         private int loadSeq;
-        private bool created;
+        private bool created, paneQueued;
 
         public ChromiumWebBrowser(string address, IRequestContext requestContext = null)
         {
@@ -85,7 +86,7 @@ namespace CefSharp.WinForms
             var panes = new SplitContainer { Dock = DockStyle.Fill, Orientation = Orientation.Horizontal };
             addressBox = new TextBox { Dock = DockStyle.Top, ReadOnly = true, BackColor = Color.FromArgb(235, 240, 250) };
             pageBox = new TextBox { Dock = DockStyle.Fill, ReadOnly = true, Multiline = true, ScrollBars = ScrollBars.Vertical, BackColor = Color.White };
-            logBox = new TextBox { Dock = DockStyle.Fill, ReadOnly = true, Multiline = true, ScrollBars = ScrollBars.Both, WordWrap = false, BackColor = Color.FromArgb(250, 250, 240) };
+            logBox = new ListBox { Dock = DockStyle.Fill, IntegralHeight = false, HorizontalScrollbar = true, BackColor = Color.FromArgb(250, 250, 240) };
             callBox = new TextBox { Dock = DockStyle.Bottom, BackColor = Color.FromArgb(255, 255, 225) };
             callBox.KeyDown += (s, e) =>
             {
@@ -175,7 +176,7 @@ namespace CefSharp.WinForms
                 if (created) return;
                 created = true;
                 (url, html) = (address, pendingHtml);
-                logBox.Text = string.Join("\r\n", logLines); // the lines logged before the handle existed
+                logBox.Items.AddRange(logLines.ToArray()); // the lines logged before the handle existed
             }
             if (url.Length > 0 || html != null) StartLoad(url, html);
         }
@@ -317,29 +318,40 @@ namespace CefSharp.WinForms
             line = DateTime.Now.ToString("HH:mm:ss ") + line.Replace("\r\n", "\\n").Replace("\r", "\\r").Replace("\n", "\\n");
             lock (sync)
             {
-                // newest line first: the pane is set, never appended to, because Mono's TextBox scrolls to an appended
-                // line with XCopyArea and waits for the X server's expose reply, which another UI thread may take.
-                // It keeps the newest lines, each cut short: Mono's TextBox lays out long text slowly (stdout keeps them whole)
+                // the pane keeps the newest lines, newest first, each cut short (stdout keeps them whole). It is a list box
+                // (a TextBox under Mono measures every character of its whole text on each set: about a second for 100
+                // lines of JSON), filled again from these lines by at most one queued refresh, however many lines come
                 logLines.Insert(0, line.Length > MaxPaneLineLength ? line.Substring(0, MaxPaneLineLength) + "..." : line);
                 if (logLines.Count > MaxPaneLines) logLines.RemoveAt(MaxPaneLines);
-                if (created) ShowText(logBox, string.Join("\r\n", logLines));
+                if (!created || paneQueued) return;
+                paneQueued = true;
             }
+            if (!OnUiThread(() =>
+            {
+                string[] lines;
+                lock (sync) (lines, paneQueued) = (logLines.ToArray(), false);
+                logBox.BeginUpdate();
+                logBox.Items.Clear();
+                logBox.Items.AddRange(lines);
+                logBox.EndUpdate();
+            })) lock (sync) paneQueued = false;
         }
 
         /// <summary>Sets a text box on the UI thread; before the handle exists or after disposal, nothing.</summary>
-        private void ShowText(TextBox box, string text)
+        private void ShowText(TextBox box, string text) => OnUiThread(() => box.Text = text);
+
+        /// <summary>Queues an action on the UI thread; false (nothing queued) before the handle exists or after disposal.</summary>
+        private bool OnUiThread(Action action)
         {
-            if (!IsHandleCreated || IsDisposed) return;
+            if (!IsHandleCreated || IsDisposed) return false;
             try
             {
-                BeginInvoke((Action)(() =>
-                {
-                    box.Text = text;
-                }));
+                BeginInvoke(action);
+                return true;
             }
             catch (InvalidOperationException)
             {
-                // handle gone meanwhile
+                return false; // handle gone meanwhile
             }
         }
 

@@ -339,35 +339,69 @@ namespace Galvivel.Windows.Tests
                 File.Delete(saved);
             }
 
-            // 主窗体页面全屏看图：遮罩上显示图片，点遮罩关闭
-            string png;
-            using (var image = new System.Drawing.Bitmap(400, 300))
-            using (var stream = new MemoryStream())
-            {
-                // 透明底上的红块
-                using (var g = System.Drawing.Graphics.FromImage(image)) g.FillRectangle(System.Drawing.Brushes.Red, 100, 75, 200, 150);
-                image.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
-                png = "data:image/png;base64," + Convert.ToBase64String(stream.ToArray());
-            }
+            // 主窗体页面全屏看图（JPEG 照片）：遮罩上显示图片，点遮罩关闭
             var tab = ui.Run(() => BrowserOf(Field<LTabControl>(main, "pageList").TabPages[0]));
-            PageCall(tab, "cmdFullScreenShowMedia", new { type = "image", backgroundAlpha = 0.6, source = new[] { png } });
-            PictureBox Picture() => Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.OfType<PictureBox>()).FirstOrDefault(p => p.Image != null);
+            PageCall(tab, "cmdFullScreenShowMedia", new { type = "image", backgroundAlpha = 0.6, source = new[] { Image24(System.Drawing.Color.Red, System.Drawing.Imaging.ImageFormat.Jpeg, 400, 300) } });
             ui.WaitUntil(() => Picture() != null);
             Assert.Equal(new System.Drawing.Size(400, 300), ui.Run(() => Picture().Image.Size));
             // 屏幕上是这张图（红色），不是空白
-            ui.WaitUntil(() =>
-            {
-                var center = Picture().RectangleToScreen(Picture().ClientRectangle);
-                using (var shot = new System.Drawing.Bitmap(1, 1))
-                {
-                    using (var g = System.Drawing.Graphics.FromImage(shot)) g.CopyFromScreen(center.X + center.Width / 2, center.Y + center.Height / 2, 0, 0, shot.Size);
-                    var p = shot.GetPixel(0, 0);
-                    return p.R > 200 && p.G < 60 && p.B < 60;
-                }
-            }, 5000);
+            ui.WaitUntil(() => { var p = ShownColor(Picture()); return p.R > 200 && p.G < 60 && p.B < 60; }, 5000);
             var opened = ui.Run(() => Application.OpenForms.Count);
             ui.Run(() => typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Picture().FindForm().Owner, new object[] { EventArgs.Empty }));
             ui.WaitUntil(() => Picture() == null && Application.OpenForms.Count == opened - 2);
+        }
+
+        /// <summary>全屏看图窗口里显示着图片的图片框</summary>
+        private static PictureBox Picture() => Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.OfType<PictureBox>()).FirstOrDefault(p => p.Image != null);
+
+        /// <summary>白底上一个色块的 24 位图片（照片、不透明 PNG 的格式），页面传来的 data URI</summary>
+        private static string Image24(System.Drawing.Color color, System.Drawing.Imaging.ImageFormat format, int width, int height)
+        {
+            using (var image = new System.Drawing.Bitmap(width, height, System.Drawing.Imaging.PixelFormat.Format24bppRgb))
+            using (var stream = new MemoryStream())
+            {
+                using (var g = System.Drawing.Graphics.FromImage(image))
+                using (var brush = new System.Drawing.SolidBrush(color))
+                {
+                    g.Clear(System.Drawing.Color.White);
+                    g.FillRectangle(brush, width / 4, height / 4, width / 2, height / 2);
+                }
+                image.Save(stream, format);
+                return $"data:image/{format.ToString().ToLower()};base64," + Convert.ToBase64String(stream.ToArray());
+            }
+        }
+
+        /// <summary>屏幕上图片框中心的颜色</summary>
+        private static System.Drawing.Color ShownColor(PictureBox picture)
+        {
+            var box = picture.RectangleToScreen(picture.ClientRectangle);
+            using (var shot = new System.Drawing.Bitmap(1, 1))
+            {
+                using (var g = System.Drawing.Graphics.FromImage(shot)) g.CopyFromScreen(box.X + box.Width / 2, box.Y + box.Height / 2, 0, 0, shot.Size);
+                return shot.GetPixel(0, 0);
+            }
+        }
+
+        [Fact]
+        public void FullScreenImages_NextButtonAboveThePictureShowsTheSecondImage()
+        {
+            OpenMain();
+            var tab = ui.Run(() => BrowserOf(Field<LTabControl>(main, "pageList").TabPages[0]));
+            var images = new[] { Image24(System.Drawing.Color.Red, System.Drawing.Imaging.ImageFormat.Jpeg, 400, 300), Image24(System.Drawing.Color.Blue, System.Drawing.Imaging.ImageFormat.Png, 320, 200) };
+            PageCall(tab, "cmdFullScreenShowMedia", new { type = "image", backgroundAlpha = 0.6, source = images });
+            ui.WaitUntil(() => Picture() != null);
+            // 用户在 下一张 的位置点到的是它，不是压在上面的图片；它的窗体收得到鼠标（Mono 的窗口系统里是启用的）
+            var (next, enabled) = ui.Run(() =>
+            {
+                var dialog = Picture().Parent;
+                var button = dialog.Controls.OfType<Button>().Single(b => b.Text == "下一张");
+                var isEnabled = typeof(Form).Assembly.GetType("System.Windows.Forms.XplatUI").GetMethod("IsEnabled", BindingFlags.NonPublic | BindingFlags.Static);
+                return (dialog.GetChildAtPoint(new System.Drawing.Point(button.Left + button.Width / 2, button.Top + button.Height / 2)), (bool)isEnabled.Invoke(null, new object[] { dialog.Handle }));
+            });
+            Assert.Equal(("下一张", true), (next?.Text, enabled));
+            ui.Run(() => ((Button)next).PerformClick());
+            Assert.Equal(new System.Drawing.Size(320, 200), ui.Run(() => Picture().Image.Size));
+            ui.WaitUntil(() => { var p = ShownColor(Picture()); return p.B > 200 && p.R < 60 && p.G < 60; }, 5000);
         }
 
         /// <summary>另一账号发来的自定义消息，经 IM 替身送达</summary>

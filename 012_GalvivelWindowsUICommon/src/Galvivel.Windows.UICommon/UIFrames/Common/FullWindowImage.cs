@@ -41,8 +41,8 @@ namespace Galvivel.Windows.UICommon.UIFrames.Common
                 catch { }
             };
 
-            //加载完成后再显示内容
-            maskBox.Load += (sender, e) =>
+            //加载完成后再显示内容（进入遮罩的模态循环后再显示：Mono 进入循环时禁用此前已显示的窗体，图片与按钮就点不动了）
+            maskBox.Load += (sender, e) => maskBox.BeginInvoke((Action)(() =>
             {
                 try
                 {
@@ -85,10 +85,10 @@ namespace Galvivel.Windows.UICommon.UIFrames.Common
                     };
                     btnNext.Click += BtnNext_Click;
 
-                    // 添加控件
-                    dialogForm.Controls.Add(pictureBox);
+                    // 添加控件（后加的在下层：图片最后加，切换按钮在它上面）
                     dialogForm.Controls.Add(btnPrev);
                     dialogForm.Controls.Add(btnNext);
+                    dialogForm.Controls.Add(pictureBox);
 
                     // 点击图片也关闭
                     pictureBox.Click += (s, t) =>
@@ -112,7 +112,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Common
                     }
                 }
                 catch (Exception ex) { }
-            };
+            }));
 
             maskBox.ShowDialog(layOnForm);
         }
@@ -198,7 +198,8 @@ namespace Galvivel.Windows.UICommon.UIFrames.Common
             // 检查图像是否包含透明度
             if (!ImageHasTransparency(original))
             {
-                return (Image)original.Clone();
+                // 复制为默认的 32 位格式：JPEG 等 24 位图像，Mono 的 libgdiplus 画到屏幕上是空白
+                return new Bitmap(original);
             }
 
             // 创建不透明版本（铺白底后绘制，仍不透明；不用 24 位格式：Mono 的 libgdiplus 把它画到屏幕上是空白）
