@@ -62,7 +62,9 @@ namespace Galvivel.Gateway.Stub
         {
             lock (Sync)
             {
-                File.WriteAllText(statePath, JsonConvert.SerializeObject(State, Formatting.Indented));
+                // 先写临时文件再整体替换：同时读它的人（测试、README 里取 token 的命令）不会读到写了一半的文件
+                File.WriteAllText(statePath + ".tmp", JsonConvert.SerializeObject(State, Formatting.Indented));
+                File.Move(statePath + ".tmp", statePath, true);
             }
         }
 

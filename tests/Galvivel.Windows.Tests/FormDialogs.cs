@@ -29,7 +29,8 @@ namespace Galvivel.Windows.Tests
                 foreach (var dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible && !f.IsDisposed && Message(f) != null).ToList())
                 {
                     var message = Message(dialog);
-                    messages.Add(message);
+                    // 记下本线程弹出的框；别的线程上的（如前一个测试留下的后台请求提示 token 过期）只关闭
+                    if (!dialog.InvokeRequired) messages.Add(message);
                     dialog.DialogResult = answer?.Invoke(dialog, message) ?? DialogResult.OK;
                 }
             };

@@ -31,7 +31,8 @@ namespace Galvivel.Windows.Tests
                 {
                     foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm" && f.Visible).ToList())
                     {
-                        Dialogs.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
+                        // 记下本界面线程弹出的框；别的线程上的（如前一个测试留下的后台请求提示 token 过期）只关闭
+                        if (!box.InvokeRequired) Dialogs.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
                         box.Controls.OfType<Button>().First(b => b.Text == Answer).PerformClick();
                     }
                 };
