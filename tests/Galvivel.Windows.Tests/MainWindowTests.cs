@@ -345,7 +345,7 @@ namespace Galvivel.Windows.Tests
             ui.WaitUntil(() => Picture() != null);
             Assert.Equal(new System.Drawing.Size(400, 300), ui.Run(() => Picture().Image.Size));
             // 屏幕上是这张图（红色），不是空白
-            ui.WaitUntil(() => { var p = ShownColor(Picture()); return p.R > 200 && p.G < 60 && p.B < 60; }, 5000);
+            ui.WaitUntil(() => Shows(Picture(), p => p.R > 200 && p.G < 60 && p.B < 60), 5000);
             var opened = ui.Run(() => Application.OpenForms.Count);
             ui.Run(() => typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Picture().FindForm().Owner, new object[] { EventArgs.Empty }));
             ui.WaitUntil(() => Picture() == null && Application.OpenForms.Count == opened - 2);
@@ -371,14 +371,17 @@ namespace Galvivel.Windows.Tests
             }
         }
 
-        /// <summary>屏幕上图片框中心的颜色</summary>
-        private static System.Drawing.Color ShownColor(PictureBox picture)
+        /// <summary>屏幕上看图窗口里图片框可见的部分有这种颜色（Mono 下没有窗口管理器时，图片框偶尔停在窗口缩小前的尺寸，中心落在窗口外）</summary>
+        private static bool Shows(PictureBox picture, Func<System.Drawing.Color, bool> match)
         {
-            var box = picture.RectangleToScreen(picture.ClientRectangle);
-            using (var shot = new System.Drawing.Bitmap(1, 1))
+            var box = System.Drawing.Rectangle.Intersect(picture.RectangleToScreen(picture.ClientRectangle), picture.FindForm().Bounds);
+            using (var shot = new System.Drawing.Bitmap(box.Width, box.Height))
             {
-                using (var g = System.Drawing.Graphics.FromImage(shot)) g.CopyFromScreen(box.X + box.Width / 2, box.Y + box.Height / 2, 0, 0, shot.Size);
-                return shot.GetPixel(0, 0);
+                using (var g = System.Drawing.Graphics.FromImage(shot)) g.CopyFromScreen(box.Location, System.Drawing.Point.Empty, box.Size);
+                for (var y = 0; y < box.Height; y += 4)
+                    for (var x = 0; x < box.Width; x += 4)
+                        if (match(shot.GetPixel(x, y))) return true;
+                return false;
             }
         }
 
@@ -401,7 +404,7 @@ namespace Galvivel.Windows.Tests
             Assert.Equal(("下一张", true), (next?.Text, enabled));
             ui.Run(() => ((Button)next).PerformClick());
             Assert.Equal(new System.Drawing.Size(320, 200), ui.Run(() => Picture().Image.Size));
-            ui.WaitUntil(() => { var p = ShownColor(Picture()); return p.B > 200 && p.R < 60 && p.G < 60; }, 5000);
+            ui.WaitUntil(() => Shows(Picture(), p => p.B > 200 && p.R < 60 && p.G < 60), 5000);
         }
 
         /// <summary>另一账号发来的自定义消息，经 IM 替身送达</summary>
