@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -17,6 +18,7 @@ namespace Galvivel.Windows.Tests
         private System.Windows.Forms.Timer timer;
         public readonly BlockingCollection<string> Dialogs = new BlockingCollection<string>();
         public string Answer { get; set; } = "OK";
+        private readonly HashSet<Form> foreign = new HashSet<Form>();
 
         public UiThread()
         {
@@ -31,9 +33,15 @@ namespace Galvivel.Windows.Tests
                 {
                     foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm" && f.Visible).ToList())
                     {
-                        // 记下本界面线程弹出的框；别的线程上的（如前一个测试留下的后台请求提示 token 过期）只关闭
-                        if (!box.InvokeRequired) Dialogs.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
-                        box.Controls.OfType<Button>().First(b => b.Text == Answer).PerformClick();
+                        // 记下本界面线程弹出的框；别的线程上的（如未登录启动时登录后线程提示 token 过期）只关闭，在它自己的线程上点按钮
+                        var button = box.Controls.OfType<Button>().First(b => b.Text == Answer);
+                        if (box.InvokeRequired)
+                        {
+                            if (foreign.Add(box)) box.BeginInvoke((Action)button.PerformClick);
+                            continue;
+                        }
+                        Dialogs.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
+                        button.PerformClick();
                     }
                 };
                 timer.Start();
@@ -76,11 +84,15 @@ namespace Galvivel.Windows.Tests
 
         public void Dispose()
         {
-            // 停下应答消息框的定时器（Mono 下线程的消息循环不一定随 ExitThread 结束）
+            // 停下应答消息框的定时器，给本线程投 WM_QUIT 结束消息循环。不用 Application.ExitThread：Mono 下没有主窗体的线程调用它，
+            // WM_QUIT 投到最先用 WinForms 的线程，本循环不结束，那个线程之后的模态框（ShowDialog）一打开就返回 Cancel
             Run(() =>
             {
                 timer.Dispose();
-                Application.ExitThread();
+                var xplat = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUI");
+                var msg = typeof(Control).Assembly.GetType("System.Windows.Forms.Msg");
+                xplat.GetMethod("PostMessage", BindingFlags.NonPublic | BindingFlags.Static, null, new[] { typeof(IntPtr), msg, typeof(IntPtr), typeof(IntPtr) }, null)
+                    .Invoke(null, new object[] { host.Handle, Enum.ToObject(msg, 0x0012), IntPtr.Zero, IntPtr.Zero });
             });
         }
     }

@@ -63,6 +63,9 @@ namespace Galvivel.Windows.Tests
             return Regex.Matches(log, "SMS " + phone + " (\\d{6})").Cast<Match>().Last().Groups[1].Value;
         }
 
+        /// <summary>网关替身日志中某个接口被调用的次数</summary>
+        public int Calls(string api) => Regex.Matches(File.ReadAllText(Path.Combine(StateDir, "gateway.log")), "API /\\S*/" + api + " ").Count;
+
         public void Dispose()
         {
             try { process.Kill(); } catch (InvalidOperationException) { }

@@ -40,6 +40,8 @@ namespace Galvivel.Windows.Tests
         private readonly GatewayHost gateway = GatewayHost.Shared;
         private readonly UiThread ui = new UiThread();
         private FrmMain main;
+        /// <summary>主窗体加载时启动的登录后线程都跑完时，网关上查推送配置（它的最后一个请求）的次数</summary>
+        private int afterLoginDone;
 
         public MainWindowTests()
         {
@@ -48,12 +50,14 @@ namespace Galvivel.Windows.Tests
             // 医生端（程序的默认启动）：登录后配置取资源包、用户、工具栏与机构
             config.ClientType = AppClientType.Doctor;
             Login();
+            afterLoginDone = gateway.Calls("QueryAppMessageTypeSettingAndChannel");
             var configured = LoginBusiness.DoConfigAfterLogin();
             Assert.True(configured.Item1, configured.Item2);
         }
 
         public void Dispose()
         {
+            WaitAfterLogin();
             ui.Run(() =>
             {
                 // 收起测试中打开的窗体，不走主窗体的退出登录（确认后结束进程）
@@ -64,6 +68,12 @@ namespace Galvivel.Windows.Tests
             config.LoginInfo = null;
             TImSdkService.GetInstance.UnInitTImSdk();
         }
+
+        /// <summary>
+        /// 等登录后线程跑完，再清登录或重新登录：否则它余下的请求带着失效的 token，在后台线程上弹框（Mono 下两个线程同时操作界面会崩溃）；
+        /// 未登录的启动里它本就会弹框，由界面线程的定时器在它自己的线程上应答
+        /// </summary>
+        private void WaitAfterLogin() => SpinWait.SpinUntil(() => gateway.Calls("QueryAppMessageTypeSettingAndChannel") >= afterLoginDone, 5000);
 
         private void Login()
         {
@@ -79,6 +89,7 @@ namespace Galvivel.Windows.Tests
             {
                 var form = new FrmMain();
                 form.Show();
+                afterLoginDone++;
                 return form;
             });
             return main;
@@ -151,6 +162,7 @@ namespace Galvivel.Windows.Tests
             {
                 var form = new FrmMainTab();
                 form.Show();
+                afterLoginDone++;
                 return form;
             });
             var menu = (LMenu)typeof(FrmMain).GetField("menuList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
@@ -186,6 +198,7 @@ namespace Galvivel.Windows.Tests
             {
                 var form = new FrmInsuranceMain();
                 form.Show();
+                afterLoginDone++;
                 return form;
             });
             Assert.EndsWith("/medical-insurance-jilin/1.0.0/index.html", ui.Run(() => BrowserOf(insuranceMain).Address));
@@ -243,6 +256,7 @@ namespace Galvivel.Windows.Tests
             // 有多个机构的云诊室医生可切换机构
             config.ClientType = AppClientType.CloudConsultingRoom;
             OpenMain();
+            WaitAfterLogin();
             var orgs = ui.Run(() => Field<ContextMenuStrip>(main, "contextMenu").Items.Cast<ToolStripMenuItem>().ToList());
             Assert.Equal(new[] { ("城东社区卫生服务中心", true), ("城西大药房", false) }, orgs.Select(o => (o.Text, o.Checked)));
             void Choose(ToolStripItem item) => ui.Run(() => typeof(ToolStrip).GetMethod("OnItemClicked", BindingFlags.NonPublic | BindingFlags.Instance)
