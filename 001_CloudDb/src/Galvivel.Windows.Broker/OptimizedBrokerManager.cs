@@ -332,10 +332,15 @@ namespace Galvivel.Windows.Broker
                     TcpClientService.Instance.Token = cloginResult.InnerData.token;
                     TcpClientService.Instance.Start();
                 }
+                else
+                {
+                    throw new InvalidOperationException("broker登录失败");
+                }
             }
             catch (Exception ex)
             {
                 GalvivelLogger.WriteException(ex);
+                throw;
             }
         }
 
