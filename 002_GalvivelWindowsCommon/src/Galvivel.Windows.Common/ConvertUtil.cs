@@ -84,7 +84,7 @@ namespace Galvivel.Windows.Common
             {
                 TableName = typeof(T).Name
             };
-            dt.Columns.AddRange((from p in props select new DataColumn(p.Name, p.PropertyType)).ToArray());
+            dt.Columns.AddRange((from p in props select new DataColumn(p.Name, Nullable.GetUnderlyingType(p.PropertyType) ?? p.PropertyType)).ToArray());
             var enumerable = (collection as T[]) ?? collection.ToArray();
             if (enumerable.Any())
             {
@@ -172,8 +172,8 @@ namespace Galvivel.Windows.Common
         /// <returns></returns>
         public static T ConvertToUnixTimestamp<T>(DateTime time)
         {
-            DateTime dt = new DateTime(1970, 1, 1, 0, 0, 0, time.Kind);
-            return (T)Convert.ChangeType((time - dt).TotalSeconds, typeof(T));
+            DateTime dt = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+            return (T)Convert.ChangeType(((time.Kind == DateTimeKind.Local ? time.ToUniversalTime() : time) - dt).TotalSeconds, typeof(T));
         }
 
 
