@@ -155,6 +155,8 @@ namespace Galvivel.Windows.Common
             long m = System.Diagnostics.Process.GetCurrentProcess().VirtualMemorySize64 / 1048576;
 
             System.Diagnostics.PerformanceCounter PC_CPU = new System.Diagnostics.PerformanceCounter("Processor", "% Processor Time", "_Total");
+            PC_CPU.NextValue();
+            System.Threading.Thread.Sleep(1000);
             return string.Format("虚拟内存占用率:{0}/{1}MB({2:F2}%)  \r\n当前进程占用的虚拟内存：{3}MB \r\n电脑显卡信息：{4} 电脑CPU使用率：{5:F2}%,\r\n RAM Info:{6}；\r\n Disk Info:{7}", availableMemory, totalMemory, availableMemory * 100.0 / totalMemory, m, GetVideoController(), PC_CPU.NextValue(), ComputerInfo.GetRAMInfo(), ComputerInfo.GetDiskInfo().Select(x => x.ToString()).Aggregate((a, b) => a + "," + b));
         }
 
