@@ -1,7 +1,7 @@
 // STAND-IN for System.Device.Location (.NET Framework's location sensor API; Mono has no System.Device). There is no
 // location sensor here: the watcher starts and its position stays unknown, as on a Windows machine without one.
 // Caller: 002 GeolocationHelper.GetLocation (new GeoCoordinateWatcher(), PositionChanged, Start(), Position.Location,
-// GeoCoordinate.IsUnknown/Latitude/Longitude).
+// Stop(), Dispose(), GeoCoordinate.IsUnknown/Latitude/Longitude).
 using System;
 
 namespace System.Device.Location
@@ -46,13 +46,21 @@ namespace System.Device.Location
     }
 
     /// <summary>The location sensor (none here: the position stays unknown and PositionChanged never fires).</summary>
-    public class GeoCoordinateWatcher
+    public class GeoCoordinateWatcher : IDisposable
     {
         public event EventHandler<GeoPositionChangedEventArgs<GeoCoordinate>> PositionChanged;
 
         public GeoPosition<GeoCoordinate> Position { get; } = new GeoPosition<GeoCoordinate>(DateTimeOffset.MinValue, GeoCoordinate.Unknown);
 
         public void Start()
+        {
+        }
+
+        public void Stop()
+        {
+        }
+
+        public void Dispose()
         {
         }
     }

@@ -33,6 +33,9 @@ namespace Galvivel.Windows.Common.Utils
             watcher.Start();
             Thread.Sleep(1000);
             GeoCoordinate coord = watcher.Position.Location;
+            watcher.PositionChanged -= watcher_PositionChanged;
+            watcher.Stop();
+            watcher.Dispose();
 
             if (!coord.IsUnknown)
             {
