@@ -15,6 +15,8 @@ namespace Galvivel.Windows.Common.Utils
 
         private string fileName = string.Empty;
 
+        private bool paused = false;
+
         private NAudioRecorderHelper()
         {
         }
@@ -75,6 +77,13 @@ namespace Galvivel.Windows.Common.Utils
 
         public void StartRec()
         {
+            if (paused && waveSource != null)
+            {
+                paused = false;
+                waveSource.StartRecording();
+                return;
+            }
+            paused = false;
             startTime = System.DateTime.Now;
             waveSource = new WaveInEvent();
 
@@ -91,7 +100,16 @@ namespace Galvivel.Windows.Common.Utils
                 return;
             }
 
-            waveSource.StopRecording();
+            if (paused)
+            {
+                paused = false;
+                waveSource.Dispose();
+                waveSource = null;
+            }
+            else
+            {
+                waveSource.StopRecording();
+            }
             if (waveFile != null)
             {
                 waveFile.Dispose();
@@ -101,6 +119,11 @@ namespace Galvivel.Windows.Common.Utils
 
         public void PauseRec()
         {
+            if (waveSource == null || paused)
+            {
+                return;
+            }
+            paused = true;
             waveSource.StopRecording();
         }
 
@@ -127,6 +150,11 @@ namespace Galvivel.Windows.Common.Utils
         //停止录音//
         void waveSource_RecordingStopped(object sender, StoppedEventArgs e)
         {
+            if (paused)
+            {
+                return;
+            }
+
             if (waveSource != null)
             {
                 waveSource.Dispose();
