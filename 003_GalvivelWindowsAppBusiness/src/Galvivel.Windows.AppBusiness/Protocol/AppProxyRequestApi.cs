@@ -42,7 +42,7 @@ namespace Galvivel.Windows.AppBusiness.Protocol
                 var medicalProduct = AppBaseConfig.Instance.ProductManager[productId] as PortalProduct;
                 if (medicalProduct != null && medicalProduct.LoginViewModel != null)
                 {
-                    headers.Add("access-token", medicalProduct.LoginViewModel.token);
+                    headers["access-token"] = medicalProduct.LoginViewModel.token;
                 }
             }
             else
@@ -205,8 +205,12 @@ namespace Galvivel.Windows.AppBusiness.Protocol
             Uri uri = new Uri(url);
             var fileName = uri.AbsolutePath.Substring(1);
             var filePath = Path.Combine(gtServer, fileName);
-            filePath = Path.GetFullPath(filePath);
             filePath = WebUtility.UrlDecode(filePath);
+            filePath = Path.GetFullPath(filePath);
+            if (!filePath.StartsWith(Path.GetFullPath(gtServer).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
+            {
+                return string.Empty;
+            }
             return FileUtil.ReadFileString(filePath);
         }
     }
