@@ -28,7 +28,7 @@ namespace Galvivel.Windows.AppBusiness.Communication.BridgeProtocolApis.Common
                 {
                     #region 获取NPrint应用程序的路径
 
-                    RegistryKey keyWebPrint = Registry.LocalMachine.CreateSubKey(NPrintPath);
+                    RegistryKey keyWebPrint = Registry.LocalMachine.OpenSubKey(NPrintPath);
                     if (keyWebPrint != null)
                     {
                         nPrintPath = keyWebPrint.GetValue("")?.ToString();
