@@ -89,6 +89,8 @@ namespace Galvivel.Windows.AppBusiness.Communication.BridgeProtocolApis.Common
                     }
                     else
                     {
+                        result.Success = false;
+                        result.Message = sqlExecuteModelResult.Message;
                         result.InnerData = sqlExecuteModelResult;
                     }
                 }
