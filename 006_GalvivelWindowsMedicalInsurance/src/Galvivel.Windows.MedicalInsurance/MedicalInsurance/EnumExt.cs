@@ -64,16 +64,13 @@ namespace Galvivel.Windows.MedicalInsurance.MedicalInsurance
             {
                 if (field.IsDefined(typeof(EnumDictionaryValueAttribute), true))
                 {
-                    if (value == that.ToString())
+                    var obj =
+                        field.GetCustomAttributes(typeof(EnumDictionaryValueAttribute), true)
+                            .FirstOrDefault() as
+                        EnumDictionaryValueAttribute;
+                    if (obj != null && obj.Value == value)
                     {
-                        var obj =
-                            field.GetCustomAttributes(typeof(EnumDictionaryValueAttribute), true)
-                                .FirstOrDefault() as
-                            EnumDictionaryValueAttribute;
-                        if (obj != null)
-                        {
-                            return obj.Description;
-                        }
+                        return obj.Description;
                     }
                 }
             }
