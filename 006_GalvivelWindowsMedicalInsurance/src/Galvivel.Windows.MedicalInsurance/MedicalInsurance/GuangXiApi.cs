@@ -301,6 +301,10 @@ namespace Galvivel.Windows.MedicalInsurance.MedicalInsurance
                             InsuranceContext.Instance.InsuranceSetting.SignNo = result?.output?.signinoutb?.sign_no;
                             InsuranceContext.Instance.InsuranceSetting.SignExpiresTime = result?.output?.signinoutb?.sign_time;
                         }
+                        else
+                        {
+                            return result ?? new InsuranceApiOutput { infcode = -1, err_msg = "签到失败" };
+                        }
                     }
                     result.infcode = 0;
                     result.output = new
