@@ -377,6 +377,10 @@ namespace Galvivel.Windows.MedicalInsurance.MedicalInsurance.InsuranceApi.YinHai
                         InsuranceContext.Instance.InsuranceSetting.SignNo = result?.output?.signinoutb?.sign_no;
                         InsuranceContext.Instance.InsuranceSetting.SignExpiresTime = result?.output?.signinoutb?.sign_time;
                     }
+                    else
+                    {
+                        return result;
+                    }
 
                 }
                 result.infcode = 0;
