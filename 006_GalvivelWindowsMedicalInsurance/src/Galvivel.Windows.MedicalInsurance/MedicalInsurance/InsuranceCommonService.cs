@@ -140,7 +140,7 @@ namespace Galvivel.Windows.MedicalInsurance.MedicalInsurance
                     workbook = WorkbookFactory.Create(stream);
                 }
                 var sheet = workbook.GetSheetAt(0);
-                var names = sheet.GetRow(sheet.FirstRowNum).Cells.ToDictionary(c => c.ToString().Trim(), c => c.ColumnIndex);
+                var names = sheet.GetRow(sheet.FirstRowNum).Cells.GroupBy(c => c.ToString().Trim()).ToDictionary(g => g.Key, g => g.First().ColumnIndex);
                 var columns = title.Select(t => JObject.FromObject(t)).ToList();
                 var rows = new List<Dictionary<string, object>>();
                 for (int r = sheet.FirstRowNum + 1; r <= sheet.LastRowNum; r++)
@@ -150,7 +150,7 @@ namespace Galvivel.Windows.MedicalInsurance.MedicalInsurance
                     var data = new Dictionary<string, object>();
                     foreach (var column in columns)
                     {
-                        var text = row.GetCell(names.TryGetValue((string)column["text"], out var index) ? index : -1)?.ToString() ?? string.Empty;
+                        var text = (names.TryGetValue((string)column["text"], out var index) ? row.GetCell(index)?.ToString() : null) ?? string.Empty;
                         var type = (string)column["type"];
                         data[(string)column["item"]] = type == "decimal" ? (object)(decimal.TryParse(text, out var d) ? d : 0m)
                             : type == "int" ? (object)(int.TryParse(text, out var i) ? i : 0) : text;
