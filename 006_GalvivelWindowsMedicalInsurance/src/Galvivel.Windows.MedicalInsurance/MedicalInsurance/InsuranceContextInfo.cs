@@ -138,6 +138,11 @@ namespace Galvivel.Windows.MedicalInsurance.MedicalInsurance
                                 break;
                             }
                         }
+
+                        if (!string.IsNullOrEmpty(this.ip))
+                        {
+                            break;
+                        }
                     }
                 }
 
