@@ -227,7 +227,7 @@ namespace Galvivel.Windows.MedicalInsurance.MedicalInsurance
             {
                 Sid = $"pc{Guid.NewGuid():n}";
                 Timestamp = new DateTimeOffset(DateTime.Now).ToUnixTimeMilliseconds();
-                if (!typeof(System.Collections.IEnumerable).IsAssignableFrom(data.GetType()))
+                if (data != null && !typeof(System.Collections.IEnumerable).IsAssignableFrom(data.GetType()))
                 {
                     dynamic ad = new System.Dynamic.ExpandoObject();
                     var dic = (IDictionary<string, object>)ad;
