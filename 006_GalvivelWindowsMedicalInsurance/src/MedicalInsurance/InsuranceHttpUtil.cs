@@ -227,6 +227,8 @@ namespace Galvivel.Windows.MedicalInsurance.MedicalInsurance
                             contentStream.CopyTo(fileStream);
                         }
                     }
+                    else
+                        return new InsuranceOutput<string>() { infcode = -1, err_msg = "医保接口调用失败" };
                     return new InsuranceOutput<string>() { infcode = 0, output = fileName, err_msg = "" };
                 }
             }
@@ -240,7 +242,6 @@ namespace Galvivel.Windows.MedicalInsurance.MedicalInsurance
         public static InsuranceOutput<TResult> UploadInsuranceFile<TResult, TInput>(string url, string filePath,
             Dictionary<string, string> headers = null, int timeout = 60) where TResult : class
         {
-            InsuranceOutput<TResult> insuranceOutput = new InsuranceOutput<TResult>();
             try
             {
                 if (File.Exists(filePath))
@@ -274,7 +275,7 @@ namespace Galvivel.Windows.MedicalInsurance.MedicalInsurance
                                 return new InsuranceOutput<TResult>() { output = res };
                             }
                             else
-                                return insuranceOutput;
+                                return new InsuranceOutput<TResult>() { infcode = -1, err_msg = "医保接口调用失败" };
                         }
                     }
                 }
