@@ -50,15 +50,15 @@ namespace Galvivel.Windows.MedicalInsurance.MedicalInsurance
                 InsuranceContext.Instance.InsuranceSetting.InstitutionName = iset?.institution_name;
                 InsuranceContext.Instance.InsuranceSetting.MdtrtareaAdmvs = iset?.mdtrtarea_admvs;
                 //应用
-                InsuranceContext.Instance.InsuranceSetting.InsAppId = iset.ins_app_id;
-                InsuranceContext.Instance.InsuranceSetting.InsAppSecret = iset.ins_app_secret;
-                InsuranceContext.Instance.InsuranceSetting.InsClientPrivteKey = iset.ins_client_private_key;
-                InsuranceContext.Instance.InsuranceSetting.InsPassword = iset.ins_password;
-                InsuranceContext.Instance.InsuranceSetting.InsUserId = iset.ins_user_id;
-                InsuranceContext.Instance.InsuranceSetting.EpAppId = iset.app_id;
-                InsuranceContext.Instance.InsuranceSetting.EpAppSecret = iset.app_secret;
-                InsuranceContext.Instance.InsuranceSetting.EpClientPrivteKey = iset.private_key;
-                InsuranceContext.Instance.InsuranceSetting.ForeignOrgID = iset.foreign_id;
+                InsuranceContext.Instance.InsuranceSetting.InsAppId = iset?.ins_app_id;
+                InsuranceContext.Instance.InsuranceSetting.InsAppSecret = iset?.ins_app_secret;
+                InsuranceContext.Instance.InsuranceSetting.InsClientPrivteKey = iset?.ins_client_private_key;
+                InsuranceContext.Instance.InsuranceSetting.InsPassword = iset?.ins_password;
+                InsuranceContext.Instance.InsuranceSetting.InsUserId = iset?.ins_user_id;
+                InsuranceContext.Instance.InsuranceSetting.EpAppId = iset?.app_id;
+                InsuranceContext.Instance.InsuranceSetting.EpAppSecret = iset?.app_secret;
+                InsuranceContext.Instance.InsuranceSetting.EpClientPrivteKey = iset?.private_key;
+                InsuranceContext.Instance.InsuranceSetting.ForeignOrgID = iset?.foreign_id;
                 return new WebApiResult<LoginInfoModel>() { ErrorCode = "", InnerData = new LoginInfoModel(), Message = string.Empty, Success = true };
             }
             return new WebApiResult<LoginInfoModel>() { Message = "登录失败！", Success = false };
