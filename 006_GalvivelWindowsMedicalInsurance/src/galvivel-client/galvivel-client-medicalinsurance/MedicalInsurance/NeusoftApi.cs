@@ -609,7 +609,7 @@ namespace Galvivel.Windows.MedicalInsurance.MedicalInsurance
                     }
                 }
 
-                output.infcode = 0;
+                if (output.infcode != 0) return output;
                 output.output = new
                 {
                     signinoutb = new
