@@ -38,7 +38,7 @@ namespace Galvivel.Windows.MedicalInsurance.MedicalInsurance
             if (param.common.infno == "3301" || param.common.infno == "3302")    //公卫接口改为6位自动补00
             {
                 input.mdtrtarea_admvs = input.mdtrtarea_admvs.Substring(0, 4) + "00";
-                input.insuplc_admdvs = input.insuplc_admdvs.Substring(0, 4) + "00";
+                input.insuplc_admdvs = (string.IsNullOrEmpty(input.insuplc_admdvs) ? mdtrtarea_admvs : input.insuplc_admdvs).Substring(0, 4) + "00";
             }
             input.input = param.input;
 
