@@ -111,27 +111,30 @@ namespace Galvivel.DataAccess
 
         internal DbResult UseTran(Action action)
         {
-            bool opened = openConnection == null;
-            Open();
-            transaction = openConnection.BeginTransaction();
-            try
+            lock (locker)
             {
-                action();
-                transaction.Commit();
-                return new DbResult { IsSuccess = true };
-            }
-            catch (Exception ex)
-            {
-                transaction.Rollback();
-                return new DbResult { IsSuccess = false, Message = ex.Message };
-            }
-            finally
-            {
-                transaction.Dispose();
-                transaction = null;
-                if (opened)
+                bool opened = openConnection == null;
+                Open();
+                transaction = openConnection.BeginTransaction();
+                try
                 {
-                    Close();
+                    action();
+                    transaction.Commit();
+                    return new DbResult { IsSuccess = true };
+                }
+                catch (Exception ex)
+                {
+                    transaction.Rollback();
+                    return new DbResult { IsSuccess = false, Message = ex.Message };
+                }
+                finally
+                {
+                    transaction.Dispose();
+                    transaction = null;
+                    if (opened)
+                    {
+                        Close();
+                    }
                 }
             }
         }
