@@ -108,6 +108,7 @@ namespace Galvivel.Windows.Service.Network
                             break;
                         }
                     }
+                    AppBaseConfig.Instance.IsOnline = newIsConnected;
                     if (newIsConnected != _isConnected||changeNoticeCount>0)
                     {
                         if (newIsConnected != _isConnected)
