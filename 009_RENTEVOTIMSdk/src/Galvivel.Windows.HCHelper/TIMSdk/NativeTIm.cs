@@ -23,7 +23,7 @@ namespace Galvivel.Windows.TIMSdk
         /// </summary>
         /// <param name="cb"></param>
         [DllImport(TIM_SDK_PATH, CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi)]
-        public static extern void TIMRemoveRecvNewMsgCallback(TIMRemoveRecvNewMsgCallbackDelegate cb);
+        public static extern void TIMRemoveRecvNewMsgCallback(TIMRecvNewMsgCallbackDelegate cb);
 
 
         /// <summary>
