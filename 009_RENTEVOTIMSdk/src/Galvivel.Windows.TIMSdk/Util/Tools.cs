@@ -121,7 +121,7 @@ namespace Galvivel.Windows.TIMSdk.Util
         public static T ConvertToUnixMillisecondTimestamp<T>(DateTime time)
         {
             var utcTime = new DateTime(1970, 1, 1, 0, 0, 0, time.Kind);
-            return (T)Convert.ChangeType((time - utcTime).TotalMilliseconds, typeof(T));
+            return (T)Convert.ChangeType(((time.Kind == DateTimeKind.Local ? time.ToUniversalTime() : time) - utcTime).TotalMilliseconds, typeof(T));
         }
 
 
@@ -135,7 +135,7 @@ namespace Galvivel.Windows.TIMSdk.Util
         public static T ConvertToUnixTimestamp<T>(DateTime time)
         {
             var utcTime = new DateTime(1970, 1, 1, 0, 0, 0, time.Kind);
-            return (T)Convert.ChangeType(time.Subtract(utcTime).TotalSeconds, typeof(T));
+            return (T)Convert.ChangeType((time.Kind == DateTimeKind.Local ? time.ToUniversalTime() : time).Subtract(utcTime).TotalSeconds, typeof(T));
         }
 
 
