@@ -1102,7 +1102,7 @@ TIM_API int TIMFriendshipGetFriendProfileList(TIMCommCallback cb, const void* ud
                            {"friend_profile_add_wording", kv.second.wording},
                            {"friend_profile_add_time", kv.second.time},
                            {"friend_profile_user_profile", user(kv.first).profile},
-                           {"friend_profile_item_custom_string_array", json::array()}});
+                           {"friend_profile_custom_string_array", json::array()}});
         ok(cb, ud, dump(out));
     });
 }

@@ -26,7 +26,7 @@ namespace Galvivel.Windows.TIMSdk.TIMEntity.Friend
         [JsonProperty("friend_profile_user_profile")]
         public FriendProfileUserProfile Friend_Profile_User_Profile { get; set; }
 
-        [JsonProperty("friend_profile_item_custom_string_array")]
+        [JsonProperty("friend_profile_custom_string_array")]
         public List<FriendProfileCustemStringInfo> Friend_Profile_Custom_String_Array  { get; set; }
 
     }
