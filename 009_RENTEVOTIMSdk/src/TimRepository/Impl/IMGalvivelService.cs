@@ -99,7 +99,7 @@ namespace Galvivel.Windows.TIMSdk.TimRepository.Impl
                     string text = "";
                     foreach (Elem item in msg.Message_Elem_Array)
                     {
-                        text += (item as TextElem).Text_Elem_Content;
+                        text += (item as TextElem)?.Text_Elem_Content;
                     }
                     model.textElem = new LCTXIMTextElemModel { text = text };
                     model.elemType = 1;
@@ -122,7 +122,7 @@ namespace Galvivel.Windows.TIMSdk.TimRepository.Impl
                     {
                         type = GetGroupTipType(tipsElem.Group_Tips_Elem_Tip_Type),
                         groupId = tipsElem.Group_Tips_Elem_Group_Id,
-                        opMember = new LCTXIMGroupMemberInfoModel
+                        opMember = tipsElem.Group_Tips_Elem_Op_User_Info == null ? null : new LCTXIMGroupMemberInfoModel
                         {
                             userId = tipsElem.Group_Tips_Elem_Op_User_Info.User_Profile_Identifier,
                             nickName = tipsElem.Group_Tips_Elem_Op_User_Info.User_Profile_Nick_Name
