@@ -261,13 +261,13 @@ namespace Galvivel.Windows.TIMSdk.TIMEntity.Message
         /// 会话ID
         /// </summary>
         [JsonProperty(PropertyName = "message_locator_conv_id")]
-        public bool Message_Locator_Conv_Id { get; set; }
+        public string Message_Locator_Conv_Id { get; set; }
 
         /// <summary>
         /// 消息会话类型
         /// </summary>
         [JsonProperty(PropertyName = "message_locator_conv_type")]
-        public bool Message_Locator_Conv_Type { get; set; }
+        public TIMConvType Message_Locator_Conv_Type { get; set; }
 
         /// <summary>
         /// 用于表示消息是否已经被撤销
