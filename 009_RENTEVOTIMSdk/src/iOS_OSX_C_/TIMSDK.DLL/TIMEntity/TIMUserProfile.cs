@@ -123,7 +123,7 @@ namespace  Galvivel.Windows.TIMSdk.TIMEntity.UserProfile
         /// <summary>
         /// 个性签名
         /// </summary>
-        [JsonProperty(PropertyName = "User_Profile_Item_Self_Signature")]
+        [JsonProperty(PropertyName = "user_profile_item_self_signature")]
         public string user_profile_item_self_signature { get; set; }
 
         /// <summary>
