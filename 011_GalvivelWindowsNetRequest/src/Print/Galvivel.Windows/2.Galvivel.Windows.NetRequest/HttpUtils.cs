@@ -565,42 +565,43 @@ namespace Galvivel.Windows.NetRequest
         public static string UploadFile(string url, string localPath)
         {
             DateTime tStart = DateTime.Now;
-            FileStream fs = new FileStream(localPath.ToString(), FileMode.Open, FileAccess.Read);
-            BinaryReader br = new BinaryReader(fs);
-
-            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(new Uri(url));
-            request.Method = "POST";
-            ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
-            request.AllowWriteStreamBuffering = false;
-            request.Timeout = 300000;
-            request.KeepAlive = true;
-            request.ProtocolVersion = HttpVersion.Version11;
-            request.ContentType = "multipart/form-data";
-            request.SendChunked = true;
-
-            int bufferSize = 4096;
-            byte[] buffer = new byte[bufferSize];
-            long allReadLength = 0;
-            int contentLength = br.Read(buffer, 0, bufferSize);
-            Stream s = request.GetRequestStream();
-            while (contentLength > 0)
+            using (FileStream fs = new FileStream(localPath.ToString(), FileMode.Open, FileAccess.Read))
+            using (BinaryReader br = new BinaryReader(fs))
             {
-                s.Write(buffer, 0, contentLength);
-                allReadLength = allReadLength + contentLength;
-                contentLength = br.Read(buffer, 0, bufferSize);// 继续读取
+                HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(new Uri(url));
+                request.Method = "POST";
+                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
+                request.AllowWriteStreamBuffering = false;
+                request.Timeout = 300000;
+                request.KeepAlive = true;
+                request.ProtocolVersion = HttpVersion.Version11;
+                request.ContentType = "multipart/form-data";
+                request.SendChunked = true;
+
+                int bufferSize = 4096;
+                byte[] buffer = new byte[bufferSize];
+                long allReadLength = 0;
+                int contentLength = br.Read(buffer, 0, bufferSize);
+                Stream s = request.GetRequestStream();
+                while (contentLength > 0)
+                {
+                    s.Write(buffer, 0, contentLength);
+                    allReadLength = allReadLength + contentLength;
+                    contentLength = br.Read(buffer, 0, bufferSize);// 继续读取
+                }
+
+                s.Flush();
+                s.Close();
+                Stream stream = request.GetResponse().GetResponseStream();
+                StreamReader reader = new StreamReader(stream);
+
+                TimeSpan tNow = DateTime.Now - tStart;
+                string retcode = reader.ReadLine();
+                Console.WriteLine("retcode=" + retcode + " 花费时间=" + tNow.TotalSeconds.ToString());
+                stream.Close();
+                reader.Close();
+                return "";
             }
-
-            s.Flush();
-            s.Close();
-            Stream stream = request.GetResponse().GetResponseStream();
-            StreamReader reader = new StreamReader(stream);
-
-            TimeSpan tNow = DateTime.Now - tStart;
-            string retcode = reader.ReadLine();
-            Console.WriteLine("retcode=" + retcode + " 花费时间=" + tNow.TotalSeconds.ToString());
-            stream.Close();
-            reader.Close();
-            return "";
         }
     }
 
