@@ -544,7 +544,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
                     {
                         this.Invoke(new Action(() =>
                         {
-                            var uniondid = data.ServiceResult.InnerData.unionid;
+                            var uniondid = data.ServiceResult.InnerData?.unionid;
                             FrmBindPhone fmb = new FrmBindPhone(_appClientType, _appName, _webAppName, uniondid);
                             if (fmb.ShowDialog() == DialogResult.OK)
                             {
