@@ -489,7 +489,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
                     {
                         enable = 1;
                     }
-                    mTRTCCloud.setBeautyStyle(style, (uint)enable, (uint)setting.white, (uint)setting.ruddiness);
+                    mTRTCCloud.setBeautyStyle(style, enable == 1 ? (uint)DataManager.GetInstance().beauty : 0, enable == 1 ? (uint)setting.white : 0, enable == 1 ? (uint)setting.ruddiness : 0);
                 }
             }
             catch (System.Exception exp)
@@ -829,6 +829,10 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
                     var param = Galvivel.Windows.Common.ConvertUtil.SerializeObject(info);
                     if (TImSdkService.GetInstance.TIMMsgSendCustomMsg(toUserId, TIMSdk.TIMEnum.TIMConvType.kTIMConv_C2C, param, "livelink", cmd, false).Code == 0)
                     {
+                        if (setting.result == 1 && !string.IsNullOrEmpty(toUserId))
+                        {
+                            hsLiveLinkUsers.Add(toUserId);
+                        }
                         NoticeLiveLinkDataViewModel viewModel = _liveLinkUsers.Find(e => e.userId == toUserId);
                         if (viewModel != null)
                         {
@@ -1244,7 +1248,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
         public void EnterRoom(OpenBroadcastConfig config)
         {
             _roomConfig = config;
-            AppBaseConfig.Instance.CurrentRoomId = roomId;
+            AppBaseConfig.Instance.CurrentRoomId = config.roomId.ToString();
             BroadcastRoomPropertyViewModel isallow = CommonApi.CheckUserAllowEnterBroadcastRoom(config.id);
             if (isallow == null)
             {
@@ -1794,6 +1798,8 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
 
         public void onScreenCaptureStoped(int reason)
         {
+            mIsSetScreenSuccess = false;
+            baseSetting.shareScreen = false;
             CancelShareScreen();
         }
 
@@ -1916,6 +1922,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
                     KickoutUserSettings model = new KickoutUserSettings()
                     {
                         command = "kickoutUser",
+                        roomId = _roomConfig.id,
                         reason = "直播结束"
                     };
                     TimAsyncCommand cmd = new TimAsyncCommand(module: js.FromJsId)
