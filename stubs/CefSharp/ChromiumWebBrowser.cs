@@ -5,6 +5,7 @@
 //     A load runs on a background thread: the scheme handler factories registered with Cef.Initialize's settings are
 //     asked first (ResourceHandler.cs), otherwise http(s) is fetched with a plain request and file: read. A failure
 //     raises LoadError (on that thread, as CEF does) with a CefErrorCode; a load replaced by a newer one raises Aborted.
+//     Every load is the page's main frame (there are no subframes), so the error's Frame.IsMain is true.
 //     LoadHtml(html, url) shows the given HTML at that address.
 //   - ExecuteScriptAsync(script) runs nothing (no JavaScript engine): it is safe from any thread, never throws, and
 //     shows the script in the log pane, on stdout ("[cef] #<n> script: ...") and in ExecutedScripts / ScriptExecuted.
@@ -13,7 +14,7 @@
 //     the same from code, on the calling thread.
 // CefSharp's ExecuteScriptAsync and LoadHtml are extension methods of IWebBrowser; here they are members of the control.
 // Users: the wrapper Galvivel.Windows.CefBrowser.ChromiumWebBrowser (base ctor (address, requestContext), Address,
-// LoadError, LoadHtml, ExecuteScriptAsync) and through it 003 (AppCallWebV2) and 012 (Load, LoadError + LoadHtml,
+// LoadError with its Frame.IsMain, LoadHtml, ExecuteScriptAsync) and through it 003 (AppCallWebV2) and 012 (Load, LoadError + LoadHtml,
 // RequestContext, JavascriptObjectRepository, CefErrorCode, Dock/Anchor/Location/Margin/Dispose of Control).
 using System;
 using System.Collections.Generic;
@@ -56,6 +57,12 @@ namespace CefSharp
         public CefErrorCode ErrorCode { get; }
         public string ErrorText { get; }
         public string FailedUrl { get; }
+        public IFrame Frame { get; } = new MainFrame();
+
+        private sealed class MainFrame : IFrame
+        {
+            public bool IsMain => true;
+        }
     }
 }
 

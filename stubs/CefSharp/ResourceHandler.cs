@@ -29,9 +29,11 @@ namespace CefSharp
     {
     }
 
-    /// <summary>A frame of a page (stand-in: none; Create gets null).</summary>
+    /// <summary>A frame of a page (stand-in: Create gets null; a load error names the main frame).</summary>
     public interface IFrame
     {
+        /// <summary>Whether it is the page's main frame (not an iframe).</summary>
+        bool IsMain { get; }
     }
 
     /// <summary>A request the browser makes (stand-in: a page load, GET).</summary>

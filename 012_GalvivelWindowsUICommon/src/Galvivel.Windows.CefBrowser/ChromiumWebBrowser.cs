@@ -38,7 +38,7 @@ namespace Galvivel.Windows.CefBrowser
             LoadError += (sender, args) =>
             {
                 // 取消加载（新的地址替换旧的）不算错误
-                if (args.ErrorCode == CefErrorCode.Aborted)
+                if (args.ErrorCode == CefErrorCode.Aborted || !args.Frame.IsMain)
                 {
                     return;
                 }
