@@ -19,8 +19,9 @@ namespace Galvivel.Windows.CefBrowser
         public IResourceHandler Create(IBrowser browser, IFrame frame, string schemeName, IRequest request)
         {
             var uri = new Uri(request.Url);
-            var filePath = Path.Combine(rootFolder, Uri.UnescapeDataString(uri.AbsolutePath).TrimStart('/'));
-            if (!File.Exists(filePath))
+            var filePath = Path.GetFullPath(Path.Combine(rootFolder, Uri.UnescapeDataString(uri.AbsolutePath).TrimStart('/')));
+            var rootPath = Path.GetFullPath(rootFolder).TrimEnd('\\', '/') + Path.DirectorySeparatorChar;
+            if (!filePath.StartsWith(rootPath, StringComparison.OrdinalIgnoreCase) || !File.Exists(filePath))
             {
                 return null;
             }
