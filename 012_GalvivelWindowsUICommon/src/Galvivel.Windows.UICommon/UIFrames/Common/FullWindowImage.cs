@@ -145,8 +145,8 @@ namespace Galvivel.Windows.UICommon.UIFrames.Common
                     {
                         var r = processedImage.Width;
                         var r1 = processedImage.Height;
-                        pictureBox.Parent.Width = Math.Min(processedImage.Width, pictureBox.Parent.Width);
-                        pictureBox.Parent.Height = Math.Min(processedImage.Height, pictureBox.Parent.Height);
+                        pictureBox.Parent.Width = Math.Min(processedImage.Width, maskBox.Width - 100);
+                        pictureBox.Parent.Height = Math.Min(processedImage.Height, maskBox.Height - 100);
                         pictureBox.Parent.Location = new Point(maskBox.Location.X + (maskBox.Width - pictureBox.Parent.Width) / 2, maskBox.Location.Y + (maskBox.Height - pictureBox.Parent.Height) / 2);
                     }
 
@@ -240,8 +240,9 @@ namespace Galvivel.Windows.UICommon.UIFrames.Common
             {
                 byte[] imageBytes = client.DownloadData(url);
                 using (MemoryStream ms = new MemoryStream(imageBytes))
+                using (Image streamImage = Image.FromStream(ms))
                 {
-                    return Image.FromStream(ms);
+                    return new Bitmap(streamImage);
                 }
             }
         }
@@ -260,8 +261,9 @@ namespace Galvivel.Windows.UICommon.UIFrames.Common
 
             byte[] imageBytes = Convert.FromBase64String(base64);
             using (MemoryStream ms = new MemoryStream(imageBytes))
+            using (Image streamImage = Image.FromStream(ms))
             {
-                return Image.FromStream(ms);
+                return new Bitmap(streamImage);
             }
         }
 
