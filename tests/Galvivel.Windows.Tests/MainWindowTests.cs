@@ -349,7 +349,10 @@ namespace Galvivel.Windows.Tests
                 using (var client = new WebClient()) client.UploadData(gateway.Url + "/files/oss/chat/" + name, "PUT", Encoding.UTF8.GetBytes("化验单"));
                 page.Call("openChatFile", new { type = 4, fileUrl = gateway.Url + "/files/oss/chat/" + name });
                 var saved = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "ImFiles", name);
-                Assert.Equal("化验单", File.ReadAllText(saved));
+                // 下载在后台线程进行，界面线程不等它：等文件写完
+                string text = null;
+                ui.WaitUntil(() => { try { text = File.ReadAllText(saved); return true; } catch (IOException) { return false; } });
+                Assert.Equal("化验单", text);
                 File.Delete(saved);
             }
 

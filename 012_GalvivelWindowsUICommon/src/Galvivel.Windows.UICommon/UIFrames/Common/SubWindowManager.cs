@@ -183,7 +183,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Common
                 LogHelper.UploadLog(new LogViewModel(GalvivelLogLevel.Error, LogViewModel.ErrorCode_MainOpenSubWindowFail, $"打开子窗口出错{ex.Message}{ex.StackTrace}", "FrmMain.OpenSubWindow", "", ""));
             }
         }
-        public static void DownloadChatFile(string url, Action<string> OnFileFinished)
+        public static async void DownloadChatFile(string url, Action<string> OnFileFinished)
         {
             try
             {
@@ -220,7 +220,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Common
                         return;
                     }
                     DownloadQueueFiles.Add(fileName);
-                    var result = HttpUtils.DownloadFile(url, fileName).Result;
+                    var result = await System.Threading.Tasks.Task.Run(() => HttpUtils.DownloadFile(url, fileName).Result);
                     if (result)
                     {
                         if (OnFileFinished != null)
