@@ -37,7 +37,11 @@ namespace Galvivel.Windows.UICommon.UIFrames.Common.Trtc
             this.cloud = cloud;
             if (!isLocal)
             {
-                cloud.startRemoteView(userId, streamType, IntPtr.Zero);
+                cloud.startRemoteView(userId, streamType, Handle);
+            }
+            else
+            {
+                cloud.startLocalPreview(Handle);
             }
             lock (RegViews) RegViews.Add(this);
             Invalidate();
@@ -51,6 +55,10 @@ namespace Galvivel.Windows.UICommon.UIFrames.Common.Trtc
             if (!isLocal && userId != null)
             {
                 cloud.stopRemoteView(userId, streamType);
+            }
+            else if (isLocal && userId != null)
+            {
+                cloud.stopLocalPreview();
             }
             lock (RegViews) RegViews.Remove(this);
             userId = null;
