@@ -316,8 +316,12 @@ private DoubleBufferedButton CreateIconButton(string text, Image icon)
 
     private void UpdateRegion()
     {
-        var region = Region.FromHrgn(Galvivel.Windows.Common.WinApi.CreateRoundRectRgn(0, 0, this.Width, this.Height, 8, 8));
+        var hrgn = Galvivel.Windows.Common.WinApi.CreateRoundRectRgn(0, 0, this.Width, this.Height, 8, 8);
+        var region = Region.FromHrgn(hrgn);
+        region.ReleaseHrgn(hrgn);
+        var oldRegion = this.Region;
         this.Region = region;
+        oldRegion?.Dispose();
     }
 
     private void ToolbarForm_MouseEnter(object sender, EventArgs e)
