@@ -74,17 +74,18 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
                 }));
                 return await tcs.Task;
             }
-            return await System.Threading.Tasks.Task.Run(() => 
+            if (form != this)
             {
-                using (var win = new FrmLtrcWindowSelector())
+                return IntPtr.Zero;
+            }
+            using (var win = new FrmLtrcWindowSelector())
+            {
+                if (win.ShowDialog() == DialogResult.OK)
                 {
-                    if (win.ShowDialog() == DialogResult.OK)
-                    {
-                        return win.SelectedHandle;
-                    }
-                    return IntPtr.Zero;
+                    return win.SelectedHandle;
                 }
-            });
+                return IntPtr.Zero;
+            }
         }
 
         private void ChangeWindowSize()
