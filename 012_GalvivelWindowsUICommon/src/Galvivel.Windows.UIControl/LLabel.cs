@@ -104,7 +104,7 @@ namespace Galvivel.Windows.UIControl
             var disabled = !Enabled && !_foreColorDisabled.IsEmpty;
             var underline = FontManager.IsLink(_fontType) && _hover;
             // 文字都由 TextRenderer 绘制：Mono 的 Label 只画完整的行，标签高度小于中文行高时什么都不画
-            var color = disabled ? _foreColorDisabled : ForeColor;
+            var color = disabled ? _foreColorDisabled : (Enabled ? ForeColor : SystemColors.GrayText);
             var flags = GetTextFormatFlags(TextAlign) | TextFormatFlags.NoPrefix;
             if (!AutoSize)
             {
