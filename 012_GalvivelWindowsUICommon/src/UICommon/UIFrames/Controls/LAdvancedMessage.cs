@@ -122,8 +122,8 @@ namespace Galvivel.Windows.UICommon.UIFrames.Controls
             // 检查是否有父容器
             if (this.Parent != null & autoBringToFront)
             {
-                // 将自己移到父容器子控件列表的末尾（最前端）
-                this.Parent.Controls.SetChildIndex(this, this.Parent.Controls.Count - 1);
+                // 将自己移到父容器子控件列表的开头（最前端）
+                this.Parent.Controls.SetChildIndex(this, 0);
             }
 
             // 显示自己
@@ -513,6 +513,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Controls
                 }
                 _font = new System.Drawing.Font("宋体", fontSize); // 更新字体
                 scrollingLabel.Font = _font;
+                contentTextBox.Font = _font;
             }
         }
         #endregion
