@@ -70,7 +70,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Controls
         {
             InitBrowser(_url, _isOnline);
         }
-        private List<ShortVideoViewModel> PlayList { get; set; }
+        private List<ShortVideoViewModel> PlayList { get; set; } = new List<ShortVideoViewModel>();
         public bool IsHistory { get; set; } = false;
         public ChromiumWebBrowser Browser
         {
@@ -186,8 +186,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Controls
             {
                 return;
             }
-            if (videoView1.MediaPlayer.State == VLCState.Opening || videoView1.MediaPlayer.State == VLCState.Buffering ||
-                videoView1.MediaPlayer.State == VLCState.Error)
+            if (videoView1.MediaPlayer.State == VLCState.Opening || videoView1.MediaPlayer.State == VLCState.Buffering)
             {
                 return;
             }
@@ -237,7 +236,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Controls
 
         private void MediaPlayer_PositionChanged(object sender, MediaPlayerPositionChangedEventArgs e)
         {
-            this.Invoke(new Action(() => SangeValue()));
+            this.BeginInvoke(new Action(() => SangeValue()));
         }
         /// <summary>
         /// 播放
@@ -345,7 +344,8 @@ namespace Galvivel.Windows.UICommon.UIFrames.Controls
                 }
                 else
                 {
-                    PlayList = lstPlayList;
+                    _index = 0;
+                    PlayList = new List<ShortVideoViewModel>(lstPlayList);
                 }
             }
         }
@@ -606,9 +606,9 @@ namespace Galvivel.Windows.UICommon.UIFrames.Controls
                     this.ImgQrCode.Location = new System.Drawing.Point(x, y);
                     using (var webClient = new WebClient())
                     using (var stream = new MemoryStream(webClient.DownloadData(url)))
+                    using (var image = System.Drawing.Image.FromStream(stream))
                     {
-                        var image = System.Drawing.Image.FromStream(stream);
-                        this.ImgQrCode.BackgroundImage = image;
+                        this.ImgQrCode.BackgroundImage = new System.Drawing.Bitmap(image);
                     }
                     this.ImgQrCode.Visible = true;
                 }
