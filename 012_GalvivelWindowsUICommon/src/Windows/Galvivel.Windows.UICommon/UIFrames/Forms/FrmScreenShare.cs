@@ -168,7 +168,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
                 {
                     selectedText = "Screen5";
                 }
-                if (selectedText.Equals(this.mScreenList.getSourceInfo(i).sourceName))
+                if (i == (uint)this.screenListView.SelectedItems[0].Index)
                 {
                     info = item;
 
