@@ -109,7 +109,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
         {
             try
             {
-                this.Invoke(new Action(() =>
+                this.BeginInvoke(new Action(() =>
                 {
                     if (isSeeking) return; // 用户正在拖动进度条，不更新
                     if (_mp != null && _media != null && _media.Duration > 0)
@@ -242,7 +242,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
                     // 根据当前状态决定是否暂停(确保不会获取时间信息)
                     if (!is_playing && !isPlaybackFinished)
                     {
-                        _mp.Pause();
+                        _mp.SetPause(true);
                     }
                 }
                 catch (Exception ex)
