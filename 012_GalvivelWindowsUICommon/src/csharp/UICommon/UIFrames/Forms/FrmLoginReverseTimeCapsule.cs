@@ -318,7 +318,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
                 {
                     this.Invoke(new Action(() =>
                     {
-                        string unionid = data.ServiceResult.InnerData.unionid;
+                        string unionid = data.ServiceResult.InnerData?.unionid;
                         var frmReg = new FrmBindPhone(_appClientType, _appName, _webAppName, unionid);
                         var dres = frmReg.ShowDialog(); 
                         if (dres == DialogResult.OK) {
