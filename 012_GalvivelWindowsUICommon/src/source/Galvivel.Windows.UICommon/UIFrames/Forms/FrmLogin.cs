@@ -486,7 +486,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
                 {
                     this.Invoke(new Action(() =>
                     {
-                        var unionid = data.ServiceResult.InnerData.unionid;
+                        var unionid = data.ServiceResult.InnerData?.unionid;
                         FrmBindPhone frmBindPhone = new FrmBindPhone(this._appClientType, this._appName, this._webAppName, unionid);
                         if (frmBindPhone.ShowDialog() == DialogResult.OK)
                         {
