@@ -130,6 +130,7 @@ namespace Galvivel.Windows.Upgrade
             catch (Exception exp)
             {
                 LogUtil.WriteLog("升级失败！" + exp.Message);
+                RestartClient();
             }
         }
 
