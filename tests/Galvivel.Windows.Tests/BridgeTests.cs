@@ -163,7 +163,7 @@ namespace Galvivel.Windows.Tests
             Assert.Equal(12.5, (double)rows[0]["price"]);
             Assert.Equal(JTokenType.Null, rows[1]["price"].Type);
 
-            // 模板不能转换时：应答成功，InnerData 为失败原因
+            // 模板不能转换时：应答失败并带失败原因，InnerData 为转换的结果
             foreach (var (sqls, message) in new[]
             {
                 (new[] { Sql("bad", 6, "select 1") }, "执行SQL的类型错误，无法识别！"),
@@ -171,9 +171,10 @@ namespace Galvivel.Windows.Tests
                 (new[] { Sql("bad", 1, "insert into bridge_drug select #{id}", new { id = "d9" }) }, "处理insert bulksql模板失败：insert into bridge_drug select #{id}；")
             })
             {
-                var refused = Inner(ExecuteSql("local", sqls));
+                var refused = (JObject)Result(ExecuteSql("local", sqls))["serviceResult"];
                 Assert.False((bool)refused["Success"]);
                 Assert.Equal(message, (string)refused["Message"]);
+                Assert.False((bool)refused["InnerData"]["Success"]);
             }
 
             var failed = (JObject)Result(ExecuteSql("local", Sql("bad", 3, "update no_such_table set a=1")))["serviceResult"];

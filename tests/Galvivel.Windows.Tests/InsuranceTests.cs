@@ -107,6 +107,20 @@ namespace Galvivel.Windows.Tests
             Assert.True(query.Success, query.Message);
             var table = (System.Data.DataTable)((Dictionary<string, object>)query.InnerData)["persons"];
             Assert.Equal("药房", table.Rows.Cast<System.Data.DataRow>().Single()["dept_name"]);
+
+            // 还没有机构设置（新装的药房）：照样登录，机构与应用信息为空
+            void Institution(int isDel) => InsuranceDbService.Instance.H5ExceuteSqlModel(new H5SqlModel { sqlModelList = new List<H5SqlDetailModel> { new H5SqlDetailModel { id = "institution", sqlType = 3, sqlTemplate = "update institution_setting set is_del=" + isDel } } });
+            Institution(1);
+            try
+            {
+                Assert.True(new InsuranceService().DoLogin(new LoginInputModel { userName = "yb001", password = "Yb@001" }, UserLoginType.SuperDog).Success);
+                Assert.Null(InsuranceContext.Instance.InsuranceSetting.InsAppId);
+            }
+            finally
+            {
+                Institution(0);
+                new InsuranceService().DoLogin(new LoginInputModel { userName = "yb001", password = "Yb@001" }, UserLoginType.SuperDog);
+            }
         }
 
         [Theory]
@@ -117,6 +131,19 @@ namespace Galvivel.Windows.Tests
         {
             InsuranceContext.Instance.InsuranceSetting.SignNo = string.Empty;
             Assert.True(InsuranceService.CallInsuranceApi(Input(area, "1")).Success);
+
+            // 医保中心连不上：签到失败，不当作成功
+            var centre = InsuranceContext.Instance.InsuranceSetting.InsuranceApiUrl;
+            InsuranceContext.Instance.InsuranceSetting.InsuranceApiUrl = "http://127.0.0.1:1/insurance";
+            try
+            {
+                Assert.Equal("WINlyb0006000003", InsuranceService.CallInsuranceApi(Input(area, "2")).ErrorCode);
+                Assert.Empty(InsuranceContext.Instance.InsuranceSetting.SignNo ?? "");
+            }
+            finally
+            {
+                InsuranceContext.Instance.InsuranceSetting.InsuranceApiUrl = centre;
+            }
 
             var signIn = InsuranceService.CallInsuranceApi(Input(area, "2"));
             Assert.Equal("", signIn.ErrorCode);

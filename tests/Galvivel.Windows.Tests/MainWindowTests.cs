@@ -422,6 +422,9 @@ namespace Galvivel.Windows.Tests
             ui.Run(() => ((Button)next).PerformClick());
             Assert.Equal(new System.Drawing.Size(320, 200), ui.Run(() => Picture().Image.Size));
             ui.WaitUntil(() => Shows(Picture(), p => p.B > 200 && p.R < 60 && p.G < 60), 5000);
+            // 回到大一些的第一张：窗体随图片放大回去，不停在小图的尺寸
+            ui.Run(() => Picture().Parent.Controls.OfType<Button>().Single(b => b.Text == "上一张").PerformClick());
+            Assert.Equal(new System.Drawing.Size(400, 300), ui.Run(() => Picture().Parent.Size));
         }
 
         /// <summary>另一账号发来的自定义消息，经 IM 替身送达</summary>
@@ -583,6 +586,8 @@ namespace Galvivel.Windows.Tests
                 LAdvancedMessage Shown() => main.Controls.OfType<LAdvancedMessage>().FirstOrDefault(c => c.Visible);
                 ui.WaitUntil(() => Shown() != null);
                 Assert.Equal(("今晚停诊", "1"), ui.Run(() => (Shown().MessageText, Shown().TypeCode)));
+                // 在主窗体的最前面，不被页面挡住
+                Assert.Equal(0, ui.Run(() => main.Controls.GetChildIndex(Shown())));
             }
             finally
             {
