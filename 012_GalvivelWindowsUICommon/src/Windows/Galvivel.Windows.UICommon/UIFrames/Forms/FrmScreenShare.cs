@@ -147,28 +147,7 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
             for (uint i = 0; i < this.mScreenList.getCount(); i++)
             {
                 TRTCScreenCaptureSourceInfo item = this.mScreenList.getSourceInfo(i);
-                string selectedText = this.screenListView.SelectedItems[0].Text;
-                if (this.screenListView.SelectedItems[0].Text.Equals("显示器-1"))
-                {
-                    selectedText = "Screen1";
-                }
-                else if (this.screenListView.SelectedItems[0].Text.Equals("显示器-2"))
-                {
-                    selectedText = "Screen2";
-                }
-                else if (this.screenListView.SelectedItems[0].Text.Equals("显示器-3"))
-                {
-                    selectedText = "Screen3";
-                }
-                else if (this.screenListView.SelectedItems[0].Text.Equals("显示器-4"))
-                {
-                    selectedText = "Screen4";
-                }
-                else if (this.screenListView.SelectedItems[0].Text.Equals("显示器-5"))
-                {
-                    selectedText = "Screen5";
-                }
-                if (i == (uint)this.screenListView.SelectedItems[0].Index)
+                if (i == this.screenListView.SelectedItems[0].Index)
                 {
                     info = item;
 
