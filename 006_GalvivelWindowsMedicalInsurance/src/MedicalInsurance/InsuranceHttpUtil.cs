@@ -203,7 +203,6 @@ namespace Galvivel.Windows.MedicalInsurance.MedicalInsurance
         /// <returns></returns>
         public static InsuranceOutput<string> DownloadInsuranceFile<TInput>(string url, string fileName, TInput model, Dictionary<string, string> headers = null, int timeout = 60)
         {
-            InsuranceOutput<string> insuranceOutput = new InsuranceOutput<string>();
             try
             {
                 using (HttpClient httpClient = new HttpClient())

@@ -143,8 +143,6 @@ namespace Galvivel.Windows.UICommon.UIFrames.Common
                     // 动态调整窗体大小以适应图片
                     if (pictureBox.Parent != null)
                     {
-                        var r = processedImage.Width;
-                        var r1 = processedImage.Height;
                         pictureBox.Parent.Width = Math.Min(processedImage.Width, maskBox.Width - 100);
                         pictureBox.Parent.Height = Math.Min(processedImage.Height, maskBox.Height - 100);
                         pictureBox.Parent.Location = new Point(maskBox.Location.X + (maskBox.Width - pictureBox.Parent.Width) / 2, maskBox.Location.Y + (maskBox.Height - pictureBox.Parent.Height) / 2);
