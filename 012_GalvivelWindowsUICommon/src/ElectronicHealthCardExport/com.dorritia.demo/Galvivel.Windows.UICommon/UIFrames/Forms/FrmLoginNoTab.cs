@@ -544,8 +544,8 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
                     {
                         this.Invoke(new Action(() =>
                         {
-                            var uniondid = data.ServiceResult.InnerData?.unionid;
-                            FrmBindPhone fmb = new FrmBindPhone(_appClientType, _appName, _webAppName, uniondid);
+                            var unionid = data.ServiceResult.InnerData?.unionid;
+                            FrmBindPhone fmb = new FrmBindPhone(_appClientType, _appName, _webAppName, unionid);
                             if (fmb.ShowDialog() == DialogResult.OK)
                             {
                                 AppBaseConfig.Instance.LoginInfo = fmb.LoginModel?.MapTo<LoginViewModel, LoginInfoModel>();
