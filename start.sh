@@ -7,7 +7,7 @@ stubs/imsdk/build.sh
 stubs/insurance/native/build.sh
 dotnet build Galvivel.Windows.sln -c Release -v q -nologo
 # 升级程序放在客户端的 Update 目录（客户端发现新版本时启动它）
-mkdir -p bin/Release/net48/Update && cp -r 014_Upgrade/src/Upgrade/bin/Release/net48/. bin/Release/net48/Update/
+mkdir -p bin/Release/net48/Update && cp -r src/Galvivel.Windows.Upgrade/bin/Release/net48/. bin/Release/net48/Update/
 state="$PWD/.state/gateway"
 # IM 替身的收件箱：测试者放入的 JSON 文件是别的账号发给登录用户的消息（见 README）
 export IMSDK_INBOX="$PWD/.state/im-inbox"

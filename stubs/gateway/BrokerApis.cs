@@ -1,4 +1,4 @@
-// STAND-IN (gateway): the data centre's node broker that the client's 001_CloudDb syncs with, which can't be had here:
+// STAND-IN (gateway): the data centre's node broker that the client's cloud-database node (Galvivel.Windows.Broker) syncs with, which can't be had here:
 // the /vdcenter/vchfb/* endpoints (a node per device and organisation, node login, database versions with the DDL the
 // client turns into SQL and the table structure they give, baseline and change packages, taking reported changes,
 // consume failures and backups) and /yzsserver/bmr/saveBusinessMsgRecord; the broker's TCP push on the gateway port + 1

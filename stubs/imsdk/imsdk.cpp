@@ -6,7 +6,7 @@
  * messages from other accounts are a tester's JSON files in the inbox directory, see deliver()),
  * groups and members, user profiles, receive options and friends. Every call is checked, queued and
  * answered later on one worker thread, in call order, through the C# delegates, with the JSON field
- * names that 009_RENTEVOTIMSdk (TImSdkService.cs, IMGalvivelService.cs, the TIMEntity classes)
+ * names that src/Galvivel.Windows.TIMSdk (TImSdkService.cs, IMGalvivelService.cs, the TIMEntity classes)
  * reads. Written from those callers; it is not Tencent's code. Set IMSDK_TRACE=1 to log every
  * answer on stderr.
  */

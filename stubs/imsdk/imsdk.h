@@ -1,7 +1,7 @@
 /*
  * Stand-in for the Tencent IM SDK native library (imsdk.dll), built here as libimsdk.so.
  * This header lists the C functions the stand-in exports: the NativeTIm P/Invoke declarations
- * (009_RENTEVOTIMSdk/.../TIMSdk/NativeTIm.cs, Cdecl, CharSet.Ansi) that the client calls.
+ * (src/Galvivel.Windows.TIMSdk/NativeTIm.cs, Cdecl, CharSet.Ansi) that the client calls.
  * Strings and JSON are UTF-8; C# byte[] JSON arrives without a terminating NUL, C# bool is a
  * 4-byte int, enums are int, C# long is int64_t. Callbacks have the C# delegate shapes and are
  * called later, in call order, on the stand-in's own worker thread.

@@ -32,7 +32,7 @@ namespace Galvivel.Windows.Tests
     }
 
     /// <summary>
-    /// 升级程序（014_Upgrade，独立的 Galvivel.Windows.Upgrade.exe）：查询升级信息、按MD5列出需更新的文件、下载与进度、
+    /// 升级程序（独立的 Galvivel.Windows.Upgrade.exe）：查询升级信息、按MD5列出需更新的文件、下载与进度、
     /// 覆盖安装目录（保留 Update\）、重启主程序、启动参数的去向。WPF 窗口在 Mono 下无法运行，
     /// MainWindow 的工作由 MainWindowViewModel 承担并在此测试；FrmUpgrade 的非界面步骤通过反射测试。
     /// </summary>

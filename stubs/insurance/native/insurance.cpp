@@ -3,7 +3,7 @@
  * (social-security card reader), built as libinsurance.so for Mono. There is no card reader and no insurance centre
  * here: a card read returns the card in the "reader", i.e. the first entry of insurance-cards.json beside this library,
  * and an electronic-voucher transaction is forwarded as an HTTP POST to the URL the caller gives (the insurance-centre
- * stand-in in stubs/gateway). Written from the callers in 006_GalvivelWindowsMedicalInsurance (NeusoftDll.cs).
+ * stand-in in stubs/gateway). Written from the callers in src/Galvivel.Windows.MedicalInsurance (NeusoftDll.cs).
  */
 #include <nlohmann/json.hpp>
 
