@@ -120,7 +120,7 @@ namespace Galvivel.Windows.TIMSdk.Util
         /// <returns>时间戳</returns>
         public static T ConvertToUnixMillisecondTimestamp<T>(DateTime time)
         {
-            var utcTime = new DateTime(1970, 1, 1, 0, 0, 0, time.Kind);
+            var utcTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
             return (T)Convert.ChangeType(((time.Kind == DateTimeKind.Local ? time.ToUniversalTime() : time) - utcTime).TotalMilliseconds, typeof(T));
         }
 
@@ -134,7 +134,7 @@ namespace Galvivel.Windows.TIMSdk.Util
         /// <returns></returns>
         public static T ConvertToUnixTimestamp<T>(DateTime time)
         {
-            var utcTime = new DateTime(1970, 1, 1, 0, 0, 0, time.Kind);
+            var utcTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
             return (T)Convert.ChangeType((time.Kind == DateTimeKind.Local ? time.ToUniversalTime() : time).Subtract(utcTime).TotalSeconds, typeof(T));
         }
 
