@@ -522,12 +522,19 @@ namespace Galvivel.Windows.Tests
             {
                 Assert.Equal("结算清单", reader.ReadToEnd());
             }
-            // 读压缩包：解压到它所在的目录、删去压缩包，读出其中的文件
-            var zipFile = Path.Combine(Path.GetTempPath(), "bridge-" + Guid.NewGuid().ToString("n"), "settle.zip");
+            // 读压缩包（医保文件下载目录中的）：解压到它所在的目录、删去压缩包，读出其中的文件
+            var zipFile = Path.Combine(Environment.CurrentDirectory, "YBDDownload", "bridge-" + Guid.NewGuid().ToString("n"), "settle.zip");
             Directory.CreateDirectory(Path.GetDirectoryName(zipFile));
             File.WriteAllBytes(zipFile, zip);
             Assert.Equal("结算清单", (string)Inner(page.Call("insuranceAssist", new { command = "ReadZipFile", param = new { fileName = zipFile } })));
             Assert.False(File.Exists(zipFile));
+            // 下载目录之外的文件不读、不动
+            var outside = Path.Combine(Path.GetTempPath(), "bridge-" + Guid.NewGuid().ToString("n"), "settle.zip");
+            Directory.CreateDirectory(Path.GetDirectoryName(outside));
+            File.WriteAllBytes(outside, zip);
+            var refused = Result(page.Call("insuranceAssist", new { command = "ReadZipFile", param = new { fileName = outside } }))["serviceResult"];
+            Assert.Equal((false, "文件路径无效！"), ((bool)refused["Success"], (string)refused["Message"]));
+            Assert.True(File.Exists(outside));
 
             var json = Path.Combine(Environment.CurrentDirectory, "ConfigFiles", "bridge-assist.json");
             try
@@ -537,6 +544,9 @@ namespace Galvivel.Windows.Tests
                 var read = Result(page.Call("insuranceAssist", new { command = "JsonFile", param = new { type = "read", fileName = "bridge-assist.json" } }))["serviceResult"];
                 Assert.True((bool)read["Success"]);
                 Assert.Equal("药房", (string)read["InnerData"]["dept"]);
+                // ConfigFiles 之外的文件不读
+                File.WriteAllText(Path.ChangeExtension(outside, ".json"), "{\"dept\":\"药房\"}");
+                Assert.False((bool)Result(page.Call("insuranceAssist", new { command = "JsonFile", param = new { type = "read", fileName = Path.ChangeExtension(outside, ".json") } }))["serviceResult"]["Success"]);
             }
             finally
             {

@@ -38,7 +38,18 @@ namespace Galvivel.Windows.AppBusiness.Communication.BridgeProtocolApis.MedicalI
                         valid = result.Length > 0;
                         break;
                     case "ReadZipFile":
+                        // 只读医保文件下载目录（YBDDownload）中的文件
+                        var downloadRoot = Path.GetFullPath(Path.Combine(Environment.CurrentDirectory, "YBDDownload")) + Path.DirectorySeparatorChar;
                         var zipPath = Convert.ToString(args.param?.fileName);
+                        if (!string.IsNullOrEmpty(zipPath))
+                        {
+                            zipPath = Path.GetFullPath(Path.Combine(downloadRoot, zipPath));
+                            if (!zipPath.StartsWith(downloadRoot, StringComparison.OrdinalIgnoreCase))
+                            {
+                                zipPath = string.Empty;
+                                message = "文件路径无效！";
+                            }
+                        }
                         if (!string.IsNullOrEmpty(zipPath) && File.Exists(zipPath) && zipPath.EndsWith("zip"))
                         {
                             var folderPath = Path.GetDirectoryName(zipPath);
@@ -69,8 +80,13 @@ namespace Galvivel.Windows.AppBusiness.Communication.BridgeProtocolApis.MedicalI
                         valid = result != string.Empty;
                         break;
                     case "JsonFile":
-                        string jsonPath = Path.Combine(Environment.CurrentDirectory, "ConfigFiles", Convert.ToString(args.param?.fileName));
-                        if ((string)args.param?.type == "read")
+                        string jsonPath = Path.GetFullPath(Path.Combine(Environment.CurrentDirectory, "ConfigFiles", Convert.ToString(args.param?.fileName)));
+                        // 只读写 ConfigFiles 目录中的文件
+                        if (!jsonPath.StartsWith(Path.GetFullPath(Path.Combine(Environment.CurrentDirectory, "ConfigFiles")) + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
+                        {
+                            message = "文件路径无效！";
+                        }
+                        else if ((string)args.param?.type == "read")
                         {
                             result = FileUtil.ReadFile<object>(jsonPath);
                         }
