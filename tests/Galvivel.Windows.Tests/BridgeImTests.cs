@@ -124,6 +124,8 @@ namespace Galvivel.Windows.Tests
             var both = ConversationList(list => list.Count == 2);
             Assert.Equal(new[] { "nurse-a", "nurse-b" }, both.Select(c => (string)c["conversationId"]).OrderBy(id => id));
             Assert.Equal("交班", (string)both.Single(c => (string)c["userId"] == "nurse-b")["lastMessage"]["textElem"]["text"]);
+            // 最后一条是自己发的：会话显示对方（替身中昵称即账号），不是自己
+            Assert.Equal("nurse-b", (string)both.Single(c => (string)c["userId"] == "nurse-b")["showName"]);
 
             Assert.True((bool)Reply("pinConversation", new { conversationId = "c2c_nurse-b", isPinned = true })["opFlag"]);
             var pinned = ConversationList(list => list.Count == 2);
@@ -150,6 +152,13 @@ namespace Galvivel.Windows.Tests
             }))["groupId"];
             var info = Inner(Reply("getGroupsInfo", new { groupIDList = new[] { groupId } }))["list"].Single()["info"];
             Assert.Equal(("会诊群", "Work", "明早八点会诊", 3), ((string)info["groupName"], (string)info["groupType"], (string)info["notification"], (int)info["memberCount"]));
+            // 全员禁言：开启后能再解除；只改名称时不动禁言
+            bool AllMuted() => (bool)Inner(Reply("getGroupsInfo", new { groupIDList = new[] { groupId } }))["list"].Single()["info"]["allMuted"];
+            Reply("setGroupInfo", new { groupID = groupId, allMuted = true });
+            Reply("setGroupInfo", new { groupID = groupId, groupName = "会诊群" });
+            Assert.True(AllMuted());
+            Reply("setGroupInfo", new { groupID = groupId, allMuted = false });
+            Assert.False(AllMuted());
             var members = Inner(Reply("getGroupMemberList", new { groupId, nextSeq = 0 }))["list"];
             Assert.Equal(new[] { 400, 200, 300 }, new[] { self, "nurse-x", "nurse-y" }.Select(id => (int)members.Single(m => (string)m["userId"] == id)["role"]));
 

@@ -38,8 +38,9 @@ namespace Galvivel.Windows.TIMSdk.TimRepository.Impl
                     userId = item.Conv_Type == TIMConvType.kTIMConv_C2C ? item.Conv_Id : null,
                     groupId = item.Conv_Type == TIMConvType.kTIMConv_Group ? item.Conv_Id : null,
                     groupName = item.Conv_Type == TIMConvType.kTIMConv_Group ? item.Conv_Show_Name : null,
-                    showName = item.Conv_Last_Msg?.Message_Sender_Profile?.User_Profile_Nick_Name ?? item.Conv_Id,
-                    faceUrl = item.Conv_Last_Msg?.Message_Sender_Profile?.User_Profile_Face_Url ?? null,
+                    // 最后一条消息是自己发的：发送者资料是自己的，名称取会话展示名称
+                    showName = (item.Conv_Last_Msg?.Message_Is_From_Self == true ? item.Conv_Show_Name : item.Conv_Last_Msg?.Message_Sender_Profile?.User_Profile_Nick_Name) ?? item.Conv_Id,
+                    faceUrl = item.Conv_Last_Msg?.Message_Is_From_Self == true ? null : item.Conv_Last_Msg?.Message_Sender_Profile?.User_Profile_Face_Url,
                     unreadCount = item.Conv_Unread_Num,
                     isPinned = item.Conv_Is_Pinned,
                     lastMessage = item.Conv_Last_Msg != null ? ConvertToMessage(item.Conv_Last_Msg) : null,

@@ -46,9 +46,9 @@ namespace Galvivel.Windows.AppBusiness.Communication.BridgeProtocolApis.IM
                     setGroupInfoModel.AddModifyItem(TIMGroupModifyInfoFlag.TIM_GROUP_MODIFY_INFO_FLAG_FACE_URL);
                 }
 
-                if (input.allMuted)
+                if (input.allMuted.HasValue)
                 {
-                    setGroupInfoModel.kTIMGroupModifyInfoParamIsShutupAll = input.allMuted;
+                    setGroupInfoModel.kTIMGroupModifyInfoParamIsShutupAll = input.allMuted.Value;
                     setGroupInfoModel.AddModifyItem(TIMGroupModifyInfoFlag.TIM_GROUP_MODIFY_INFO_FLAG_SHUTUP_ALL);
                 }
 

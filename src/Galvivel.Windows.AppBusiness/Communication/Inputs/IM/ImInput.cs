@@ -320,9 +320,9 @@ namespace Galvivel.Windows.AppBusiness.Communication.Inputs.IM
         /// </summary>
         public string faceUrl { get; set; }
         /// <summary>
-        /// 设置全员禁言标识
+        /// 设置全员禁言标识（不传时不修改）
         /// </summary>
-        public bool allMuted { get; set; }
+        public bool? allMuted { get; set; }
     }
 
     public class SetGroupReceiveMessageOptInput:BaseData
