@@ -355,6 +355,7 @@ namespace Galvivel.Windows.Broker
                         var insertResult = DownloadBusinessCsvDataFromOSS(downloadModel.changeDataInfoUrl).Result;
                         if (insertResult.Success)
                         {
+                            errorMessage = string.Empty;
                             //检查是否需要语音提示
                             string needPlayVoiceFile = string.Empty;
                             if (downloadModel.tableName == "prescription" || downloadModel.tableName == "registration")
@@ -383,6 +384,7 @@ namespace Galvivel.Windows.Broker
                             }
                             break;
                         }
+                        errorMessage = insertResult.Message;
                     }
                     if (isLoadingBaseVersionData)
                     {
@@ -598,7 +600,8 @@ namespace Galvivel.Windows.Broker
                     List<CheckUpdateOrInsertModel> allIdDt = null;
                     if (checkTime)
                     {
-                        string allIdSql = "select " + keys[0] + " as id,update_time  from " + tableName + " ";
+                        // update_time 按文本读出，保留毫秒（读成时间再转文本会丢掉毫秒）
+                        string allIdSql = "select " + keys[0] + " as id,cast(update_time as text) update_time  from " + tableName + " ";
                         allIdDt = sqlClient.GetListBySql<CheckUpdateOrInsertModel>(allIdSql);
                     }
 
@@ -1016,7 +1019,8 @@ namespace Galvivel.Windows.Broker
         {
             bool isInsert = true;
             bool isUpdate = true;
-            string sqlCheck = "select " + keyName + ",update_time  from " + tableName + " where " + keyName + "= @keyID";
+            // update_time 按文本读出，保留毫秒（读成时间再转文本会丢掉毫秒）
+            string sqlCheck = "select " + keyName + ",cast(update_time as text) update_time  from " + tableName + " where " + keyName + "= @keyID";
             List<CustomDbParameter> parameters = new List<CustomDbParameter>
             {
                 new CustomDbParameter("@keyID", keyID)
@@ -1040,7 +1044,7 @@ namespace Galvivel.Windows.Broker
 
                             int pos2 = result.update_time.LastIndexOf(".") + 1;
                             string s2 = result.update_time.Substring(pos2, result.update_time.Length - pos2);
-                            isUpdate = Convert.ToInt32(s1) > Convert.ToInt32(s2);
+                            isUpdate = (int.TryParse(s1, out var n1) ? n1 : 0) > (int.TryParse(s2, out var n2) ? n2 : 0);
                             return new Tuple<bool, bool>(isInsert, isUpdate);
                         }
                     }
@@ -1759,7 +1763,10 @@ namespace Galvivel.Windows.Broker
                 var result = DownloadBusinessCsvDataFromOSS(model.dataFileUrl).Result;
                 if (result.Success)
                 {
-                    BuildInsert(model, result.InnerData);
+                    if (!BuildInsert(model, result.InnerData))
+                    {
+                        break;
+                    }
                     maxVersion = model.dataVersion;
                 }
                 else
@@ -1774,7 +1781,7 @@ namespace Galvivel.Windows.Broker
             }
         }
 
-        public void BuildInsert(NodeDbVersionBaseVersionData model, DataTable dtSource)
+        public bool BuildInsert(NodeDbVersionBaseVersionData model, DataTable dtSource)
         {
             model.tableName = FormatTableName(model.tableName);
             // 获取表结构
@@ -1812,12 +1819,15 @@ namespace Galvivel.Windows.Broker
                     {
                         GalvivelLogger.WriteLineAsync(result.Message);
                     }
+                    return result.IsSuccess;
                 }
                 catch (Exception e)
                 {
                     GalvivelLogger.WriteException(e);
+                    return false;
                 }
             }
+            return true;
         }
 
         /// <summary>
@@ -2240,7 +2250,7 @@ namespace Galvivel.Windows.Broker
                                 }
                                 if (!insertData.TryAdd(result.InnerData, insertResult.InnerData))
                                 {
-                                    lock (insertData[result.InnerData])
+                                    lock (insertData)
                                     {
                                         if (insertResult.InnerData.Columns.Count > insertData[result.InnerData].Columns.Count)
                                         {
@@ -2345,7 +2355,6 @@ namespace Galvivel.Windows.Broker
                                 if (!r1.Success)
                                 {
                                     GalvivelLogger.WriteLineAsync("BulkExecuteData失败: " + r1.Message);
-                                    break;
                                 }
                             }
                             catch (Exception e)

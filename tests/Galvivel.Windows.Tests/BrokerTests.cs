@@ -202,6 +202,15 @@ namespace Galvivel.Windows.Tests
             Assert.Single(Query(db, "select id from prescription where id='p4'"));
             Assert.Single(Query(db, "select id from registration where id='r3'"));
             Assert.True(service.QueryLocalMaxDataVersion() >= 20240302003L);
+
+            // 本地缓存的处方表与服务器不一致（多一个必填列）：处方入库失败，基线数据版本不算已加载，其他表的变更照常入库
+            var cached = NewNode(out var cachedDb);
+            Execute(cachedDb, "create table prescription (id varchar(64) not null, create_time datetime, update_time datetime, is_del int default 0, patient_name varchar(64), status int default 0, amount decimal(18,2), checker varchar(32) not null, primary key (id))");
+            Assert.True(cached.QueryNodeDbVersionAndUpdateLocal().Success);
+            Assert.Equal(0L, cached.QueryLocalMaxDataVersion());
+            Assert.True(cached.SyncNodeDataChange().Success);
+            Assert.Empty(Query(cachedDb, "select id from prescription"));
+            Assert.Single(Query(cachedDb, "select id from registration where id='r3'"));
         }
 
         [Fact]
@@ -376,6 +385,12 @@ namespace Galvivel.Windows.Tests
             Assert.Contains("到不到对应表名", (string)failure.error_msg);
             Assert.True(service.ReportNodeConsumeFailure().Success);
             Assert.Contains(Received("Failures"), f => (long)f["dataVersion"] == (long)change["dataVersion"]);
+
+            // 变更包三次都下载不到：记下失败信息
+            var lost = Publish("prescription", NewId("p"), "0");
+            File.Delete(Path.Combine(GatewayHost.Shared.StateDir, "files", "oss", "clouddb", "broker", "changes", $"{(long)lost["dataVersion"]}-prescription.zip"));
+            Assert.True(service.DownloadNodeDataChange().Success);
+            Assert.Equal("文件下载失败！", (string)Query(db, $"select error_msg from vd_broker_node_db_data_report_failure where data_version={(long)lost["dataVersion"]}").Single().error_msg);
         }
 
         [Fact]
@@ -393,6 +408,10 @@ namespace Galvivel.Windows.Tests
             Publish("prescription", id, "2", "2024-06-01 10:00:01");
             Assert.True(service.DownloadNodeDataChange().Success);
             Assert.Equal("2", Status());
+            // 同一秒内、已有的一行没有毫秒：带毫秒的更新
+            Publish("prescription", id, "1", "2024-06-01 10:00:01.300");
+            Assert.True(service.DownloadNodeDataChange().Success);
+            Assert.Equal("1", Status());
         }
 
         [Fact]
