@@ -31,7 +31,7 @@ namespace Galvivel.Windows.MedicalInsurance.MedicalInsurance
         /// <param name="inputData">功能函数输入</param>
         /// <param name="outputData">功能函数输出</param>
         [DllImport("SiInterface_hsf.dll", EntryPoint = "BUSINESS_HANDLE")]
-        public static extern int BUSINESS_HANDLEDownload(string inputData, out byte[] outputData);
+        public static extern int BUSINESS_HANDLEDownload(string inputData, [Out] byte[] outputData);
 
         //调用此接口功能函数
         /// <summary>
