@@ -357,7 +357,7 @@ namespace Galvivel.Windows.TIMSdk
         /// <param name="user_data"></param>
         /// <returns></returns>
         [DllImport(TIM_SDK_PATH, CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi)]
-        public static extern int TIMMsgDownloadElemToPath(byte[] json_download_elem_param, byte[] path, OnTIMMsgDownloadElemToPathCallbackDelegate cb, byte[] user_data);
+        public static extern int TIMMsgDownloadElemToPath(byte[] json_download_elem_param, byte[] path, OnTIMMsgDownloadElemToPathCallbackDelegate cb, IntPtr user_data);
 
         /// <summary>
         /// C 接口 - 群发消息

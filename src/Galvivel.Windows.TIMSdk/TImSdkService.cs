@@ -799,7 +799,12 @@ namespace Galvivel.Windows.TIMSdk
         /// <returns></returns>
         public DoTIMResult TIMMsgDownloadElemToPath(long messgaeUniqueId, DownloadElemParam downloadElemParam, string savePath, string convId)
         {
-            return GetTIMResult<TIMResult>(NativeTIm.TIMMsgDownloadElemToPath(downloadElemParam.ToJsonString<DownloadElemParam>().ToUTF8Bytes(), savePath.ToUTF8Bytes(), onTIMMsgDownloadElemToPathCallbackDelegate, $"{messgaeUniqueId}|{downloadElemParam.Msg_Download_Elem_Param_Type}|{convId}".ToUTF8Bytes()));
+            // 下载在调用返回后异步完成：user_data 放在非托管内存中，下载完成的回调读出后释放
+            byte[] userDataBytes = $"{messgaeUniqueId}|{downloadElemParam.Msg_Download_Elem_Param_Type}|{convId}".ToUTF8Bytes();
+            IntPtr userData = Marshal.AllocHGlobal(userDataBytes.Length + 1);
+            Marshal.Copy(userDataBytes, 0, userData, userDataBytes.Length);
+            Marshal.WriteByte(userData, userDataBytes.Length, 0);
+            return GetTIMResult<TIMResult>(NativeTIm.TIMMsgDownloadElemToPath(downloadElemParam.ToJsonString<DownloadElemParam>().ToUTF8Bytes(), savePath.ToUTF8Bytes(), onTIMMsgDownloadElemToPathCallbackDelegate, userData));
         }
 
         public void OnTIMMsgDownloadElemToPathCallback(uint code, string desc, IntPtr jsonParams, IntPtr userData)
@@ -811,6 +816,7 @@ namespace Galvivel.Windows.TIMSdk
                 if (result.Msg_Download_Elem_Result_Current_Size == result.Msg_Download_Elem_Result_Total_Size)
                 {
                     string[] guidPath = MarshalNativeToManaged(userData).Split('|');
+                    Marshal.FreeHGlobal(userData);
                     tIMEventCallback?.DownloadComplate(long.Parse(guidPath[0]),
                         (TIMDownloadType)Enum.Parse(typeof(TIMDownloadType), guidPath[1]),
                         guidPath[2]
