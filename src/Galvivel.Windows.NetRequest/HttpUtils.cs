@@ -575,20 +575,26 @@ namespace Galvivel.Windows.NetRequest
                 request.Timeout = 300000;
                 request.KeepAlive = true;
                 request.ProtocolVersion = HttpVersion.Version11;
-                request.ContentType = "multipart/form-data";
+                // 文件作为表单的 file 项上传
+                string boundary = "----" + DateTime.Now.Ticks.ToString("x");
+                request.ContentType = "multipart/form-data; boundary=" + boundary;
                 request.SendChunked = true;
+                byte[] partHeader = Encoding.UTF8.GetBytes($"--{boundary}\r\nContent-Disposition: form-data; name=\"file\"; filename=\"{Path.GetFileName(localPath)}\"\r\nContent-Type: application/octet-stream\r\n\r\n");
+                byte[] partFooter = Encoding.UTF8.GetBytes($"\r\n--{boundary}--\r\n");
 
                 int bufferSize = 4096;
                 byte[] buffer = new byte[bufferSize];
                 long allReadLength = 0;
                 int contentLength = br.Read(buffer, 0, bufferSize);
                 Stream s = request.GetRequestStream();
+                s.Write(partHeader, 0, partHeader.Length);
                 while (contentLength > 0)
                 {
                     s.Write(buffer, 0, contentLength);
                     allReadLength = allReadLength + contentLength;
                     contentLength = br.Read(buffer, 0, bufferSize);// 继续读取
                 }
+                s.Write(partFooter, 0, partFooter.Length);
 
                 s.Flush();
                 s.Close();

@@ -160,6 +160,15 @@ namespace Galvivel.Windows.Tests
             var missing = HttpUtils.DownloadFile(server.Url + "/missing", path);
             Assert.False(missing.Result);
             Assert.Equal(900, missing.HttpStatus);
+
+            // 上传文件：表单（带分隔符）中的 file 项
+            var lab = Path.Combine(Path.GetDirectoryName(path), "lab.txt");
+            File.WriteAllText(lab, "化验单");
+            HttpUtils.UploadFile(server.Url + "/u", lab);
+            var upload = server.Next();
+            while (upload.Path != "/u") upload = server.Next(); // 下载失败时的重试请求
+            var boundary = upload.ContentType.Split(new[] { "boundary=" }, StringSplitOptions.None)[1];
+            Assert.Equal($"--{boundary}\r\nContent-Disposition: form-data; name=\"file\"; filename=\"lab.txt\"\r\nContent-Type: application/octet-stream\r\n\r\n化验单\r\n--{boundary}--\r\n", upload.Body);
         }
     }
 }
