@@ -10,10 +10,11 @@ namespace Galvivel.Windows.BaseModel
         public string id { get; set; }
         public string token { get; set; }
         /// <summary>
-        /// 扫码登录结果：业务码（9999 为微信未绑定手机号）与微信 unionid
+        /// 扫码登录结果：业务码（9999 为微信未绑定手机号）、微信 unionid 与弱密码标识（1 为弱密码）
         /// </summary>
         public string code { get; set; }
         public string unionid { get; set; }
+        public string isWeakPassword { get; set; }
     }
 
     /// <summary>

@@ -238,6 +238,18 @@ namespace Galvivel.Windows.Tests
         }
 
         [Fact]
+        public void FrmLoginNoTab_QrLoginOfWeakPasswordAccount_AsksToResetThePasswordInsteadOfLoggingIn()
+        {
+            var login = Show(new FrmLoginNoTab(config.ClientType, "Galvivel 医生工作台", "workbench"));
+            var retrieveOpened = false;
+            WhenShown<FrmRetrievePassword>(f => true, f => { retrieveOpened = true; f.Close(); });
+            var weak = new { result = new { opFlag = true, serviceResult = new { success = true, innerData = new { id = "u1", token = "t1", isWeakPassword = "1" } } } };
+            Assert.Equal(new[] { "您的密码过于简单，请重设后再登录" }, Dialogs(() => PageCall(Get<ChromiumWebBrowser>(login, "_qrBrowser"), "cmdQrLogin", weak)));
+            Assert.True(retrieveOpened);
+            Assert.NotEqual(DialogResult.OK, login.DialogResult);
+        }
+
+        [Fact]
         public void FrmCloudConsultingRoomLogin_OnlineLoginAndStartup_RemembersLogin_ThenOfflineLoginAndStartup()
         {
             var dir = CommonUtils.GetApplicationDirectory();

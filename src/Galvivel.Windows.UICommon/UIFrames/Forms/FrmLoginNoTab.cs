@@ -536,6 +536,8 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
                         }));
                         return;
                     }
+                    // 弱密码：不登录，提示重设密码
+                    _toastDialog.ShowDialog(this, "您的密码过于简单，请重设后再登录", "确定", () => lblRetrievePassword_Click(this, EventArgs.Empty));
                 }
                 else
                 {

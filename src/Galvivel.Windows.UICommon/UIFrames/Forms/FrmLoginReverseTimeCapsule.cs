@@ -314,6 +314,11 @@ namespace Galvivel.Windows.UICommon.UIFrames.Forms
                             this.DialogResult = DialogResult.OK;
                         }));
                     }
+                    else
+                    {
+                        // 弱密码：不登录，提示重设密码
+                        _toastDialog.ShowDialog(this, "您的密码过于简单，请重设后再登录", "确定", () => lblRetrievePassword_Click(this, EventArgs.Empty), "", null);
+                    }
                 }else if (data.ServiceResult.ErrorCode == "9999" || (data.ServiceResult.InnerData != null && data.ServiceResult.InnerData.code == "9999"))
                 {
                     this.Invoke(new Action(() =>
