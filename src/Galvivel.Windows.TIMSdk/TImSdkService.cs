@@ -800,10 +800,7 @@ namespace Galvivel.Windows.TIMSdk
         public DoTIMResult TIMMsgDownloadElemToPath(long messgaeUniqueId, DownloadElemParam downloadElemParam, string savePath, string convId)
         {
             // 下载在调用返回后异步完成：user_data 放在非托管内存中，下载完成的回调读出后释放
-            byte[] userDataBytes = $"{messgaeUniqueId}|{downloadElemParam.Msg_Download_Elem_Param_Type}|{convId}".ToUTF8Bytes();
-            IntPtr userData = Marshal.AllocHGlobal(userDataBytes.Length + 1);
-            Marshal.Copy(userDataBytes, 0, userData, userDataBytes.Length);
-            Marshal.WriteByte(userData, userDataBytes.Length, 0);
+            IntPtr userData = $"{messgaeUniqueId}|{downloadElemParam.Msg_Download_Elem_Param_Type}|{convId}\0".ToUTF8Bytes().BytesToStruct();
             return GetTIMResult<TIMResult>(NativeTIm.TIMMsgDownloadElemToPath(downloadElemParam.ToJsonString<DownloadElemParam>().ToUTF8Bytes(), savePath.ToUTF8Bytes(), onTIMMsgDownloadElemToPathCallbackDelegate, userData));
         }
 
